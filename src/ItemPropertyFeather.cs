@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ItemPropertyFeather : ItemProperty {
+
+	public ItemPropertyFeather()
+	{
+	}
+
+	public override void update ()
+	{
+	}
+}

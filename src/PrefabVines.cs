@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class PrefabVines : PrefabBase
+{
+	public override void create ()
+	{
+        y += 0.5f;
+
+        Debug.Log("种植葡萄藤");
+        // Rope length grows with the square root of height: for a height of 16, length is 4 and
+        // the rope gets 14 segments.
+        float length = Mathf.Sqrt(height);
+
+        int ropeLength = (int)(length*3.5f);
+        Item i1 = Item.CreateItem("rope", x, y+height);
+        Item i2 = Item.CreateItem("rope", x, y);
+        ItemConstructorRope.setup(i1, i2, ropeLength);//create a rope coming down
+	}
+}

@@ -1,0 +1,7 @@
+public class ScriptingTest{
+	/// <summary>
+	/// This init is empty, so calling it does nothing.
+	/// </summary>
+	public static void init(){
+	}
+}

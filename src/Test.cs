@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty class with no members and no behaviour.
+/// </summary>
+public class Test
+{
+}
