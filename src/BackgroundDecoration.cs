@@ -83,7 +83,7 @@ public class BackgroundDecoration
 		x += Tools.jenkinsRange (seed + "42349gjhah", 0, 2);
 		// Keeps the index within the transition0000 to transition0004 texture names.
 		x = Interpolation.clamp (x, 0, 4);
-		GameObject[] allGameObjects = GameObjectTools.getAllGameObjects (gobj);
+		List<GameObject> allGameObjects = GameObjectTools.getAllGameObjects (gobj);
 		foreach (GameObject go in allGameObjects) {
 			if (definition.tiles || definition.colorLikeTerrain) {
 				MaterialTools.setSharedTexture (go, "transition000" + x, "_DecalTex");

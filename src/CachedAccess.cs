@@ -246,3 +246,7 @@ public class CachedAccess {
         }
     }
 }
+
+public static class CachedAccessExtensions {
+	public static void reset(this GameObject gobj, bool recursive = true) { CachedAccess.reset(gobj, recursive); }
+}

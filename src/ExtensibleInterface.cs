@@ -181,7 +181,7 @@ public class ExtensibleInterface : UIModelDisplay {
 		buildInventory();
 		
 		// Lays the panel out at screen centre, then moves it to its default closed spot.
-		gh.attachLayout(gh.horiz(this), screenWidth/2f, screenHeight/2f);
+		gh.attachLayout(gh.horiz(new object[]{this}), screenWidth/2f, screenHeight/2f);
 		
 		x = 2.5f;
 		y = 0.5f;

@@ -10,7 +10,7 @@ using Debug = UnityEngine.Debug;
 /**
  * A toolbox of methods for manpulating GameObjects and their components.
  */
-public class GameObjectTools {
+public static class GameObjectTools {
 	
 	static Dictionary<string, GameObject> findCache = new Dictionary<string, GameObject>();
 	public static List<GameObject> list = new List<GameObject>(); 						//Filled by collectChildren
@@ -48,7 +48,7 @@ public class GameObjectTools {
 	}
 	
 	//Returns scale value of specified transform. Factors in scale values of all parents, if any.
-	public static Vector3 getScale(Transform tf) {
+	public static Vector3 getScale(this Transform tf) {
 		// Multiplies the local scales axis by axis up to the root and ignores rotation. Example: a
 		// parent at (2,2,2) with a child at (0.5,1,3) gives (1,2,6).
 		Vector3 scale = tf.localScale;
@@ -168,7 +168,7 @@ public class GameObjectTools {
 
 	//Add some velocity to a gameObject, without increasing its overall speed more than some limit.
 	//Velocity against the current direction of motion is added in full.
-	public static void addVelocityUntilSpeed(GameObject go, Vector3 vel, float speed) {
+	public static void addVelocityUntilSpeed(this GameObject go, Vector3 vel, float speed) {
 		// Each axis is limited on its own, so the limit applies per component, not to the overall
 		// speed.
 		addXVelocityUntilSpeed(go, vel.x, speed);
@@ -203,7 +203,7 @@ public class GameObjectTools {
 		}
 	}	
 	
-	public static void addYVelocityUntilSpeed(GameObject go, float yvel, float speed) {
+	public static void addYVelocityUntilSpeed(this GameObject go, float yvel, float speed) {
 		if (yvel > 0) {
 			if (go.rigidbody.velocity.y < 0) {
 				go.rigidbody.AddForce(Vector3.up * yvel, ForceMode.VelocityChange);
@@ -226,7 +226,7 @@ public class GameObjectTools {
 		}
 	}
 	
-	public static void addXVelocityUntilSpeed(GameObject go, float xvel, float speed) {
+	public static void addXVelocityUntilSpeed(this GameObject go, float xvel, float speed) {
 		if (xvel > 0) {
 			if (go.rigidbody.velocity.x < 0) {
 				go.rigidbody.AddForce(Vector3.right * xvel, ForceMode.VelocityChange);
@@ -251,7 +251,7 @@ public class GameObjectTools {
 	
 	//Apply the amount of force needed to dampen the effect of a x velocity
 	//X Velocity is not dampened, it becomes impervious to further X force.
-	public static void dampenVelocityX(GameObject go, float amount) {
+	public static void dampenVelocityX(this GameObject go, float amount) {
 		Vector3 vel = go.rigidbody.velocity;
 		Vector3 toadd = new Vector3(vel.x,0,0);
 		// Multiplying by mass makes the slowdown the same for any mass. The force uses the default
@@ -296,7 +296,7 @@ public class GameObjectTools {
 	}
 	
 	//Set GameObjects alpha, including all its children
-	public static void setAlpha(GameObject go, float alpha) {
+	public static void setAlpha(this GameObject go, float alpha) {
 		alpha = Interpolation.clamp(alpha,0,1);
 		List<GameObject> list = getAllGameObjects(go);
 		
@@ -529,7 +529,7 @@ public class GameObjectTools {
 
 	//Sets collision detection between colliders.
 	//Will always use enabled = true.
-	public static void IgnoreCollisionNotStupid(Collider c1, Collider c2) {
+	public static void IgnoreCollisionNotStupid(this Collider c1, Collider c2) {
 		IgnoreCollisionNotStupid(c1,c2,true);
 	}
 
@@ -596,7 +596,7 @@ public class GameObjectTools {
 	}
 	
 	//Returns the child gameObjects containing the specified string
-	public static GameObject []getChildrenNameContains(GameObject go, string name) {
+	public static GameObject []getChildrenNameContains(this GameObject go, string name) {
 		List<GameObject> result = getAllGameObjects(go);
 		List<GameObject> ret = new List<GameObject>();
 		foreach(GameObject obj in result) {
@@ -609,12 +609,12 @@ public class GameObjectTools {
 	
 	
 	//Returns the direct child gameObjects of a gameObject
-	public static GameObject []getChildren(GameObject go) {
+	public static GameObject []getChildren(this GameObject go) {
 		return getChildrenList(go).ToArray();
 	}
 	
 	//Returns the direct child gameObjects of a gameObject
-	public static List<GameObject> getChildrenList(GameObject go) {
+	public static List<GameObject> getChildrenList(this GameObject go) {
 		List<GameObject> children = new List<GameObject>();
 		for (int i=0; i<go.transform.childCount; i++) {
 			children.Add(go.gameObject.transform.GetChild(i).gameObject);
@@ -666,7 +666,7 @@ public class GameObjectTools {
     }	
 	
 	//Returns all child gameObjects recursively. Is cached.
-	public static List<GameObject> getAllGameObjects(GameObject go) {
+	public static List<GameObject> getAllGameObjects(this GameObject go) {
 		if (go == null) { return new List<GameObject>(); }
 		allGameObjectsCount++;
 		// Every 1000th call (20 in the editor), a cached tree is checked against a fresh walk.
@@ -765,7 +765,7 @@ public class GameObjectTools {
 	}
 
 	//Returns all materials attached to this gameObject and its children
-	public static List<Material> getAllMaterials(GameObject go) {
+	public static List<Material> getAllMaterials(this GameObject go) {
 		List<Material> ret = new List<Material>();
 		List<GameObject> gameObjects = getAllGameObjects(go);
 		foreach(GameObject gameObject in gameObjects) {
@@ -859,7 +859,7 @@ public class GameObjectTools {
 	}
 	
 	//Note that ignoring collisions between colliders (triggers or not) that are either inactive or disabled is a completely useless operation.
-	public static void IgnoreCollisionBetweenGroup(List<GameObject> objs) {
+	public static void IgnoreCollisionBetweenGroup(this List<GameObject> objs) {
 		foreach(GameObject a in objs) {
 			foreach(GameObject b in objs) {
 				// Each pair is visited in both orders. Only the first collider of each object is
@@ -886,7 +886,7 @@ public class GameObjectTools {
 	}
 	
 	//Find child object
-	public static GameObject findChild(GameObject gobj, string name) {
+	public static GameObject findChild(this GameObject gobj, string name) {
 		List<GameObject> gameObjects = getAllGameObjects(gobj);
 		foreach(GameObject go in gameObjects) {
 			// Returns the first substring match in depth-first order, which may be gobj itself.
@@ -996,7 +996,7 @@ public class GameObjectTools {
 	}
 	
 	//Safe set Angular Velocity
-	public static void setAngularVelocity(Rigidbody r, Vector3 vel) {
+	public static void setAngularVelocity(this Rigidbody r, Vector3 vel) {
 		if (r == null) { return; }
 		// Every push is matched by a pop below. Both early exits happen before the pushes.
 		GameDebug.ghettoStackPush("Set Angular Velocity");
@@ -1013,7 +1013,7 @@ public class GameObjectTools {
 	}
 	
 	//Safe set Velocity
-	public static void setVelocity(Rigidbody r, Vector3 vel) {
+	public static void setVelocity(this Rigidbody r, Vector3 vel) {
 		if (r == null) { return; }
 		GameDebug.ghettoStackPush("Set Velocity");
 		GameDebug.ghettoStackPush(r.gameObject.name);

@@ -434,7 +434,7 @@ public class LevelHibernate {
 
 				for (int x = 0; x < m.width; x++) {
 					for (int y = 0; y < m.height; y++) {
-						Block n = m.getBlockBehaviour (x, y);
+						BlockBehaviour n = m.getBlockBehaviour (x, y);
 						// Upward-facing surface blocks with open space above get a rock about 20%
 						// of the time, and only when that spot is inside the level and below the
 						// water line.

@@ -2210,6 +2210,7 @@ public class Item : MonoBehaviour
             // in the list wins the map slot.
             propertyMap[p.getTypeName()] = p;
             propertyMap[p.getTypeName().Replace("ItemProperty", string.Empty)] = p;
+            if (p.getTypeName() == "ItemPropertyTree") propertyMap["树"] = p;
         }
         // The definition shares the same list object, so a later serialize() writes out the
         // current properties.
@@ -2758,6 +2759,11 @@ public class Item : MonoBehaviour
         Item uhh = CreateItem(obj);
         uhh.gameObject.transform.position = new Vector3(x, y, 10);
         return uhh;
+    }
+
+    public static Item CreateItem(string modelName)
+    {
+        return CreateItem(modelName, 0, 0);
     }
 
     /// <summary>

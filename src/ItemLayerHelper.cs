@@ -364,7 +364,7 @@ public class ItemLayerHelper {
 		currentLayer = Interpolation.clamp(currentLayer, -2,2);
 
 		if(oldLayer != currentLayer){
-			Audio.playSound("layer_switch",null);
+			Audio.playSound("layer_switch");
 		}
 
 		objectsInFrontOfPlayer=Player.current.pointsInFrontCount() > 2;

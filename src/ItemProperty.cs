@@ -4,6 +4,7 @@ public class ItemProperty
 {
 	public string name;
 	public Item item;
+	public GameObject gameObject { get { return item.gameObject; } }
 	
 	public string updateName = string.Empty;
 	

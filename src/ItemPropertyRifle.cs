@@ -102,7 +102,7 @@ public class ItemPropertyRifle : ItemProperty
 		{
 			return false;
 		}
-		if (Player.current.state != Player.PlayerState.Normal)
+		if (Player.current.state != Player.stateNormal)
 		{
 			return false;
 		}

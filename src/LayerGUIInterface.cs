@@ -43,12 +43,11 @@ public class LayerGUIInterface : ExtensibleInterface
 		string line = "建造图层";
 		string line2 = "将物品移到不同的图层上";
 		string line3 = "单击打开！";
-		return ToolTipLine.fromValues(new object[]
-		{
+		return ToolTipLine.fromValues(
 			line,
 			line2,
 			line3
-		});
+		);
 	}
 
 	public override void showContent()

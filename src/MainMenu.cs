@@ -456,6 +456,7 @@ public class MainMenu : MonoBehaviour {
 		Layout randomGame = generateGame ("随机", "random", "gui/randomgen");
 		
 		backButton = helper.button ("", "返回");
+		backButton.name = "back";
 		
 		Layout horiz = helper.horiz (new System.Object[]{randomGame, housingGame, normalGame}, 1f);
 		LayoutPad pad = helper.pad (backButton, 14f, 1f);

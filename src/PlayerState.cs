@@ -12,6 +12,8 @@ public class PlayerState
 {
 	public static PlayerState playerState;
 
+	public enum SpecialDamageMessageIcons { ColdStep1 = 5, ColdStep2 = 6, ColdStep3 = 7, Drowning = 20, Asphyxia = 21 }
+
 	public string currentLevel = string.Empty;
 
 	public Vector3 currentPosition = Vector3.zero;

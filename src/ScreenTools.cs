@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ScreenTools
+public static class ScreenTools
 {
     public static Vector3 mouseViewportPosition(Camera cam=null)
     {
@@ -89,7 +89,7 @@ public class ScreenTools
         return ret;
     }
 
-    public static Vector3 worldToUIPosition(Vector3 worldPos, Camera cam = null)
+    public static Vector3 worldToUIPosition(this Vector3 worldPos, Camera cam = null)
     {
         if (cam == null){cam = CachedAccess.mainCamera;}
         Vector3 vpp = ScreenTools.worldToViewportPosition(worldPos, cam);

@@ -14,7 +14,7 @@ using System.Reflection;
 /// it is extremely important. It includes important methods that are
 /// used extensively throughout the code.
 /// </summary>
-public class Tools {
+public static class Tools {
 
 	//this Dictionary is a cache of the amount of each
 	//type of resource where the very common 
@@ -232,7 +232,7 @@ public class Tools {
 	/// <returns>The cloned list.</returns>
 	/// <param name="list">List.</param>
 	/// <typeparam name="T">The type.</typeparam>
-	public static List<T> clone<T>(List<T> list) {
+	public static List<T> clone<T>(this List<T> list) {
 
 		List<T> newList = new List<T>();
 		foreach (T thing in list) {
@@ -472,7 +472,7 @@ public class Tools {
 	/// </summary>
 	/// <param name="a">The first Vector3.</param>
 	/// <param name="b">The second Vector3.</param>
-	public static Vector3 multiplyVectors(Vector3 a, Vector3 b) {
+	public static Vector3 multiplyVectors(this Vector3 a, Vector3 b) {
 
 		return new Vector3(a.x*b.x,a.y*b.y,a.z*b.z);
 
@@ -744,7 +744,7 @@ public class Tools {
 	}
 
 	// Check if a Vector3 if broken
-	public static bool isNanOrInfinity(Vector3 vec) {
+	public static bool isNanOrInfinity(this Vector3 vec) {
 		// NaN is the only value not equal to itself.
 		if (vec.x != vec.x || vec.y != vec.y || vec.z != vec.z) {
 			return true;
@@ -758,7 +758,7 @@ public class Tools {
 	}
 
 	// Vector3 closeness
-	public static bool vectorClose(Vector3 a, Vector3 b) {
+	public static bool vectorClose(this Vector3 a, Vector3 b) {
 
 		var R = a-b;
 		var T = 0.001f; 
