@@ -16,8 +16,7 @@ public static class Scene
 
 	// Objects found by name that need nothing but a transform.
 	static readonly string[] plain = {
-		"MainMenuObject", "Plane002", "Empty", "WaterfallTop", "WaterfallBottom", "BubbleParticles",
-		"GlowWormParticles", "HeatHaze"
+		"MainMenuObject", "Plane002", "Empty", "WaterfallTop", "WaterfallBottom", "HeatHaze"
 	};
 
 	public static void Build()
@@ -49,7 +48,12 @@ public static class Scene
 		foreach (string bone in new[] { "bellybone", "chestbone" })
 			Child(man, bone).AddComponent<MeshRenderer>();
 		foreach (string particles in new[] { "RunParticles", "RunUnderwaterParticles" })
-			Child(player, particles).AddComponent<ParticleEmitter>();
+		{
+			GameObject emitter = Child(player, particles);
+			emitter.AddComponent<ParticleEmitter>();
+			emitter.AddComponent<ParticleAnimator>();
+		}
+		player.AddComponent("WaterObject");
 		player.AddComponent("Player");
 
 		new GameObject("MainMenu").AddComponent("MainMenu");
@@ -69,7 +73,8 @@ public static class Scene
 			new GameObject(name).AddComponent<MeshRenderer>();
 		for (int i = 1; i <= 3; i++)
 			Child(new GameObject("OceanClose-water" + i), "oceanclosewater").AddComponent<MeshRenderer>();
-		new GameObject("OceanClose-watersparkle-particles").AddComponent<ParticleEmitter>();
+		foreach (string name in new[] { "OceanClose-watersparkle-particles", "BubbleParticles", "GlowWormParticles" })
+			new GameObject(name).AddComponent<ParticleEmitter>();
 		new GameObject("Particles");
 	}
 

@@ -1,0 +1,45 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+// Runs the start (host/) as the player runs it: a script of input, a number of frames, the repository
+// root as working directory, and a save folder of the test's own.
+public class GameRun
+{
+	public static readonly string root = FindRoot();
+	public readonly string dataHome = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	public string output;
+
+	public string saveFolder { get { return Path.Combine(dataHome, "深海之下测试版4"); } }
+
+	public string Play(string script, int frames = -1, string proxy = null)
+	{
+		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+		File.WriteAllText(file, script);
+		ProcessStartInfo start = new ProcessStartInfo("dotnet") { WorkingDirectory = root, RedirectStandardOutput = true, RedirectStandardError = true };
+		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+		start.ArgumentList.Add(file);
+		start.ArgumentList.Add(frames.ToString());
+		start.Environment["XDG_DATA_HOME"] = dataHome;
+		start.Environment["http_proxy"] = proxy ?? "http://127.0.0.1:9";
+		using (Process process = Process.Start(start))
+		{
+			string error = null;
+			process.ErrorDataReceived += (s, e) => { if (e.Data != null) error += e.Data + "\n"; };
+			process.BeginErrorReadLine();
+			output = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			output += error;
+		}
+		File.Delete(file);
+		return output;
+	}
+
+	static string FindRoot()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "Assets", "Resources")))
+			dir = Path.GetDirectoryName(dir);
+		return dir;
+	}
+}
