@@ -12,6 +12,8 @@ public static class Program
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 		Console.OutputEncoding = System.Text.Encoding.UTF8;
+		// The user data folder exists on a player's machine; .NET gives "" for it on Linux until it does.
+		Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
 		string text = args.Length == 0 ? "" : args[0] == "-" ? Console.In.ReadToEnd() : File.ReadAllText(args[0]);
 		Script script = new Script(text);
 		Scene.Build();

@@ -61,10 +61,12 @@ public static class Scene
 
 		foreach (string name in new[] { "PlayerLight", "FireLight", "BackingLight", "ForwardLight", "LightningLight" })
 			new GameObject(name).AddComponent<Light>();
+		// The text bases draw large font sizes at a tenth of the character size, so that an 18-glyph journal
+		// line fits its page.
 		foreach (string name in new[] { "TextBase", "TextBaseHandwriting" })
 		{
 			GameObject text = new GameObject(name);
-			text.AddComponent<TextMesh>();
+			text.AddComponent<TextMesh>().characterSize = 0.1f;
 			text.AddComponent<MeshRenderer>().enabled = false;
 		}
 		foreach (string name in plain)

@@ -59,6 +59,8 @@ public class Script
 			foreach (Command c in commands.Where(c => c.frame == frame))
 				Report(c, frame);
 		}
+		if (Application.quitRequested)
+			Console.WriteLine("[frame " + frame + "] Application.Quit");
 		return frame;
 	}
 
@@ -116,6 +118,25 @@ public class Script
 			Console.WriteLine("[frame " + frame + "] screen:");
 			foreach (ShownText shown in Shown())
 				Console.WriteLine("  \"" + shown.text.Replace("\n", "\\n") + "\" at " + (int)shown.position.x + "," + (int)shown.position.y);
+		}
+		if (c.name == "items")
+		{
+			Console.WriteLine("[frame " + frame + "] items:");
+			foreach (Item item in Item.allItems)
+				Console.WriteLine("  " + item.name + " at " + item.transform.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + item.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture)
+					+ (item.inInventory() ? " in " + item.flexibleInventory.ei.modelName : ""));
+		}
+		if (c.name == "image")
+		{
+			Console.WriteLine("[frame " + frame + "] image " + c.rest + ":");
+			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(Renderer)).Cast<Renderer>().Where(r => r.enabled && r.gameObject.active
+				&& r.sharedMaterial != null && r.sharedMaterial.mainTexture != null && r.sharedMaterial.mainTexture.name == c.rest).Select(r => r.gameObject))
+			{
+				Camera camera = GameConfig.cameraForLayer(go.layer);
+				Vector3 p = camera == null ? Vector3.zero : camera.WorldToScreenPoint(go.transform.position);
+				if (p.z > 0f && p.x >= 0f && p.y >= 0f && p.x <= Screen.width && p.y <= Screen.height)
+					Console.WriteLine("  at " + (int)p.x + "," + (int)p.y);
+			}
 		}
 	}
 

@@ -180,7 +180,7 @@ namespace UnityEngine {
 		}
 
 		// A unit cube, or for the sphere an octahedron of radius 0.5 (its bounds are the sphere's).
-		static Mesh PrimitiveMesh(PrimitiveType type) {
+		internal static Mesh PrimitiveMesh(PrimitiveType type) {
 			Mesh mesh = new Mesh();
 			mesh.name = type.ToString();
 			if (type == PrimitiveType.Cube) {

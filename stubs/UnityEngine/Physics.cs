@@ -158,6 +158,7 @@ namespace UnityEngine
 				{
 					foreach (Entry other in entries)
 					{
+						if (Mathf.Abs(mine.bounds.center.x - other.bounds.center.x) > mine.bounds.extents.x + other.bounds.extents.x + 0.01f) continue;
 						if (other.body == rb || Ignored(mine.collider, other.collider)) continue;
 						Bounds a = mine.bounds, b = other.bounds;
 						Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max), overlap = hi - lo;

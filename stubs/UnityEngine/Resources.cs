@@ -37,7 +37,9 @@ namespace UnityEngine {
 			}
 		}
 
-		// A prefab is a blank asset object; each non-empty line of its file names a component to add.
+		// A prefab is a blank asset object; each non-empty line of its file names a component to add, as
+		// "Type", "child/Type" (on a child of that name, made if missing; "child/" makes only the child),
+		// "Animation:clip1,clip2" (an Animation holding those clips) or "MeshFilter:Cube" (a primitive's mesh).
 		static Object Read(string file, string ext) {
 			string name = Path.GetFileNameWithoutExtension(file);
 			Object asset;
@@ -45,7 +47,25 @@ namespace UnityEngine {
 				case ".prefab":
 					GameObject go = new GameObject(name, true);
 					foreach (string line in File.ReadAllLines(file)) {
-						if (line.Trim().Length > 0) go.AddComponent(line.Trim());
+						string[] path = line.Trim().Split('/');
+						GameObject owner = go;
+						for (int i = 0; i < path.Length - 1; i++) {
+							Transform child = owner.transform.Find(path[i]);
+							if (child == null) {
+								child = new GameObject(path[i], true).transform;
+								child.parent = owner.transform;
+							}
+							owner = child.gameObject;
+						}
+						string[] type = path[path.Length - 1].Split(':');
+						if (type[0].Length == 0) continue;
+						Component c = owner.AddComponent(type[0]);
+						if (type.Length > 1 && c is MeshFilter)
+							((MeshFilter)c).sharedMesh = GameObject.PrimitiveMesh((PrimitiveType)Enum.Parse(typeof(PrimitiveType), type[1]));
+						else if (type.Length > 1) {
+							foreach (string clip in type[1].Split(','))
+								((Animation)c).AddClip(new AnimationClip(), clip);
+						}
 					}
 					return go;
 				case ".png":

@@ -3,10 +3,11 @@ namespace UnityEngine {
 	public class TextMesh : Component {
 		public string text = "";
 		public int fontSize;
+		public float characterSize = 1f;
 
-		// About 10 font pixels a unit per line; CJK glyphs a full line high wide, others half.
+		// About 10 font pixels a unit per line at characterSize 1; CJK glyphs a full line high wide, others half.
 		internal Bounds LocalBounds() {
-			float line = (fontSize > 0 ? fontSize : 13) * 0.1f;
+			float line = (fontSize > 0 ? fontSize : 13) * 0.1f * characterSize;
 			string[] lines = (text ?? "").Split('\n');
 			float width = 0f;
 			foreach (string l in lines) {

@@ -1,0 +1,46 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class StartRandomIslandTests
+{
+	// Job 7: Start, then the random card's start button. The island is made from a map image (one screen a
+	// path), the crash story puts the player on its start screen (with the raft when the story says so) and
+	// goes into the journal, and the starting equipment comes at Mod tick 20 (frame 222). The code puts it
+	// into the backpack only while the open backpack is under the mouse, so the script holds it there; an
+	// item that does not fit is moved to the player's start by the off-map check.
+	[Fact]
+	public void RandomIslandStartsWithStoryRaftAndEquipment()
+	{
+		string output = new GameRun().Play("30 clicktext OK\n61 clicktext 开始\n100 click 319 188\n205 tap X\n206 mouse 632 394\n"
+			+ "230 tap X\n240 tap L\n270 clicktext Log\n300 screen\n300 items\n", 301);
+		Assert.DoesNotContain("Exception", output);
+		int width = int.Parse(Regex.Match(output, "创建岛屿，使用：(\\d+),1").Groups[1].Value);
+		Assert.True(width >= 3);
+		int lowx = 50 - width / 2, highx = lowx + width;
+		int start = int.Parse(Regex.Match(output, "切换到关卡：random-(\\d{3})-005\\(").Groups[1].Value);
+		Assert.Contains(start, new[] { lowx, lowx + 2, highx - 1, highx - 3 });
+
+		string screen = output.Substring(output.IndexOf("[frame 300] screen:"), output.IndexOf("[frame 300] items:") - output.IndexOf("[frame 300] screen:"));
+		Assert.Contains("\"第一天 ", screen);
+		Assert.Contains("\"你的", screen);
+		bool raft = screen.Contains("有救生筏");
+		Match named = Regex.Match(screen, "(into|on) (\\S+)\\.");
+		if (named.Success && named.Groups[2].Value != "一座岛")
+			Assert.Contains(named.Groups[2].Value, RandomIslandName.islandNames);
+
+		string[] items = output.Substring(output.IndexOf("[frame 300] items:")).Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")).ToArray();
+		float[] player = Position(items.First(l => l.StartsWith("  player ")));
+		Assert.Equal(raft ? 2 : 0, items.Count(l => l.StartsWith("  plank_4 ")));
+		Assert.Equal(raft ? 1 : 0, items.Count(l => l.StartsWith("  anchor_link ")));
+		string[] equipment = items.Where(l => Regex.IsMatch(l, "^  (rifle|ammo|bandages) ")).ToArray();
+		Assert.True(equipment.Length == 0 || equipment.Any(l => l.EndsWith(" in inventory_light")));
+		foreach (string item in equipment.Where(l => !l.EndsWith(" in inventory_light")))
+			Assert.InRange(Position(item)[0], player[0] - 3f, player[0] + 3f);
+	}
+
+	static float[] Position(string line)
+	{
+		return Regex.Match(line, " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+	}
+}
