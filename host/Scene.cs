@@ -35,8 +35,10 @@ public static class Scene
 		player.AddComponent<Rigidbody>();
 		CapsuleCollider capsule = player.AddComponent<CapsuleCollider>();
 		capsule.material = new PhysicMaterial();
-		capsule.height = 2f;
-		capsule.radius = 0.5f;
+		// The height Player.updateCollider keeps while standing, so a resumed standing player fits where it was saved.
+		capsule.height = 1f;
+		// Narrower than the body is tall: the side rays (Player.objectsToSide) reach 0.8 from the centre at scale 2.1.
+		capsule.radius = 0.25f;
 		GameObject man = Child(player, "man");
 		Animation animation = man.AddComponent<Animation>();
 		foreach (string clip in clips)
@@ -45,6 +47,8 @@ public static class Scene
 			Child(man, part).AddComponent<SkinnedMeshRenderer>();
 		foreach (string bone in new[] { "C:Jnt_Spine1", "C:Jnt_Spine2", "C:Jnt_Spine3", "C:Jnt_Neck", "C:Jnt_R_Finger" })
 			Child(man, bone);
+		// The point of the hands that a hanging player holds a rope or ladder by (ItemPropertyHanging.update).
+		Child(man, "climbingnode").transform.localPosition = new Vector3(0f, 0.5f, 0f);
 		foreach (string bone in new[] { "bellybone", "chestbone" })
 			Child(man, bone).AddComponent<MeshRenderer>();
 		foreach (string particles in new[] { "RunParticles", "RunUnderwaterParticles" })
@@ -75,7 +79,8 @@ public static class Scene
 			new GameObject(name).AddComponent<MeshRenderer>();
 		for (int i = 1; i <= 3; i++)
 			Child(new GameObject("OceanClose-water" + i), "oceanclosewater").AddComponent<MeshRenderer>();
-		foreach (string name in new[] { "OceanClose-watersparkle-particles", "BubbleParticles", "GlowWormParticles" })
+		foreach (string name in new[] { "OceanClose-watersparkle-particles", "BubbleParticles", "GlowWormParticles", "StoneImpact", "WoodImpact", "MetalImpact",
+			"FireParticles", "SmokeParticles", "SmoulderingParticles", "ForgeFireParticles", "ForgeSmokeParticles", "ForgeSmoulderingParticles", "FuseLit" })
 			new GameObject(name).AddComponent<ParticleEmitter>();
 		new GameObject("Particles");
 	}

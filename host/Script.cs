@@ -95,11 +95,19 @@ public class Script
 			else
 				Click(shown.position, 0, frame);
 			break;
+		case "mouseitem":
+			Item target = Item.allItems.LastOrDefault(i => i.name.StartsWith(c.args[0]) && !i._shouldRemove);
+			if (target == null)
+				Console.WriteLine("[frame " + frame + "] script: no item \"" + c.args[0] + "\"");
+			else
+				Input.mousePosition = Vector3.Scale(GameConfig.cameraForLayer(target.gameObject.layer).WorldToScreenPoint(target.transform.position), new Vector3(1f, 1f, 0f))
+					+ (c.args.Length > 2 ? new Vector3(Number(c.args[1]), Number(c.args[2]), 0f) : Vector3.zero);
+			break;
 		case "wheel":
 			Input.SetWheel(Number(c.args[0]));
 			break;
 		case "type":
-			Input.typedText += c.rest.Replace("\\n", "\n");
+			Input.typedText += c.rest.Replace("\\n", "\n").Replace("\\b", "\b");
 			break;
 		}
 	}
@@ -124,7 +132,18 @@ public class Script
 			Console.WriteLine("[frame " + frame + "] items:");
 			foreach (Item item in Item.allItems)
 				Console.WriteLine("  " + item.name + " at " + item.transform.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + item.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture)
-					+ (item.inInventory() ? " in " + item.flexibleInventory.ei.modelName : ""));
+					+ " turned " + item.transform.eulerAngles.z.ToString("0", CultureInfo.InvariantCulture) + (item.inInventory() ? " in " + item.flexibleInventory.ei.modelName : ""));
+		}
+		if (c.name == "find")
+		{
+			List<Transform> found = UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.gameObject.active && (t.name == c.rest || t.name == c.rest + "(Clone)")).ToList();
+			Console.WriteLine("[frame " + frame + "] find " + c.rest + ": " + found.Count);
+			foreach (Transform t in found)
+			{
+				Camera camera = GameConfig.cameraForLayer(t.gameObject.layer);
+				Vector3 p = camera == null ? Vector3.zero : camera.WorldToScreenPoint(t.position);
+				Console.WriteLine("  at " + t.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + t.position.y.ToString("0.00", CultureInfo.InvariantCulture) + " screen " + (int)p.x + "," + (int)p.y);
+			}
 		}
 		if (c.name == "image")
 		{
@@ -147,7 +166,7 @@ public class Script
 	}
 
 	// The texts that the game shows: every TextMesh with a text, on an active object whose renderer is
-	// on, seen through the camera of its layer and inside the screen.
+	// on, seen through the camera of its layer and inside the screen; and the GUI text fields of the frame.
 	public static List<ShownText> Shown()
 	{
 		List<ShownText> shown = new List<ShownText>();
@@ -162,6 +181,12 @@ public class Script
 			Vector3 p = camera.WorldToScreenPoint(go.transform.position);
 			if (p.z > 0f && p.x >= 0f && p.y >= 0f && p.x <= Screen.width && p.y <= Screen.height)
 				shown.Add(new ShownText { text = mesh.text, position = new Vector3(p.x, p.y, 0f) });
+		}
+		foreach (KeyValuePair<Rect, string> field in GUI.fieldsFrame == Time.frameCount ? GUI.fields : new List<KeyValuePair<Rect, string>>())
+		{
+			Vector3 p = new Vector3(field.Key.x + field.Key.width / 2f, Screen.height - field.Key.y - field.Key.height / 2f, 0f);
+			if (p.x >= 0f && p.y >= 0f && p.x <= Screen.width && p.y <= Screen.height)
+				shown.Add(new ShownText { text = field.Value, position = p });
 		}
 		return shown;
 	}

@@ -442,6 +442,7 @@ public class Player : MonoBehaviour
 
         changeState(stateNormal);
         playerMovement = new PlayerMovement();
+        playerMovement.player = this;
         propertyHanging = null;
     }
 

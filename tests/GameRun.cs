@@ -9,6 +9,8 @@ public class GameRun
 	public static readonly string root = FindRoot();
 	public readonly string dataHome = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	public string output;
+	// The same seed every run, so that a test sees the same island, weather and item places each time.
+	public int seed = 1;
 
 	public string saveFolder { get { return Path.Combine(dataHome, "深海之下测试版4"); } }
 
@@ -20,6 +22,7 @@ public class GameRun
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 		start.ArgumentList.Add(file);
 		start.ArgumentList.Add(frames.ToString());
+		start.ArgumentList.Add(seed.ToString());
 		start.Environment["XDG_DATA_HOME"] = dataHome;
 		start.Environment["http_proxy"] = proxy ?? "http://127.0.0.1:9";
 		using (Process process = Process.Start(start))

@@ -171,11 +171,20 @@ namespace UnityEngine
 						Vector3 normal = Set(Vector3.zero, axis, side);
 						if (overlap.x > 0f && overlap.y > 0f && overlap.z > 0f && free[axis])
 						{
+							// A loose body met is pushed aside too, by the mass share, and both keep their common speed along the normal.
+							Rigidbody body = other.body != null && !other.body.isKinematic && (other.body.constraints & Freeze(axis)) == 0 ? other.body : null;
+							float share = body == null ? 1f : body.mass / (rb.mass + body.mass);
 							Vector3 push = normal * Get(overlap, axis);
-							rb.transform.position += push;
-							foreach (Entry e in own) e.bounds.center += push;
-							float into = Vector3.Dot(v, normal);
-							if (into < 0f) v -= normal * into;
+							rb.transform.position += push * share;
+							foreach (Entry e in own) e.bounds.center += push * share;
+							float into = Vector3.Dot(v, normal), theirs = body == null ? 0f : Vector3.Dot(body.velocity, normal);
+							if (body != null)
+							{
+								body.transform.position -= push * (1f - share);
+								foreach (Entry e in entries) if (e.body == body) e.bounds.center -= push * (1f - share);
+								if (into < theirs) body.velocity += normal * ((into - theirs) * (1f - share));
+							}
+							if (into < theirs) v -= normal * ((into - theirs) * share);
 						}
 						long key = Key(mine.collider, other.collider);
 						if (!now.ContainsKey(key))
@@ -212,6 +221,8 @@ namespace UnityEngine
 			ContactPoint[] points = { new ContactPoint { point = point, normal = normal } };
 			PlayerLoop.SendMessage(target, message, new Collision { collider = other, contacts = points });
 		}
+
+		static RigidbodyConstraints Freeze(int axis) => axis == 0 ? RigidbodyConstraints.FreezePositionX : axis == 1 ? RigidbodyConstraints.FreezePositionY : RigidbodyConstraints.FreezePositionZ;
 
 		static float Get(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 
