@@ -42,9 +42,9 @@ public class ItemPropertiesGenerator
 		foreach (string name in stickTypes)
 		{
 			ItemProperties itemProperties = this.create(name);
-			// Sharpness is added when the display name contains "sharp" or the id contains
-			// "short_sharp"; if both match, two Sharp properties are added.
-			if (displayName.ToLower().Contains("sharp"))
+			// Sharpness is added when the id contains "sharp" (the display names are translated)
+			// and again when it contains "short_sharp", so that one gets two Sharp properties.
+			if (name.Contains("sharp"))
 			{
 				itemProperties.addProperty(new ItemPropertySharp());
 			}

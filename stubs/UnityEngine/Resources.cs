@@ -39,7 +39,8 @@ namespace UnityEngine {
 
 		// A prefab is a blank asset object; each non-empty line of its file names a component to add, as
 		// "Type", "child/Type" (on a child of that name, made if missing; "child/" makes only the child),
-		// "Animation:clip1,clip2" (an Animation holding those clips) or "MeshFilter:Cube" (a primitive's mesh).
+		// "Animation:clip1,clip2" (an Animation holding those clips), "MeshFilter:Cube" (a primitive's mesh) or
+		// "Transform:x,y,z" (the local position).
 		static Object Read(string file, string ext) {
 			string name = Path.GetFileNameWithoutExtension(file);
 			Object asset;
@@ -59,6 +60,11 @@ namespace UnityEngine {
 						}
 						string[] type = path[path.Length - 1].Split(':');
 						if (type[0].Length == 0) continue;
+						if (type[0] == "Transform") {
+							string[] v = type[1].Split(',');
+							owner.transform.localPosition = new Vector3(float.Parse(v[0]), float.Parse(v[1]), float.Parse(v[2]));
+							continue;
+						}
 						Component c = owner.AddComponent(type[0]);
 						if (type.Length > 1 && c is MeshFilter)
 							((MeshFilter)c).sharedMesh = GameObject.PrimitiveMesh((PrimitiveType)Enum.Parse(typeof(PrimitiveType), type[1]));

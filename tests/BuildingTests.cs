@@ -1,0 +1,82 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Jobs 19 and 14 on the free build level, with items spawned from the developer console at the mouse.
+public class BuildingTests
+{
+	static string Spawn(int frame, int x, int y, string name)
+	{
+		return frame + " mouse " + x + " " + y + "\n" + (frame + 1) + " type " + string.Concat(Enumerable.Repeat("\\b", 20)) + name + "\\n\n";
+	}
+
+	// Job 19: a right click turns the construction bench on (its layer panel opens); in its zone the bed
+	// dragged against the floor locks, and a plank dragged onto the locked bed's corner locks to it in
+	// the air. Turned off, the bench leaves both locked: the plank stays up and the bed takes no
+	// tooltip. Job 14: the mouse held on the locked bed, with the player standing, is sleep: level time
+	// runs 25 times as fast (a day is 20000 frames awake, from 0.2 at a new game), seen in the time F8 saves.
+	[Fact]
+	public void BenchLocksPiecesAndTheLockedBedSleeps()
+	{
+		GameRun game = new GameRun();
+		string output = game.Play("5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n204 tap Y\n"
+			+ Spawn(300, 450, 160, "constructionbench2") + Spawn(303, 300, 400, "bed") + Spawn(306, 200, 400, "plank_4")
+			+ "380 mouseitem constructionbench2\n381 button 1 down\n383 button 1 up\n390 mouseitem bed\n392 button 0 down\n400 mouseitem bed 0 -4\n415 button 0 up\n"
+			+ "430 mouseitem plank_4\n432 button 0 down\n440 mouseitem bed 20 20\n450 mouseitem bed 40 35\n460 button 0 up\n470 items\n471 screen\n"
+			+ "480 mouseitem constructionbench2\n481 button 1 down\n483 button 1 up\n490 screen\n500 mouseitem bed\n501 button 0 down\n505 screen\n650 button 0 up\n660 tap F8\n661 items\n", 662);
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("\"Front ", Section(output, "[frame 471] screen:"));
+		string off = Section(output, "[frame 490] screen:");
+		Assert.Contains("\"右击激活！ ", off);
+		Assert.DoesNotContain("\"Front ", off);
+		Assert.DoesNotContain("床 ", Section(output, "[frame 505] screen:"));
+		float[] plank = Position(Section(output, "[frame 470] items:"), "plank_4");
+		Assert.True(plank[1] > Position(Section(output, "[frame 470] items:"), "bed")[1] + 0.5f);
+		Assert.Equal(plank, Position(Section(output, "[frame 661] items:"), "plank_4"));
+		float time = float.Parse(Regex.Match(File.ReadAllText(Path.Combine(game.saveFolder, "housing", "player.txt")), "\"time\":([\\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+		Assert.True(time - 0.2f > 3 * 661 / 20000f);
+	}
+
+	// Job 19: five sharpened sticks dragged into a workbench offer the spike trap, whose sticks fill the
+	// trap's five slots and give it their stacked damage (logged as low,high); dragged out onto the
+	// floor, it wounds the boar that falls on it, and the wound's damage is shown above the boar.
+	[Fact]
+	public void SpikeTrapFromTheWorkbenchWoundsABoarFallingOnIt()
+	{
+		string script = "5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n204 tap Y\n"
+			+ Spawn(320, 800, 170, "workbench1") + "360 click 800 250\n";
+		int[][] slots = { new[] { 720, 450 }, new[] { 800, 450 }, new[] { 760, 490 }, new[] { 760, 520 }, new[] { 840, 520 } };
+		for (int i = 0; i < 5; i++)
+			script += Spawn(300 + i * 3, 300 + i * 60, 160, "stick_short_sharp") + Drag(380 + i * 40, 300 + i * 60, 137, slots[i][0], slots[i][1]);
+		string output = new GameRun().Play(script + "590 mouse 1000 650\n600 clicktext 尖刺陷阱\n610 mouseitem spikes\n612 button 0 down\n620 mouse 700 350\n"
+			+ "630 mouse 550 200\n640 mouse 450 150\n660 button 0 up\n670 mouseitem spikes 0 80\n671 type " + string.Concat(Enumerable.Repeat("\\b", 20)) + "boar\\n\n710 screen\n", 711);
+		Assert.DoesNotContain("Exception", output);
+		Match range = Regex.Match(output, "\\[frame \\d+\\] (\\d+),(\\d+)\n");
+		Assert.True(range.Success);
+		Match wound = Regex.Match(Section(output, "[frame 710] screen:"), "\"(\\d+) \" at");
+		Assert.True(wound.Success);
+		Assert.InRange(int.Parse(wound.Groups[1].Value), int.Parse(range.Groups[1].Value), int.Parse(range.Groups[2].Value));
+	}
+
+	// A drag with the left button from a point to another in four steps.
+	static string Drag(int frame, int x0, int y0, int x1, int y1)
+	{
+		string s = frame + " mouse " + x0 + " " + y0 + "\n" + (frame + 2) + " button 0 down\n";
+		for (int i = 1; i <= 4; i++)
+			s += (frame + 2 + i * 6) + " mouse " + (x0 + (x1 - x0) * i / 4) + " " + (y0 + (y1 - y0) * i / 4) + "\n";
+		return s + (frame + 36) + " button 0 up\n";
+	}
+
+	static string Section(string output, string header)
+	{
+		string s = output.Substring(output.IndexOf(header) + header.Length);
+		return s.Substring(0, s.IndexOf("\n[frame ") < 0 ? s.Length : s.IndexOf("\n[frame "));
+	}
+
+	static float[] Position(string items, string name)
+	{
+		return Regex.Match(items, "\n  " + name + " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
+	}
+}

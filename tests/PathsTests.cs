@@ -1,0 +1,61 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class PathsTests
+{
+	// Jobs 10 and 24: seed 1 gives the island of map01 (four paths, one a branch off the middle of another),
+	// starting on random-051-005. A walks the player off the left edge into random-049-005, whose fork
+	// opens the map with its paths and the tooltip; W there takes the branch, random-050-005.
+	[Fact]
+	public void RandomIslandWalkOffAndForkTakeTheBranch()
+	{
+		GameRun game = new GameRun();
+		string output = game.Play("30 clicktext OK\n61 clicktext 开始\n100 click 319 188\n230 key A down\n500 image path\n534 key A up\n"
+			+ "545 screen\n545 image path\n546 tap W\n600 items\n", 601);
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("[frame 202] 切换到关卡：random-051-005(", output);
+		string walked = output.Substring(output.IndexOf("切换到关卡：random-049-005("));
+		Assert.Contains("保存中：" + Path.Combine(game.saveFolder, "random_new", "random-051-005.txt"), walked);
+		Assert.Matches("\\[frame 500\\] image path:\n\\[", walked);
+		Assert.Contains("空音频片段：mapopen_**", walked.Substring(walked.IndexOf("[frame 500]"), walked.IndexOf("[frame 545]") - walked.IndexOf("[frame 500]")));
+		Assert.Matches("\\[frame 545\\] image path:\n  at ", walked);
+		Assert.Contains("\"地图叉 \"", walked);
+		string branch = walked.Substring(walked.IndexOf("[frame 545] image path"));
+		Assert.Contains("切换到关卡：random-050-005(", branch);
+		Assert.InRange(Player(output, 600)[0], 5f, 12f);
+	}
+
+	// Job 11: on the free build level, with the construction bench switched on (right click), a ladder from
+	// the console is dragged, turned upright with the wheel and set on the floor, where it locks; W beside it
+	// climbs it, and the player stays up on it after W is let go.
+	[Fact]
+	public void UprightLadderIsClimbedWithW()
+	{
+		GameRun game = new GameRun();
+		string output = game.Play("5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n"
+			+ "204 tap Y\n210 key D down\n380 key D up\n382 mouseitem constructionbench2\n386 button 1 down\n388 button 1 up\n392 screen\n395 mouseitem player 0 60\n"
+			+ "396 type " + string.Concat(Enumerable.Repeat("\\b", 20)) + "ladder_6\\n\n430 mouseitem ladder_6\n432 button 0 down\n450 wheel 4.5\n"
+			+ "455 mouseitem player 0 -30\n470 button 0 up\n480 items\n490 key W down\n560 key W up\n600 items\n601 tap F8\n", 603);
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("\"右击取消激活！ \"", output);
+		Assert.EndsWith(" turned 90", Line(output, 480, "ladder_6"));
+		float[] before = Player(output, 480), after = Player(output, 600);
+		Assert.InRange(after[0], before[0] - 0.5f, before[0] + 0.5f);
+		Assert.True(after[1] > before[1] + 1f);
+		string level = File.ReadAllText(Path.Combine(game.saveFolder, "housing", "housing-050-005.txt"));
+		Assert.Matches("ladder_6(?:(?!ItemDefinition).)*?ItemPropertyConstruction.{0,200}attached\\\\u0022:true", level);
+	}
+
+	static string Line(string output, int frame, string name)
+	{
+		return output.Substring(output.IndexOf("[frame " + frame + "] items:")).Split('\n').First(l => l.StartsWith("  " + name + " "));
+	}
+
+	static float[] Player(string output, int frame)
+	{
+		return Regex.Match(Line(output, frame, "player"), " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
+	}
+}
