@@ -22,6 +22,8 @@ public class ItemPropertyWetness : ItemProperty
     {
         if (!canMakeWet())
             return;
+        // Each drop wets by 0.1, as it fills a container by 0.1; update dries and clamps it.
+        wetness += 0.1f;
     }
 
     public void reset()
