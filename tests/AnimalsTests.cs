@@ -5,6 +5,7 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
+using static GameRun;
 
 // Jobs 20, 12 and 13: animals, fishing, breath under water and rain water. Items come from the developer
 // console (Shift+F9, then a name and Enter spawns it at the mouse).
@@ -62,7 +63,7 @@ public class AnimalsTests
 		foreach (int frame in new[] { 430, 600 })
 		{
 			float[] stick = Position(output, frame, "stick_short_sharp");
-			Assert.Contains(Items(output, frame), l => l.StartsWith("  fish-") && Position(l).SequenceEqual(stick));
+			Assert.Contains(Items(output, frame), l => l.StartsWith("  fish-") && GameRun.Position(l).SequenceEqual(stick));
 		}
 		Assert.Contains("\"氧气 ", Screen(output, 600));
 		Assert.InRange(PlayerProperty(fishing, "islanda", "ItemPropertyBreathing", "breath"), 0.5f, 0.99f);
@@ -75,25 +76,10 @@ public class AnimalsTests
 		Assert.InRange(PlayerProperty(rain, "housing", "ItemPropertyThirst", "thirst"), -20000f, -19000f);
 	}
 
-	static string Screen(string output, int frame)
-	{
-		string from = output.Substring(output.IndexOf("[frame " + frame + "] screen:"));
-		return string.Join("\n", from.Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")));
-	}
-
-	static string[] Items(string output, int frame)
-	{
-		return output.Substring(output.IndexOf("[frame " + frame + "] items:")).Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")).ToArray();
-	}
 
 	static float[] Position(string output, int frame, string name)
 	{
-		return Position(Items(output, frame).Last(l => l.StartsWith("  " + name + " ")));
-	}
-
-	static float[] Position(string line)
-	{
-		return Regex.Match(line, " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
+		return GameRun.Position(Items(output, frame).Last(l => l.StartsWith("  " + name + " ")));
 	}
 
 	static float PlayerProperty(GameRun game, string set, string type, string field)

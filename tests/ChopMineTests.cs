@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using static GameRun;
 
 public class ChopMineTests
 {
@@ -36,10 +37,6 @@ public class ChopMineTests
 	}
 
 	// The lines that the script's "items" (or "screen") printed at a frame.
-	static string[] Items(string output, int frame, string listing = "items")
-	{
-		return output.Substring(output.IndexOf("[frame " + frame + "] " + listing + ":")).Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")).ToArray();
-	}
 
 	// Jobs 15 and 18: the pick and the axe left of the player, a tree (its two trunk pieces) right
 	// of him and a boulder at his left. With the backpack open (X) the pick goes to quick slot 1 and

@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 // Runs the start (host/) as the player runs it: a script of input, a number of frames, the repository
 // root as working directory, and a save folder of the test's own.
@@ -36,6 +39,23 @@ public class GameRun
 		}
 		File.Delete(file);
 		return output;
+	}
+
+	// The lines of the listing (items, screen, ...) that the script printed after a frame.
+	public static string[] Items(string output, int frame, string listing = "items")
+	{
+		return output.Substring(output.IndexOf("[frame " + frame + "] " + listing + ":")).Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")).ToArray();
+	}
+
+	public static string Screen(string output, int frame)
+	{
+		return string.Join("\n", Items(output, frame, "screen"));
+	}
+
+	// The x and y after " at " in a listing's line.
+	public static float[] Position(string line)
+	{
+		return Regex.Match(line, " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
 	}
 
 	static string FindRoot()

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class ItemCraftingTests
 {
@@ -26,11 +27,6 @@ public class ItemCraftingTests
 		for (int i = 1; i <= 4; i++)
 			s += (frame + 2 + i * 10) + " mouse " + (x0 + (x1 - x0) * i / 4) + " " + (y0 + (y1 - y0) * i / 4) + "\n";
 		return s + release + " button 0 up\n";
-	}
-
-	static string[] Items(string output, int frame)
-	{
-		return output.Substring(output.IndexOf("[frame " + frame + "] items:")).Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")).ToArray();
 	}
 
 	// Jobs 15 and 16: the axe is dragged from the floor into the open backpack (X), turned 20 degrees
@@ -78,11 +74,6 @@ public class ItemCraftingTests
 		string[] after = Items(output, 700);
 		Assert.Single(after, l => l.StartsWith("  bullet "));
 		Assert.Single(after, l => l.StartsWith("  stick_short") && !l.Contains(" in ") && Position(l)[0] > Position(after[0])[0] + 5f);
-	}
-
-	static float[] Position(string line)
-	{
-		return Regex.Match(line, " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
 	}
 
 	// Job 17: a short stick dragged onto the open toolbelt (H) offers its recipe's button; a click on

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Xunit;
+using static GameRun;
 
 public class PlayerNeedsTests
 {
@@ -90,12 +91,6 @@ public class PlayerNeedsTests
 		Assert.DoesNotContain("Exception", output);
 		Assert.Equal(2, output.Split("开始新游戏：islanda").Length - 1);
 		Assert.DoesNotContain("\"ItemPropertyDamage\"", File.ReadAllText(Path.Combine(game.saveFolder, "islanda", "player.txt")));
-	}
-
-	static string Screen(string output, int frame)
-	{
-		string from = output.Substring(output.IndexOf("[frame " + frame + "] screen:"));
-		return string.Join("\n", from.Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")));
 	}
 
 	// A field of the player's property of that type in the saved player.txt.

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 public class SaveResumeTests
 {
@@ -74,13 +75,4 @@ public class SaveResumeTests
 		Assert.Equal(before.GetProperty("weather").GetString(), after.GetProperty("weather").GetString());
 	}
 
-	static string[] Items(string output, int frame)
-	{
-		return output.Substring(output.IndexOf("[frame " + frame + "] items:")).Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")).ToArray();
-	}
-
-	static float[] Position(string line)
-	{
-		return Regex.Match(line, " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
-	}
 }

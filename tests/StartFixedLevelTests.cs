@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 public class StartFixedLevelTests
 {
@@ -40,13 +41,4 @@ public class StartFixedLevelTests
 			Assert.InRange(Position(piece)[0], player[0] - 4f, player[0] + 4f);
 	}
 
-	static string[] Items(string output, int frame)
-	{
-		return output.Substring(output.IndexOf("[frame " + frame + "] items:")).Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")).ToArray();
-	}
-
-	static float[] Position(string line)
-	{
-		return Regex.Match(line, " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
-	}
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 public class StartRandomIslandTests
 {
@@ -39,8 +40,4 @@ public class StartRandomIslandTests
 			Assert.InRange(Position(item)[0], player[0] - 3f, player[0] + 3f);
 	}
 
-	static float[] Position(string line)
-	{
-		return Regex.Match(line, " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-	}
 }

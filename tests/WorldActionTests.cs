@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Jobs 18-20 on the free build level: items come from the developer console (Shift+F9, then a name and
 // Enter spawns it at the mouse), and the mouse is put on them where they are on screen.
@@ -74,13 +75,4 @@ public class WorldActionTests
 			Assert.Single(items, l => l.StartsWith("  " + part + " "));
 	}
 
-	static string[] Items(string output, int frame)
-	{
-		return output.Substring(output.IndexOf("[frame " + frame + "] items:")).Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")).ToArray();
-	}
-
-	static float[] Position(string line)
-	{
-		return Regex.Match(line, " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
-	}
 }
