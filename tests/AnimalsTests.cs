@@ -12,12 +12,6 @@ using static GameRun;
 public class AnimalsTests
 {
 	const string oldLevels = "30 clicktext OK\n61 clicktext 开始\n100 click 1119 175\n300 key LeftShift down\n301 tap F9\n303 key LeftShift up\n";
-	static readonly string Erase = string.Concat(Enumerable.Repeat("\\b", 30));
-
-	static string Spawn(int frame, string place, string item)
-	{
-		return frame + " mouseitem " + place + "\n" + (frame + 1) + " type " + Erase + item + "\\n\n";
-	}
 
 	// Job 20 on the old levels: a boar beside the player growls, then charges, and its hit wounds the
 	// player (bleeding, bruise, fear of animals); a chicken that sees the player is surprised, then runs
@@ -26,7 +20,7 @@ public class AnimalsTests
 	public void BoarHurtsThePlayerAndTheChickenFlees()
 	{
 		GameRun game = new GameRun();
-		string output = game.Play(oldLevels + Spawn(306, "player -100 0", "chicken") + Spawn(310, "player 150 0", "boar")
+		string output = game.Play(oldLevels + SpawnAt(306, "player -100 0", "chicken") + SpawnAt(310, "player 150 0", "boar")
 			+ "400 screen\n600 screen\n600 items\n610 tap F8\n", 612);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("boar_attack_**", output);
@@ -50,7 +44,7 @@ public class AnimalsTests
 	public async Task FishIsSpearedBreathFallsUnderWaterAndRainWaterIsDrunk()
 	{
 		GameRun fishing = new GameRun(), rain = new GameRun();
-		Task<string> wet = Task.Run(() => fishing.Play(oldLevels + "304 tap Y\n" + Spawn(306, "player -60 40", "stick_short_sharp")
+		Task<string> wet = Task.Run(() => fishing.Play(oldLevels + "304 tap Y\n" + SpawnAt(306, "player -60 40", "stick_short_sharp")
 			+ "331 mouseitem stick_short_sharp\n333 button 0 down\n340 tap X\n343 mouse 600 350\n353 mouse 640 400\n360 button 0 up\n365 click 640 400\n372 tap X\n"
 			+ "380 key A down\n385 key A up\n396 mouseitem player -231 -70\n397 button 0 down\n398 tap W\n399 button 0 up\n404 type " + Erase + "fish-1\\n\n"
 			+ "430 items\n440 key A down\n500 key A up\n510 key S down\n600 screen\n600 items\n601 key S up\n602 tap F8\n", 603));
@@ -75,7 +69,6 @@ public class AnimalsTests
 		Assert.Contains("player_drink_**", output.Substring(output.IndexOf("[frame 710] screen:")));
 		Assert.InRange(PlayerProperty(rain, "housing", "ItemPropertyThirst", "thirst"), -20000f, -19000f);
 	}
-
 
 	static float[] Position(string output, int frame, string name)
 	{

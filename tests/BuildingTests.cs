@@ -3,14 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Jobs 19 and 14 on the free build level, with items spawned from the developer console at the mouse.
 public class BuildingTests
 {
-	static string Spawn(int frame, int x, int y, string name)
-	{
-		return frame + " mouse " + x + " " + y + "\n" + (frame + 1) + " type " + string.Concat(Enumerable.Repeat("\\b", 20)) + name + "\\n\n";
-	}
 
 	// Job 19: a right click turns the construction bench on (its layer panel opens); in its zone the bed
 	// dragged against the floor locks, and a plank dragged onto the locked bed's corner locks to it in

@@ -4,7 +4,6 @@ using static GameRun;
 
 public class ChopMineTests
 {
-	static readonly string Erase = string.Concat(Enumerable.Repeat("\\b", 18));
 
 	// The free build level, developer keys and clear weather, then items typed into the console at
 	// the mouse ("x y name"), each falling onto the floor.

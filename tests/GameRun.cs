@@ -41,6 +41,20 @@ public class GameRun
 		return output;
 	}
 
+	// Typed into the developer console's field: clears what it holds, then the name and Enter.
+	public static readonly string Erase = string.Concat(Enumerable.Repeat("\\b", 30));
+
+	// An item made by the console at a screen point, or at an item's place on screen.
+	public static string Spawn(int frame, int x, int y, string item)
+	{
+		return frame + " mouse " + x + " " + y + "\n" + (frame + 1) + " type " + Erase + item + "\\n\n";
+	}
+
+	public static string SpawnAt(int frame, string place, string item)
+	{
+		return frame + " mouseitem " + place + "\n" + (frame + 1) + " type " + Erase + item + "\\n\n";
+	}
+
 	// The lines of the listing (items, screen, ...) that the script printed after a frame.
 	public static string[] Items(string output, int frame, string listing = "items")
 	{

@@ -18,8 +18,6 @@ public class ItemCraftingTests
 			+ "310 mouse 450 160\n312 type " + Erase + item + "\\n\n";
 	}
 
-	static readonly string Erase = string.Concat(Enumerable.Repeat("\\b", 18));
-
 	// A drag with the left button from one screen point to another, released at the frame given.
 	static string Drag(int frame, int x0, int y0, int x1, int y1, int release)
 	{

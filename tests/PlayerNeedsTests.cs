@@ -10,10 +10,6 @@ public class PlayerNeedsTests
 	const string start = "30 clicktext OK\n61 clicktext 开始\n100 click 1119 175\n290 screen\n300 key LeftShift down\n301 tap F9\n303 key LeftShift up\n";
 
 	// Typed into the developer console's field (always drawn once the keys are on): an item made at the mouse.
-	static string Spawn(int frame, int x, int y, string item)
-	{
-		return frame + " mouse " + x + " " + y + "\n" + (frame + 1) + " type " + string.Concat(Enumerable.Repeat("\\b", 30)) + item + "\\n\n";
-	}
 
 	// Job 12: the intro leaves the player thirsty (thirst 80% of 20000, icon past half), hunger's icon
 	// shows once it is past a quarter, thirst goes on rising by one a tick, breath stays full above the

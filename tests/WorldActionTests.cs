@@ -10,19 +10,14 @@ public class WorldActionTests
 {
 	const string start = "5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n";
 
-	static string Spawn(int frame, string name, string place)
-	{
-		return frame + " mouseitem " + place + "\n" + (frame + 1) + " type " + string.Concat(Enumerable.Repeat("\\b", 20)) + name + "\\n\n";
-	}
-
 	// Job 18: the flint in use mode (right click) offers to light the smoke bomb's fuse, which burns down
 	// and sets it off. A seed dropped on farming dirt becomes its plant; with fast time (T) the plant grows
 	// its fruit on a slot, and a right click on the plant picks the fruit up.
 	[Fact]
 	public void FlintLightsAFuseAndASeedGrowsAPlantWhoseFruitIsPicked()
 	{
-		string output = new GameRun().Play(start + Spawn(380, "farming_dirt", "player 300 60") + Spawn(383, "seed_tomato", "player 300 100")
-			+ Spawn(386, "smoke_bomb", "player 150 0") + Spawn(389, "flint", "player -100 0")
+		string output = new GameRun().Play(start + SpawnAt(380, "player 300 60", "farming_dirt") + SpawnAt(383, "player 300 100", "seed_tomato")
+			+ SpawnAt(386, "player 150 0", "smoke_bomb") + SpawnAt(389, "player -100 0", "flint")
 			+ "420 mouseitem flint\n421 button 1 down\n423 button 1 up\n430 mouseitem smoke_bomb\n440 screen\n441 clicktext 灯用保险丝\n460 screen\n470 items\n471 button 1 down\n473 button 1 up\n"
 			+ "480 key T down\n1380 key T up\n1381 items\n1382 mouseitem tomatobush\n1383 button 1 down\n1385 button 1 up\n1410 items\n", 1411);
 		Assert.DoesNotContain("Exception", output);
@@ -44,7 +39,7 @@ public class WorldActionTests
 	[Fact]
 	public void MineKillsABoarAndARocketFliesUp()
 	{
-		string output = new GameRun().Play(start + Spawn(380, "rocket", "player -100 0") + Spawn(383, "boar", "player 250 0") + Spawn(400, "mine", "boar 0 30")
+		string output = new GameRun().Play(start + SpawnAt(380, "player -100 0", "rocket") + SpawnAt(383, "player 250 0", "boar") + SpawnAt(400, "boar 0 30", "mine")
 			+ "420 items\n421 mouseitem mine\n422 button 1 down\n424 button 1 up\n440 items\n441 mouseitem rocket\n442 button 1 down\n444 button 1 up\n490 items\n", 491);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Single(Items(output, 420), l => l.StartsWith("  mine "));
@@ -60,8 +55,8 @@ public class WorldActionTests
 	[Fact]
 	public void FishSwimAndAKilledBoarIsButcheredWithTheSword()
 	{
-		string output = new GameRun().Play(start + "379 items\n" + Spawn(380, "boar", "player 220 0") + Spawn(383, "sword", "player -120 0")
-			+ Spawn(400, "boar", "boar 0 150") + "440 items\n500 mouseitem sword\n501 button 1 down\n503 button 1 up\n510 mouseitem boar 30 0\n520 screen\n530 clicktext Butcher\n550 items\n", 551);
+		string output = new GameRun().Play(start + "379 items\n" + SpawnAt(380, "player 220 0", "boar") + SpawnAt(383, "player -120 0", "sword")
+			+ SpawnAt(400, "boar 0 150", "boar") + "440 items\n500 mouseitem sword\n501 button 1 down\n503 button 1 up\n510 mouseitem boar 30 0\n520 screen\n530 clicktext Butcher\n550 items\n", 551);
 		Assert.DoesNotContain("Exception", output);
 		string[] fishBefore = Items(output, 379).Where(l => l.StartsWith("  fish-")).ToArray();
 		string[] fishAfter = Items(output, 440).Where(l => l.StartsWith("  fish-")).ToArray();
