@@ -37,7 +37,7 @@ public class ItemPropertySwingable : ItemProperty {
 	{
 		// "pick" in a tree or plank name blocks every tool.
 		if (i.definition.name.Contains("树") || i.definition.name.Contains("plank")) {
-			if (this.item.definition.name.Contains("斧子") == false) {
+			if (this.item.definition.name.Contains("斧子") == false && this.item.definition.name.Contains("axe") == false) {
 				return false;
 			}
 			// An axe on a tree or plank with "pick" in its name is still refused.

@@ -388,6 +388,7 @@ public class Level
 		}
 		this.intTicks++;
 		this.currentUpdatingSpeed = speed;
+		int lastDay = (int)(Level.totalTicks - 0.15f) + 1;
 		// One full day is 20000 speed units; ticks wraps in 0..1 as time of day while totalTicks
 		// keeps counting.
 		Level.ticks += speed / 20000f;
@@ -400,7 +401,10 @@ public class Level
 		int day = (int)(Level.totalTicks - 0.15f) + 1;
 		if (day >= 2)
 		{
-			JournalTabLog.newPage();
+			if (day != lastDay)
+			{
+				JournalTabLog.newPage();
+			}
 			JournalTabLog.log("天" + day, false);
 		}
 		if (Level.ticks > 0.7f)

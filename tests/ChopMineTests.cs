@@ -58,6 +58,17 @@ public class ChopMineTests
 		Assert.Equal(12, after.Count(l => l.StartsWith("  smallrock") || l.StartsWith("  mineralrock")));
 	}
 
+	// Job 16: the crude axe, which the toolbelt crafts, is an axe too: from quick slot 1 its swings
+	// at the lower trunk piece chop the tree in two.
+	[Fact]
+	public void CrudeAxeChopsTheTree()
+	{
+		string output = new GameRun().Play(Start("360 160 crude_axe", "760 170 树") + "390 tap X\n" + Drag(400, 360, 558, 240)
+			+ "472 tap X\n480 tap Alpha1\n" + Clicks(490, 8, "760 135") + "680 items\n", 681);
+		Assert.DoesNotContain("Exception", output);
+		Assert.Equal(2, Items(output, 680).Count(l => l.StartsWith("  树 ")));
+	}
+
 	// Job 18: meat lies on the floor beside a fireplace, raw. A click opens the fireplace, and a tree
 	// dragged into it lights it; the fire's heat cooks the meat within a few seconds.
 	[Fact]

@@ -10,13 +10,14 @@ public class WorldPanelsTests
 
 	// Job 21: in free build with the developer keys, a storm is logged and its drops fall from the
 	// RainDrop object; the camera follows the player; with time fast-forwarded (T) the tide moves the
-	// water and the day count, saved with F8, rises to day 2.
+	// water and the day count, saved with F8, rises to day 2, which starts one new journal page.
 	[Fact]
 	public void StormDropsTideAndTheDayCountRise()
 	{
 		GameRun game = new GameRun();
 		string output = game.Play(freeBuild + "205 key LeftShift down\n206 tap F9\n208 key LeftShift up\n210 find water\n212 tap I\n214 screen\n"
-			+ "260 find RainDrop\n260 find Main Camera\n260 items\n262 key T down\n1042 key T up\n1045 find water\n1046 tap F8\n", 1050);
+			+ "260 find RainDrop\n260 find Main Camera\n260 items\n262 key T down\n1042 key T up\n1045 find water\n1046 tap F8\n"
+			+ "1950 tap L\n1970 clicktext Log\n1990 screen\n", 1991);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("\"暴风雨要来了 ", Section(output, "[frame 214] screen:"));
 		Assert.True(int.Parse(Regex.Match(output, "find RainDrop: (\\d+)").Groups[1].Value) > 1);
@@ -27,6 +28,8 @@ public class WorldPanelsTests
 			Numbers(Section(output, "[frame 1045] find water:"), "  at -?[\\d.]+,(-?[\\d.]+)")[0]);
 		float time = Numbers(File.ReadAllText(Path.Combine(game.saveFolder, "housing", "player.txt")), "\"time\":([\\d.]+)")[0];
 		Assert.Equal(2, (int)(time - 0.15f) + 1);
+		// Day 2 starts one page, the second, which the log's "天2" heads once the log may write again.
+		Assert.True(Numbers(Section(output, "[frame 1990] screen:"), "\"\\s*天2 \" at (\\d+)").Max() > 640);
 	}
 
 	// Job 22: the Inventory (X), Toolbelt (H) and Journal (L) inputs open and close their panels (a
