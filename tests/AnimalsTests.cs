@@ -39,18 +39,19 @@ public class AnimalsTests
 	// Job 20: a sharpened stick is put in the backpack and selected; from a jump at the pool's edge it is
 	// thrown at a fish just spawned in the pool, which it spears (the fish goes where the stick goes).
 	// Job 12: the player then wades in and dives, breath falls and its icon shows. Job 13 on the free
-	// build level: rain (O) fills a bucket standing on the floor with fresh water, drunk with "Drink".
+	// build level: rain (O) fills a bucket standing on the floor with fresh water (seed 18's rain fills it
+	// by frame 800), drunk with "Drink".
 	[Fact]
 	public async Task FishIsSpearedBreathFallsUnderWaterAndRainWaterIsDrunk()
 	{
-		GameRun fishing = new GameRun(), rain = new GameRun();
+		GameRun fishing = new GameRun(), rain = new GameRun { seed = 18 };
 		Task<string> wet = Task.Run(() => fishing.Play(oldLevels + "304 tap Y\n" + SpawnAt(306, "player -60 40", "stick_short_sharp")
 			+ "331 mouseitem stick_short_sharp\n333 button 0 down\n340 tap X\n343 mouse 600 350\n353 mouse 640 400\n360 button 0 up\n365 click 640 400\n372 tap X\n"
 			+ "380 key A down\n385 key A up\n396 mouseitem player -231 -70\n397 button 0 down\n398 tap W\n399 button 0 up\n404 type " + Erase + "fish-1\\n\n"
 			+ "430 items\n440 key A down\n500 key A up\n510 key S down\n600 screen\n600 items\n601 key S up\n602 tap F8\n", 603));
 		Task<string> dry = Task.Run(() => rain.Play("5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n204 tap O\n"
-			+ "310 mouse 450 160\n312 type " + Erase + "bucket\\n\n350 mouseitem bucket\n360 screen\n700 mouseitem bucket\n710 screen\n"
-			+ "730 mouseitem bucket\n731 button 1 down\n732 button 1 up\n760 clicktext Drink\n790 tap F8\n", 791));
+			+ "310 mouse 450 160\n312 type " + Erase + "bucket\\n\n350 mouseitem bucket\n360 screen\n800 mouseitem bucket\n810 screen\n"
+			+ "830 mouseitem bucket\n831 button 1 down\n832 button 1 up\n860 clicktext Drink\n890 tap F8\n", 891));
 
 		string output = await wet;
 		Assert.DoesNotContain("Exception", output);
@@ -65,8 +66,8 @@ public class AnimalsTests
 		output = await dry;
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("\"空 ", Screen(output, 360));
-		Assert.Contains("\"满包含淡水 ", Screen(output, 710));
-		Assert.Contains("player_drink_**", output.Substring(output.IndexOf("[frame 710] screen:")));
+		Assert.Contains("\"满包含淡水 ", Screen(output, 810));
+		Assert.Contains("player_drink_**", output.Substring(output.IndexOf("[frame 810] screen:")));
 		Assert.InRange(PlayerProperty(rain, "housing", "ItemPropertyThirst", "thirst"), -20000f, -19000f);
 	}
 

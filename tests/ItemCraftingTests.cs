@@ -38,7 +38,7 @@ public class ItemCraftingTests
 	{
 		string output = new GameRun().Play(FreeBuildWith("斧子") + "315 mouse 360 160\n317 type " + Erase + "crude_pick\\n\n320 mouse 760 170\n322 type "
 			+ Erase + "stone_boulder\\n\n390 tap X\n430 wheel 1\n435 tap Z\n" + Drag(410, 450, 137, 600, 400, 470) + Drag(480, 360, 137, 640, 240, 540) + "550 items\n"
-			+ "560 click 600 400\n570 screen\n580 click 760 123\n630 tap Alpha3\n650 click 760 123\n", 700);
+			+ "560 click 600 400\n570 screen\n580 click 760 123\n630 tap Alpha3\n630 find player\n650 click 760 123\n", 700);
 		Assert.DoesNotContain("Exception", output);
 		string[] items = Items(output, 550);
 		Assert.Single(items, l => l.StartsWith("  斧子 ") && l.EndsWith(" turned 20 in inventory_light"));

@@ -6,26 +6,29 @@ using Xunit;
 
 public class PathsTests
 {
-	// Jobs 10 and 24: seed 1 gives the island of map01 (four paths, one a branch off the middle of another),
-	// starting on random-051-005. A walks the player off the left edge into random-049-005, whose fork
-	// opens the map with its paths and the tooltip; W there takes the branch, random-050-005.
+	// Jobs 10 and 24: seed 32 gives the island of map01 (four paths, one a branch off the middle of another),
+	// starting on random-051-005. A walks the player off the left edge into random-049-005, where W, tapped
+	// again and again, keeps him in the air above the items that the generator placed (they differ each run)
+	// until he lands at the fork, which opens the map with its paths and the tooltip; W there takes the
+	// branch, random-050-005.
 	[Fact]
 	public void RandomIslandWalkOffAndForkTakeTheBranch()
 	{
-		GameRun game = new GameRun();
-		string output = game.Play("30 clicktext OK\n61 clicktext 开始\n100 click 319 188\n230 key A down\n500 image path\n534 key A up\n"
-			+ "545 screen\n545 image path\n546 tap W\n600 items\n", 601);
+		GameRun game = new GameRun { seed = 32 };
+		string output = game.Play("30 clicktext OK\n61 clicktext 开始\n100 click 319 188\n230 key A down\n"
+			+ string.Concat(Enumerable.Range(0, 23).Select(i => (392 + i * 4) + " tap W\n")) + "485 key A up\n500 image path\n"
+			+ "660 screen\n660 image path\n661 tap W\n720 items\n", 721);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("[frame 202] 切换到关卡：random-051-005(", output);
 		string walked = output.Substring(output.IndexOf("切换到关卡：random-049-005("));
 		Assert.Contains("保存中：" + Path.Combine(game.saveFolder, "random_new", "random-051-005.txt"), walked);
 		Assert.Matches("\\[frame 500\\] image path:\n\\[", walked);
-		Assert.Contains("空音频片段：mapopen_**", walked.Substring(walked.IndexOf("[frame 500]"), walked.IndexOf("[frame 545]") - walked.IndexOf("[frame 500]")));
-		Assert.Matches("\\[frame 545\\] image path:\n  at ", walked);
+		Assert.Contains("空音频片段：mapopen_**", walked.Substring(walked.IndexOf("[frame 500]"), walked.IndexOf("[frame 660]") - walked.IndexOf("[frame 500]")));
+		Assert.Matches("\\[frame 660\\] image path:\n  at ", walked);
 		Assert.Contains("\"地图叉 \"", walked);
-		string branch = walked.Substring(walked.IndexOf("[frame 545] image path"));
+		string branch = walked.Substring(walked.IndexOf("[frame 660] image path"));
 		Assert.Contains("切换到关卡：random-050-005(", branch);
-		Assert.InRange(Player(output, 600)[0], 5f, 12f);
+		Assert.InRange(Player(output, 720)[0], 5f, 12f);
 	}
 
 	// Job 11: on the free build level, with the construction bench switched on (right click), a ladder from

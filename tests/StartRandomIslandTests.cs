@@ -9,7 +9,8 @@ public class StartRandomIslandTests
 	// path), the crash story puts the player on its start screen (with the raft when the story says so) and
 	// goes into the journal, and the starting equipment comes at Mod tick 20 (frame 222). The code puts it
 	// into the backpack only while the open backpack is under the mouse, so the script holds it there; an
-	// item that does not fit is moved to the player's start by the off-map check.
+	// item that does not fit is moved to the player's start by the off-map check. The screen's theme starts
+	// get the generated items (in an order that differs each run); grass is among them.
 	[Fact]
 	public void RandomIslandStartsWithStoryRaftAndEquipment()
 	{
@@ -38,6 +39,11 @@ public class StartRandomIslandTests
 		Assert.True(equipment.Length == 0 || equipment.Any(l => l.EndsWith(" in inventory_light")));
 		foreach (string item in equipment.Where(l => !l.EndsWith(" in inventory_light")))
 			Assert.InRange(Position(item)[0], player[0] - 3f, player[0] + 3f);
+
+		// The generator's items stand on the start screen, with grass from the grass sets among them.
+		Assert.DoesNotContain("错误:无物品", output);
+		Assert.Contains(items, l => l.StartsWith("  grass"));
+		Assert.True(items.Count(l => !Regex.IsMatch(l, "^  (player|fish-|levelswitch|rifle|ammo|bandages|plank_4|anchor_link) ")) >= 5);
 	}
 
 }
