@@ -124,7 +124,7 @@ public class Script
 		if (c.name == "screen")
 		{
 			Console.WriteLine("[frame " + frame + "] screen:");
-			foreach (ShownText shown in Shown())
+			foreach (ShownText shown in Shown().Where(t => !t.faded))
 				Console.WriteLine("  \"" + shown.text.Replace("\n", "\\n") + "\" at " + (int)shown.position.x + "," + (int)shown.position.y);
 		}
 		if (c.name == "items")
@@ -163,6 +163,8 @@ public class Script
 	{
 		public string text;
 		public Vector3 position;
+		// Faded out to nothing: its material's alpha is 0. The screen listing leaves it out; clicktext still finds it.
+		public bool faded;
 	}
 
 	// The texts that the game shows: every TextMesh with a text, on an active object whose renderer is
@@ -180,7 +182,7 @@ public class Script
 				continue;
 			Vector3 p = camera.WorldToScreenPoint(go.transform.position);
 			if (p.z > 0f && p.x >= 0f && p.y >= 0f && p.x <= Screen.width && p.y <= Screen.height)
-				shown.Add(new ShownText { text = mesh.text, position = new Vector3(p.x, p.y, 0f) });
+				shown.Add(new ShownText { text = mesh.text, position = new Vector3(p.x, p.y, 0f), faded = go.renderer.sharedMaterial != null && go.renderer.sharedMaterial.color.a <= 0f });
 		}
 		foreach (KeyValuePair<Rect, string> field in GUI.fieldsFrame == Time.frameCount ? GUI.fields : new List<KeyValuePair<Rect, string>>())
 		{

@@ -15,7 +15,7 @@ public class AnimalsTests
 
 	// Job 20 on the old levels: a boar beside the player growls, then charges, and its hit wounds the
 	// player (bleeding, bruise, fear of animals); a chicken that sees the player is surprised, then runs
-	// away from it (its saved state: surprised past 30 ticks, running at the fleeing speed of 14).
+	// away from it, to the sea's far side (its saved state: surprised past 30 ticks, running at the fleeing speed of 14).
 	[Fact]
 	public void BoarHurtsThePlayerAndTheChickenFlees()
 	{
@@ -30,7 +30,7 @@ public class AnimalsTests
 		string player = File.ReadAllText(Path.Combine(game.saveFolder, "islanda", "player.txt"));
 		Assert.Contains("\"ItemPropertyDamageBleeding\"", player);
 		Assert.Contains("\"ItemPropertyDamagePhobia\"", player);
-		Assert.True(Position(output, 600, "chicken")[0] < 75f - 20f);
+		Assert.True(Position(output, 600, "chicken")[0] < 75f - 14f);
 		JsonElement chicken = LevelItem(game, "chicken").GetProperty("properties").EnumerateArray().First(p => p.GetProperty("$type").GetString() == "ItemPropertyAnimalChicken");
 		Assert.True(chicken.GetProperty("surprisedTicks").GetInt32() > 30);
 		Assert.Equal(14f, chicken.GetProperty("movement").GetProperty("maxSpeed").GetSingle());

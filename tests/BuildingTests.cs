@@ -14,6 +14,8 @@ public class BuildingTests
 	// the air. Turned off, the bench leaves both locked: the plank stays up and the bed takes no
 	// tooltip. Job 14: the mouse held on the locked bed, with the player standing, is sleep: level time
 	// runs 25 times as fast (a day is 20000 frames awake, from 0.2 at a new game), seen in the time F8 saves.
+	// Tooltips fade in a while after the mouse rests, so the bench's is read 30 frames after the mouse
+	// reaches it, and the bed's absence 70 frames after.
 	[Fact]
 	public void BenchLocksPiecesAndTheLockedBedSleeps()
 	{
@@ -22,18 +24,18 @@ public class BuildingTests
 			+ Spawn(300, 450, 160, "constructionbench2") + Spawn(303, 300, 400, "bed") + Spawn(306, 200, 400, "plank_4")
 			+ "380 mouseitem constructionbench2\n381 button 1 down\n383 button 1 up\n390 mouseitem bed\n392 button 0 down\n400 mouseitem bed 0 -4\n415 button 0 up\n"
 			+ "430 mouseitem plank_4\n432 button 0 down\n440 mouseitem bed 20 20\n450 mouseitem bed 40 35\n460 button 0 up\n470 items\n471 screen\n"
-			+ "480 mouseitem constructionbench2\n481 button 1 down\n483 button 1 up\n490 screen\n500 mouseitem bed\n501 button 0 down\n505 screen\n650 button 0 up\n660 tap F8\n661 items\n", 662);
+			+ "480 mouseitem constructionbench2\n481 button 1 down\n483 button 1 up\n510 screen\n520 mouseitem bed\n521 button 0 down\n590 screen\n670 button 0 up\n680 tap F8\n681 items\n", 682);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("\"Front ", Section(output, "[frame 471] screen:"));
-		string off = Section(output, "[frame 490] screen:");
+		string off = Section(output, "[frame 510] screen:");
 		Assert.Contains("\"右击激活！ ", off);
 		Assert.DoesNotContain("\"Front ", off);
-		Assert.DoesNotContain("床 ", Section(output, "[frame 505] screen:"));
+		Assert.DoesNotContain("床 ", Section(output, "[frame 590] screen:"));
 		float[] plank = Position(Section(output, "[frame 470] items:"), "plank_4");
 		Assert.True(plank[1] > Position(Section(output, "[frame 470] items:"), "bed")[1] + 0.5f);
-		Assert.Equal(plank, Position(Section(output, "[frame 661] items:"), "plank_4"));
+		Assert.Equal(plank, Position(Section(output, "[frame 681] items:"), "plank_4"));
 		float time = float.Parse(Regex.Match(File.ReadAllText(Path.Combine(game.saveFolder, "housing", "player.txt")), "\"time\":([\\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
-		Assert.True(time - 0.2f > 3 * 661 / 20000f);
+		Assert.True(time - 0.2f > 3 * 681 / 20000f);
 	}
 
 	// Job 19: five sharpened sticks dragged into a workbench offer the spike trap, whose sticks fill the

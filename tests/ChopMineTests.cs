@@ -70,17 +70,18 @@ public class ChopMineTests
 	}
 
 	// Job 18: meat lies on the floor beside a fireplace, raw. A click opens the fireplace, and a tree
-	// dragged into it lights it; the fire's heat cooks the meat within a few seconds.
+	// dragged into it lights it; the fire's heat cooks the meat within a few seconds. The meat's tooltip
+	// is read 30 frames after the mouse reaches the meat, once it has faded in.
 	[Fact]
 	public void LitFireplaceCooksTheMeatBesideIt()
 	{
-		string output = new GameRun().Play(Start("450 160 树", "800 170 fireplace", "700 170 animal_meat") + "390 mouseitem animal_meat\n400 screen\n"
-			+ "430 click 800 250\n" + Drag(480, 450, 800, 480) + "560 mouse 1000 650\n840 mouseitem animal_meat\n850 screen\n860 items\n", 861);
+		string output = new GameRun().Play(Start("450 160 树", "800 170 fireplace", "700 170 animal_meat") + "390 mouseitem animal_meat\n420 screen\n"
+			+ "430 click 800 250\n" + Drag(480, 450, 800, 480) + "560 mouse 1000 650\n840 mouseitem animal_meat\n860 items\n870 screen\n", 871);
 		Assert.DoesNotContain("Exception", output);
-		string[] raw = Items(output, 400, "screen");
+		string[] raw = Items(output, 420, "screen");
 		Assert.Contains(raw, l => l.StartsWith("  \"肉 \""));
 		Assert.DoesNotContain(raw, l => l.StartsWith("  \"Cooked \""));
 		Assert.Single(Items(output, 860), l => l.StartsWith("  树 ") && l.EndsWith(" in fireplace"));
-		Assert.Contains(Items(output, 850, "screen"), l => l.StartsWith("  \"Cooked \""));
+		Assert.Contains(Items(output, 870, "screen"), l => l.StartsWith("  \"Cooked \""));
 	}
 }

@@ -38,16 +38,16 @@ public class ItemCraftingTests
 	{
 		string output = new GameRun().Play(FreeBuildWith("斧子") + "315 mouse 360 160\n317 type " + Erase + "crude_pick\\n\n320 mouse 760 170\n322 type "
 			+ Erase + "stone_boulder\\n\n390 tap X\n430 wheel 1\n435 tap Z\n" + Drag(410, 450, 137, 600, 400, 470) + Drag(480, 360, 137, 640, 240, 540) + "550 items\n"
-			+ "560 click 600 400\n570 screen\n580 click 760 123\n630 tap Alpha3\n630 find player\n650 click 760 123\n", 700);
+			+ "560 click 600 400\n590 screen\n600 click 760 123\n650 tap Alpha3\n650 find player\n670 click 760 123\n", 720);
 		Assert.DoesNotContain("Exception", output);
 		string[] items = Items(output, 550);
 		Assert.Single(items, l => l.StartsWith("  斧子 ") && l.EndsWith(" turned 20 in inventory_light"));
 		Assert.Contains("[frame 435] 空音频片段：layer_switch", output);
 		Assert.Single(items, l => l.StartsWith("  crude_pick ") && l.EndsWith(" in quickslot_light"));
-		Assert.Contains("\"左击取消选定 \"", output.Substring(output.IndexOf("[frame 570] screen:")));
-		Assert.Contains("[frame 581] 空音频片段：swing_item_**", output);
-		Assert.DoesNotContain("impact", output.Substring(0, output.IndexOf("[frame 630]")));
-		Assert.Contains("pick_impact_**", output.Substring(output.IndexOf("[frame 630]")));
+		Assert.Contains("\"左击取消选定 \"", output.Substring(output.IndexOf("[frame 590] screen:")));
+		Assert.Contains("[frame 601] 空音频片段：swing_item_**", output);
+		Assert.DoesNotContain("impact", output.Substring(0, output.IndexOf("[frame 650]")));
+		Assert.Contains("pick_impact_**", output.Substring(output.IndexOf("[frame 650]")));
 	}
 
 	// Job 16: the rifle goes into the backpack and a stick onto the quick slots; a right click on the
@@ -59,17 +59,17 @@ public class ItemCraftingTests
 	{
 		string output = new GameRun().Play(FreeBuildWith("rifle") + "315 mouse 360 160\n317 type " + Erase + "stick_short1\\n\n320 mouse 800 170\n322 type "
 			+ Erase + "ammo\\n\n390 tap X\n" + Drag(410, 450, 137, 640, 400, 470) + Drag(472, 360, 137, 640, 240, 530) + "535 items\n540 click 800 137 1\n"
-			+ "550 mouse 780 200\n560 screen\n570 clicktext Reload\n580 items\n590 click 640 400\n600 screen\n610 tap X\n630 click 900 300\n650 tap Alpha3\n"
-			+ "660 click 900 300\n700 items\n", 701);
+			+ "550 mouse 780 200\n575 screen\n585 clicktext Reload\n595 items\n605 click 640 400\n635 screen\n645 tap X\n665 click 900 300\n685 tap Alpha3\n"
+			+ "695 click 900 300\n735 items\n", 736);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Single(Items(output, 535), l => l.StartsWith("  rifle ") && l.EndsWith(" in inventory_light"));
-		Assert.Contains("\"左击枪支填装 \"", output.Substring(output.IndexOf("[frame 560] screen:")));
-		Assert.DoesNotContain(Items(output, 580), l => l.StartsWith("  ammo "));
-		string selected = output.Substring(output.IndexOf("[frame 600] screen:"));
+		Assert.Contains("\"左击枪支填装 \"", output.Substring(output.IndexOf("[frame 575] screen:")));
+		Assert.DoesNotContain(Items(output, 595), l => l.StartsWith("  ammo "));
+		string selected = output.Substring(output.IndexOf("[frame 635] screen:"));
 		Assert.Contains("\"6/6剩余子弹 \"", selected);
 		Assert.Contains("\"左击取消选定 \"", selected);
-		Assert.Contains("[frame 633] 空音频片段：rifle_fire_**", output);
-		string[] after = Items(output, 700);
+		Assert.Contains("[frame 668] 空音频片段：rifle_fire_**", output);
+		string[] after = Items(output, 735);
 		Assert.Single(after, l => l.StartsWith("  bullet "));
 		Assert.Single(after, l => l.StartsWith("  stick_short") && !l.Contains(" in ") && Position(l)[0] > Position(after[0])[0] + 5f);
 	}
@@ -90,10 +90,11 @@ public class ItemCraftingTests
 	}
 
 	// Job 17: a workbench spawned beside the player shows its panel above it; a click opens it and the
-	// item is dragged in from the floor; then the rest of the script.
+	// item is dragged in from the floor; then the rest of the script. The mouse rests on the panel from
+	// frame 400, so that its tooltip has faded in by the screen at 428.
 	static string AtWorkbench(string item, string then, int frames)
 	{
-		return new GameRun().Play(FreeBuildWith(item) + "320 mouse 800 170\n322 type " + Erase + "workbench1\\n\n410 mouse 800 250\n420 screen\n"
+		return new GameRun().Play(FreeBuildWith(item) + "320 mouse 800 170\n322 type " + Erase + "workbench1\\n\n400 mouse 800 250\n428 screen\n"
 			+ "430 click 800 250\n" + Drag(480, 450, 132, 800, 480, 545) + "550 mouse 1000 650\n555 items\n556 screen\n" + then, frames);
 	}
 
@@ -103,7 +104,7 @@ public class ItemCraftingTests
 	{
 		string output = AtWorkbench("stone_boulder", "560 clicktext 石砌块\n570 items\n", 571);
 		Assert.DoesNotContain("Exception", output);
-		Assert.Contains("\"工作台 \"", output.Substring(output.IndexOf("[frame 420] screen:")));
+		Assert.Contains("\"工作台 \"", output.Substring(output.IndexOf("[frame 428] screen:")));
 		Assert.Single(Items(output, 555), l => l.StartsWith("  stone_boulder ") && l.EndsWith(" in crafting-workbench1"));
 		Assert.Contains("\"石砌块 \"", output.Substring(output.IndexOf("[frame 556] screen:")));
 		string[] after = Items(output, 570);

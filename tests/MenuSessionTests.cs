@@ -94,9 +94,10 @@ public class MenuSessionTests
 		File.WriteAllText(Path.Combine(housing, "housing-050-005.txt"), "{}");
 		using (WebServer server = new WebServer("8.00", "Alpha 8"))
 		{
-			string output = game.Play("30 clicktext OK\n100 clicktext 开始\n140 screen\n150 clicktext 返回\n260 screen\n270 clicktext 开始\n370 click 570 188\n", 420, server.proxy);
-			string cards = output.Substring(output.IndexOf("[frame 140] screen:"), output.IndexOf("[frame 260] screen:") - output.IndexOf("[frame 140] screen:"));
-			string back = output.Substring(output.IndexOf("[frame 260] screen:"));
+			// The cards fade in one after another; by 60 frames after Start all their texts are in.
+			string output = game.Play("30 clicktext OK\n100 clicktext 开始\n160 screen\n170 clicktext 返回\n280 screen\n290 clicktext 开始\n390 click 570 188\n", 440, server.proxy);
+			string cards = output.Substring(output.IndexOf("[frame 160] screen:"), output.IndexOf("[frame 280] screen:") - output.IndexOf("[frame 160] screen:"));
+			string back = output.Substring(output.IndexOf("[frame 280] screen:"));
 			foreach (string card in new[] { "\"随机 ", "\"自由建造 ", "\"旧关卡 ", "\"返回 " })
 			{
 				Assert.Contains(card, cards);

@@ -8,9 +8,10 @@ public class MenuTests
 	public void MenuShowsStartAndSlidersAndThePopupClosesOnOk()
 	{
 		GameRun game = new GameRun();
-		string output = game.Play("29 screen\n30 clicktext OK\n120 screen\n", 121);
-		string before = output.Substring(output.IndexOf("[frame 29] screen:"), output.IndexOf("[frame 120] screen:") - output.IndexOf("[frame 29] screen:"));
-		string after = output.Substring(output.IndexOf("[frame 120] screen:"));
+		// The popup's texts have all faded in by frame 45; the sliders fade in from the menu's tick 140 and 150.
+		string output = game.Play("45 screen\n46 clicktext OK\n200 screen\n", 201);
+		string before = output.Substring(output.IndexOf("[frame 45] screen:"), output.IndexOf("[frame 200] screen:") - output.IndexOf("[frame 45] screen:"));
+		string after = output.Substring(output.IndexOf("[frame 200] screen:"));
 		Assert.Contains("切换到关卡：mainmenu", output);
 		Assert.Contains("\"OK ", before);
 		Assert.DoesNotContain("未找到关卡文件", output);

@@ -39,13 +39,13 @@ public class PathsTests
 	{
 		GameRun game = new GameRun();
 		string output = game.Play("5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n"
-			+ "204 tap Y\n210 key D down\n380 key D up\n382 mouseitem constructionbench2\n386 button 1 down\n388 button 1 up\n392 screen\n395 mouseitem player 0 60\n"
-			+ "396 type " + string.Concat(Enumerable.Repeat("\\b", 20)) + "ladder_6\\n\n430 mouseitem ladder_6\n432 button 0 down\n450 wheel 4.5\n"
-			+ "455 mouseitem player 0 -30\n470 button 0 up\n480 items\n490 key W down\n560 key W up\n600 items\n601 tap F8\n", 603);
+			+ "204 tap Y\n210 key D down\n380 key D up\n382 mouseitem constructionbench2\n386 button 1 down\n388 button 1 up\n447 screen\n450 mouseitem player 0 60\n"
+			+ "451 type " + string.Concat(Enumerable.Repeat("\\b", 20)) + "ladder_6\\n\n470 mouseitem ladder_6\n472 button 0 down\n505 wheel 4.5\n"
+			+ "510 mouseitem player 0 -30\n525 button 0 up\n535 items\n545 key W down\n615 key W up\n655 items\n656 tap F8\n", 658);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("\"右击取消激活！ \"", output);
-		Assert.EndsWith(" turned 90", Line(output, 480, "ladder_6"));
-		float[] before = Player(output, 480), after = Player(output, 600);
+		Assert.EndsWith(" turned 90", Line(output, 535, "ladder_6"));
+		float[] before = Player(output, 535), after = Player(output, 655);
 		Assert.InRange(after[0], before[0] - 0.5f, before[0] + 0.5f);
 		Assert.True(after[1] > before[1] + 1f);
 		string level = File.ReadAllText(Path.Combine(game.saveFolder, "housing", "housing-050-005.txt"));

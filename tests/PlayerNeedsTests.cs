@@ -30,14 +30,14 @@ public class PlayerNeedsTests
 	}
 
 	// Job 13: a coconut right-clicked and put on the mouth (Eat) empties hunger, which then rises again
-	// by one a tick; a bucket filled in the sea and drunk from (Drink) makes the player sick; a waterfall
+	// by one a tick; a bucket filled in the sea beside the raft and drunk from (Drink) makes the player sick; a waterfall
 	// over the player clears thirst.
 	[Fact]
 	public void EatingAndDrinking()
 	{
 		GameRun game = new GameRun();
 		string output = game.Play(start + Spawn(306, 640, 300, "coconut") + "309 mouseitem coconut\n310 button 1 down\n311 button 1 up\n325 screen\n330 clicktext Eat\n345 screen\n"
-			+ Spawn(350, 640, 90, "bucket") + "370 mouseitem bucket\n371 button 1 down\n372 button 1 up\n390 clicktext Drink\n400 screen\n"
+			+ Spawn(350, 420, 90, "bucket") + "370 mouseitem bucket\n371 button 1 down\n372 button 1 up\n390 clicktext Drink\n400 screen\n"
 			+ Spawn(405, 600, 300, "waterfall_left") + "440 screen\n450 tap F8\n", 452);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("\"饥饿 ", Screen(output, 325));

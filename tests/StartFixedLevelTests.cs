@@ -27,13 +27,14 @@ public class StartFixedLevelTests
 	[Fact]
 	public void OldLevelsStartOnTheRaftWithThePanels()
 	{
-		string output = new GameRun().Play("30 clicktext OK\n61 clicktext 开始\n100 click 1119 175\n260 mouse 128 40\n270 screen\n"
-			+ "280 mouse 208 40\n290 screen\n300 items\n", 301);
+		// A tooltip fades in once the mouse has rested on its panel for about 55 frames; the mouse rests 70.
+		string output = new GameRun().Play("30 clicktext OK\n61 clicktext 开始\n100 click 1119 175\n260 mouse 128 40\n330 screen\n"
+			+ "340 mouse 208 40\n410 screen\n420 items\n", 421);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("切换到关卡：islanda-049-005(", output);
-		Assert.Contains("\"物品栏 ", output.Substring(output.IndexOf("[frame 270] screen:"), output.IndexOf("[frame 290] screen:") - output.IndexOf("[frame 270] screen:")));
-		Assert.Contains("\"工具栏 ", output.Substring(output.IndexOf("[frame 290] screen:"), output.IndexOf("[frame 300] items:") - output.IndexOf("[frame 290] screen:")));
-		string[] items = Items(output, 300);
+		Assert.Contains("\"物品栏 ", output.Substring(output.IndexOf("[frame 330] screen:"), output.IndexOf("[frame 410] screen:") - output.IndexOf("[frame 330] screen:")));
+		Assert.Contains("\"工具栏 ", output.Substring(output.IndexOf("[frame 410] screen:"), output.IndexOf("[frame 420] items:") - output.IndexOf("[frame 410] screen:")));
+		string[] items = Items(output, 420);
 		float[] player = Position(items.First(l => l.StartsWith("  player ")));
 		string[] raft = items.Where(l => l.StartsWith("  plank_4 ") || l.StartsWith("  anchor_link ")).ToArray();
 		Assert.Equal(3, raft.Length);
@@ -41,4 +42,15 @@ public class StartFixedLevelTests
 			Assert.InRange(Position(piece)[0], player[0] - 4f, player[0] + 4f);
 	}
 
+	// Job 10 on the old levels: the raft floats in the sea, below the beach at high tide too; a jump from
+	// the raft to the right lands on the dry beach, where W jumps again.
+	[Fact]
+	public void PlayerJumpsOnTheOldLevelsBeach()
+	{
+		string output = new GameRun().Play("30 clicktext OK\n61 clicktext 开始\n100 click 1119 175\n301 key D down\n302 tap W\n360 key D up\n"
+			+ "430 items\n431 tap W\n445 items\n", 446);
+		float[] before = Position(Items(output, 430).First(l => l.StartsWith("  player ")));
+		Assert.True(before[0] > 82f);
+		Assert.True(Position(Items(output, 445).First(l => l.StartsWith("  player ")))[1] - before[1] > 1f);
+	}
 }

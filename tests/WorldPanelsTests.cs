@@ -38,7 +38,8 @@ public class WorldPanelsTests
 	[Fact]
 	public void PanelsOpenCloseAndDrag()
 	{
-		string output = new GameRun().Play(freeBuild + "250 mouse 128 40\n260 screen\n261 tap X\n280 screen\n281 tap X\n300 screen\n"
+		// The mouse rests on the inventory panel from frame 190, long enough for its tooltip to fade in by 260.
+		string output = new GameRun().Play(freeBuild + "190 mouse 128 40\n260 screen\n261 tap X\n280 screen\n281 tap X\n300 screen\n"
 			+ "301 mouse 208 40\n311 tap H\n330 screen\n331 tap H\n350 screen\n"
 			+ "351 tap L\n375 screen\n376 tap L\n395 screen\n400 mouse 128 40\n401 button 0 down\n403 mouse 300 200\n406 mouse 500 400\n410 button 0 up\n"
 			+ "420 mouse 1252 127\n435 screen\n436 mouse 500 400\n450 screen\n", 451);
