@@ -444,9 +444,9 @@ public class ItemPropertiesGeneratorBlub : ItemPropertiesGenerator
 		ItemPropertyFlammable flammableProperty;
 		for(int j=0; j<3; j++)
 		{
-			// Creates 草1 to 草3. All three share the variation names grass1 to grass3, which are
-			// separate from these item names.
-			ip = create("草" + (j+1));
+			// Creates grass1 to grass3. All three share the variations grass1 to grass3, and a new
+			// item is renamed to its variation, so each variation is one of these item names.
+			ip = create("grass" + (j+1));
 			ip.addProperty(new ItemPropertyAmbientWorld());
 			ip.addProperty(new ItemPropertyNoCollision());
 			ip.kinematicUntilDragged = true;

@@ -246,7 +246,7 @@ public class IslandPropertyItemFrequency : IslandProperty
         igs.solidClearanceLeft = 1;
         igs.solidClearanceRight = 1;
         igs.emptyClearanceHeight = 10;
-        igs.setPlacer("树");
+        igs.setPlacer("tree");
         igs.grounded = true;
         
         igs = addGenSet("coconut");
@@ -361,7 +361,7 @@ public class IslandPropertyItemFrequency : IslandProperty
         igs.theme = "boar";
 
         var shrubs = new List<string>() { "yarrow" , "tomatobush" , "mushroomcrop" , "poisonedmushroomcrop" , "beanplant" , "poisonberrycrop" , "potatocrop" , "pumpkinpatch" , "watermelloncrop" };
-        var herbs = new List<string>() { "草1" , "草2" , "driftwood1" , "driftwood2" , "driftwood3" , "driftwood4" , "driftwood5" , "driedleaves" };
+        var herbs = new List<string>() { "grass1" , "grass2" , "driftwood1" , "driftwood2" , "driftwood3" , "driftwood4" , "driftwood5" , "driedleaves" };
 
         foreach (var str in shrubs)
         {
@@ -379,12 +379,12 @@ public class IslandPropertyItemFrequency : IslandProperty
         {
             igs = addGenSet(str);
             igs.frequency = 1;
-            if (str == "草1")
+            if (str == "grass1")
             {
                 igs.frequency = 20;
                 igs.reuseSpawnTileChance = 0.8f;
             }
-            if (str == "草2")
+            if (str == "grass2")
             {
                 igs.frequency = 20;
                 igs.reuseSpawnTileChance = 0.8f;

@@ -23,7 +23,8 @@ public class StartFixedLevelTests
 	}
 
 	// Job 9: Start, then the old levels card's start button. islanda-049-005 loads with the raft (two
-	// planks and the link) at the player, and the inventory and toolbelt panels show their tooltips.
+	// planks and the link) at the player, loose rocks lie under the water, and the inventory and toolbelt
+	// panels show their tooltips.
 	[Fact]
 	public void OldLevelsStartOnTheRaftWithThePanels()
 	{
@@ -40,6 +41,7 @@ public class StartFixedLevelTests
 		Assert.Equal(3, raft.Length);
 		foreach (string piece in raft)
 			Assert.InRange(Position(piece)[0], player[0] - 4f, player[0] + 4f);
+		Assert.Contains(items, l => l.StartsWith("  smallrock") || l.StartsWith("  rock_destroyable_small"));
 	}
 
 	// Job 10 on the old levels: the raft floats in the sea, below the beach at high tide too; a jump from

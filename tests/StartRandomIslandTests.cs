@@ -10,7 +10,8 @@ public class StartRandomIslandTests
 	// goes into the journal, and the starting equipment comes at Mod tick 20 (frame 222). The code puts it
 	// into the backpack only while the open backpack is under the mouse, so the script holds it there; an
 	// item that does not fit is moved to the player's start by the off-map check. The screen's theme starts
-	// get the generated items (in an order that differs each run); grass is among them.
+	// get the generated items (in an order that differs each run); grass, with its definition, and a tree
+	// are among them.
 	[Fact]
 	public void RandomIslandStartsWithStoryRaftAndEquipment()
 	{
@@ -42,7 +43,9 @@ public class StartRandomIslandTests
 
 		// The generator's items stand on the start screen, with grass from the grass sets among them.
 		Assert.DoesNotContain("错误:无物品", output);
+		Assert.DoesNotContain("默认定义为空：grass", output);
 		Assert.Contains(items, l => l.StartsWith("  grass"));
+		Assert.Contains(items, l => l.StartsWith("  树 ") || l.StartsWith("  tree-big "));
 		Assert.True(items.Count(l => !Regex.IsMatch(l, "^  (player|fish-|levelswitch|rifle|ammo|bandages|plank_4|anchor_link) ")) >= 5);
 	}
 
