@@ -1,6 +1,5 @@
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
@@ -26,14 +25,14 @@ public class BuildingTests
 			+ "430 mouseitem plank_4\n432 button 0 down\n440 mouseitem bed 20 20\n450 mouseitem bed 40 35\n460 button 0 up\n470 items\n471 screen\n"
 			+ "480 mouseitem constructionbench2\n481 button 1 down\n483 button 1 up\n510 screen\n520 mouseitem bed\n521 button 0 down\n590 screen\n670 button 0 up\n680 tap F8\n681 items\n", 682);
 		Assert.DoesNotContain("Exception", output);
-		Assert.Contains("\"Front ", Section(output, "[frame 471] screen:"));
-		string off = Section(output, "[frame 510] screen:");
+		Assert.Contains("\"Front ", Screen(output, 471));
+		string off = Screen(output, 510);
 		Assert.Contains("\"右击激活！ ", off);
 		Assert.DoesNotContain("\"Front ", off);
-		Assert.DoesNotContain("床 ", Section(output, "[frame 590] screen:"));
-		float[] plank = Position(Section(output, "[frame 470] items:"), "plank_4");
-		Assert.True(plank[1] > Position(Section(output, "[frame 470] items:"), "bed")[1] + 0.5f);
-		Assert.Equal(plank, Position(Section(output, "[frame 681] items:"), "plank_4"));
+		Assert.DoesNotContain("床 ", Screen(output, 590));
+		float[] plank = Position(Line(output, 470, "plank_4"));
+		Assert.True(plank[1] > Position(Line(output, 470, "bed"))[1] + 0.5f);
+		Assert.Equal(plank, Position(Line(output, 681, "plank_4")));
 		float time = float.Parse(Regex.Match(File.ReadAllText(Path.Combine(game.saveFolder, "housing", "player.txt")), "\"time\":([\\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
 		Assert.True(time - 0.2f > 3 * 681 / 20000f);
 	}
@@ -50,11 +49,11 @@ public class BuildingTests
 		for (int i = 0; i < 5; i++)
 			script += Spawn(300 + i * 3, 300 + i * 60, 160, "stick_short_sharp") + Drag(380 + i * 40, 300 + i * 60, 137, slots[i][0], slots[i][1]);
 		string output = new GameRun().Play(script + "590 mouse 1000 650\n600 clicktext 尖刺陷阱\n610 mouseitem spikes\n612 button 0 down\n620 mouse 700 350\n"
-			+ "630 mouse 550 200\n640 mouse 450 150\n660 button 0 up\n670 mouseitem spikes 0 80\n671 type " + string.Concat(Enumerable.Repeat("\\b", 20)) + "boar\\n\n710 screen\n", 711);
+			+ "630 mouse 550 200\n640 mouse 450 150\n660 button 0 up\n670 mouseitem spikes 0 80\n671 type " + Erase + "boar\\n\n710 screen\n", 711);
 		Assert.DoesNotContain("Exception", output);
 		Match range = Regex.Match(output, "\\[frame \\d+\\] (\\d+),(\\d+)\n");
 		Assert.True(range.Success);
-		Match wound = Regex.Match(Section(output, "[frame 710] screen:"), "\"(\\d+) \" at");
+		Match wound = Regex.Match(Screen(output, 710), "\"(\\d+) \" at");
 		Assert.True(wound.Success);
 		Assert.InRange(int.Parse(wound.Groups[1].Value), int.Parse(range.Groups[1].Value), int.Parse(range.Groups[2].Value));
 	}
@@ -66,16 +65,5 @@ public class BuildingTests
 		for (int i = 1; i <= 4; i++)
 			s += (frame + 2 + i * 6) + " mouse " + (x0 + (x1 - x0) * i / 4) + " " + (y0 + (y1 - y0) * i / 4) + "\n";
 		return s + (frame + 36) + " button 0 up\n";
-	}
-
-	static string Section(string output, string header)
-	{
-		string s = output.Substring(output.IndexOf(header) + header.Length);
-		return s.Substring(0, s.IndexOf("\n[frame ") < 0 ? s.Length : s.IndexOf("\n[frame "));
-	}
-
-	static float[] Position(string items, string name)
-	{
-		return Regex.Match(items, "\n  " + name + " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
 	}
 }

@@ -1,8 +1,8 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 public class DeveloperKeysTests
 {
@@ -14,14 +14,12 @@ public class DeveloperKeysTests
 	[Fact]
 	public void ConsoleSpawnsAnItemSwitchesLevelsAndStepsWithTheArrows()
 	{
-		string erase = string.Concat(Enumerable.Repeat("\\b", 15));
-		string output = new GameRun().Play(start + "300 tap F10\n301 screen\n302 mouse 640 400\n303 type " + erase + "rifle\\n\n330 items\n"
+		string output = new GameRun().Play(start + "300 tap F10\n301 screen\n302 mouse 640 400\n303 type " + Erase + "rifle\\n\n330 items\n"
 			+ "340 type \\b\\b\\b\\b\\bislanda-050-005\\n\n400 tap N\n410 tap LeftArrow\n430 tap LeftArrow\n450 screen\n", 451);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("\"islanda-049-005\" at 1130,20", Frames(output, 301, 302));
-		string[] items = Frames(output, 330, 331).Split('\n');
-		float player = X(items.First(l => l.StartsWith("  player ")));
-		Assert.InRange(X(items.Single(l => l.StartsWith("  rifle "))), player - 3f, player + 3f);
+		float player = PlayerPosition(output, 330)[0];
+		Assert.InRange(Position(Items(output, 330).Single(l => l.StartsWith("  rifle ")))[0], player - 3f, player + 3f);
 		Assert.Contains("切换到关卡：islanda-050-005(", Frames(output, 340, 400));
 		Assert.Contains("Current Level: islanda-050-005", Frames(output, 400, 401));
 		string arrows = Frames(output, 410, 450);
@@ -61,10 +59,5 @@ public class DeveloperKeysTests
 				frame = int.Parse(m.Groups[1].Value);
 			return frame >= from && frame < to;
 		}));
-	}
-
-	static float X(string line)
-	{
-		return float.Parse(Regex.Match(line, " at (-?[\\d.]+),").Groups[1].Value, CultureInfo.InvariantCulture);
 	}
 }

@@ -66,6 +66,17 @@ public class GameRun
 		return string.Join("\n", Items(output, frame, "screen"));
 	}
 
+	// The first line of the items listing after a frame for the item <name>.
+	public static string Line(string output, int frame, string name)
+	{
+		return Items(output, frame).First(l => l.StartsWith("  " + name + " "));
+	}
+
+	public static float[] PlayerPosition(string output, int frame)
+	{
+		return Position(Line(output, frame, "player"));
+	}
+
 	// The x and y after " at " in a listing's line.
 	public static float[] Position(string line)
 	{

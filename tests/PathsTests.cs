@@ -1,8 +1,7 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 public class PathsTests
 {
@@ -28,7 +27,7 @@ public class PathsTests
 		Assert.Contains("\"地图叉 \"", walked);
 		string branch = walked.Substring(walked.IndexOf("[frame 660] image path"));
 		Assert.Contains("切换到关卡：random-050-005(", branch);
-		Assert.InRange(Player(output, 720)[0], 5f, 12f);
+		Assert.InRange(PlayerPosition(output, 720)[0], 5f, 12f);
 	}
 
 	// Job 11: on the free build level, with the construction bench switched on (right click), a ladder from
@@ -40,25 +39,15 @@ public class PathsTests
 		GameRun game = new GameRun();
 		string output = game.Play("5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n"
 			+ "204 tap Y\n210 key D down\n380 key D up\n382 mouseitem constructionbench2\n386 button 1 down\n388 button 1 up\n447 screen\n450 mouseitem player 0 60\n"
-			+ "451 type " + string.Concat(Enumerable.Repeat("\\b", 20)) + "ladder_6\\n\n470 mouseitem ladder_6\n472 button 0 down\n505 wheel 4.5\n"
+			+ "451 type " + Erase + "ladder_6\\n\n470 mouseitem ladder_6\n472 button 0 down\n505 wheel 4.5\n"
 			+ "510 mouseitem player 0 -30\n525 button 0 up\n535 items\n545 key W down\n615 key W up\n655 items\n656 tap F8\n", 658);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("\"右击取消激活！ \"", output);
 		Assert.EndsWith(" turned 90", Line(output, 535, "ladder_6"));
-		float[] before = Player(output, 535), after = Player(output, 655);
+		float[] before = PlayerPosition(output, 535), after = PlayerPosition(output, 655);
 		Assert.InRange(after[0], before[0] - 0.5f, before[0] + 0.5f);
 		Assert.True(after[1] > before[1] + 1f);
 		string level = File.ReadAllText(Path.Combine(game.saveFolder, "housing", "housing-050-005.txt"));
 		Assert.Matches("ladder_6(?:(?!ItemDefinition).)*?ItemPropertyConstruction.{0,200}attached\\\\u0022:true", level);
-	}
-
-	static string Line(string output, int frame, string name)
-	{
-		return output.Substring(output.IndexOf("[frame " + frame + "] items:")).Split('\n').First(l => l.StartsWith("  " + name + " "));
-	}
-
-	static float[] Player(string output, int frame)
-	{
-		return Regex.Match(Line(output, frame, "player"), " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
 	}
 }

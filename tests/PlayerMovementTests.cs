@@ -1,9 +1,7 @@
-using System.Globalization;
 using System.IO;
-using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
+using static GameRun;
 
 public class PlayerMovementTests
 {
@@ -17,13 +15,13 @@ public class PlayerMovementTests
 	public void WalkingOffAnEdgeChangesTheScreenAndSaves()
 	{
 		GameRun game = new GameRun();
-		string console = "5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n300 tap F10\n302 type " + string.Concat(Enumerable.Repeat("\\b", 15)) + "islanda-050-005\\n\n304 tap F10\n";
+		string console = "5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n300 tap F10\n302 type " + Erase + "islanda-050-005\\n\n304 tap F10\n";
 		string output = game.Play(console + oldLevels + "340 key A down\n500 key A up\n500 items\n", 501);
 		Assert.DoesNotContain("Exception", output);
 		string walked = output.Substring(output.IndexOf("切换到关卡：islanda-050-005(islanda-050-005)"));
 		Assert.Contains("切换到关卡：islanda-049-005(islanda-049-005)", walked);
 		Assert.Contains("保存中：" + Path.Combine(game.saveFolder, "islanda", "islanda-050-005.txt"), walked);
-		Assert.InRange(Player(output, 500)[0], 60f, 95f);
+		Assert.InRange(PlayerPosition(output, 500)[0], 60f, 95f);
 		Assert.True(File.Exists(Path.Combine(game.saveFolder, "islanda", "player.txt")));
 	}
 
@@ -39,7 +37,7 @@ public class PlayerMovementTests
 
 		string output = await dry;
 		Assert.DoesNotContain("Exception", output);
-		float[] start = Player(output, 300), walked = Player(output, 420), jumped = Player(output, 450), landed = Player(output, 580);
+		float[] start = PlayerPosition(output, 300), walked = PlayerPosition(output, 420), jumped = PlayerPosition(output, 450), landed = PlayerPosition(output, 580);
 		Assert.True(walked[0] < start[0] - 5f);
 		Assert.Equal(start[1], walked[1], 1);
 		Assert.True(jumped[1] > start[1] + 3f);
@@ -47,14 +45,8 @@ public class PlayerMovementTests
 
 		output = await wet;
 		Assert.DoesNotContain("Exception", output);
-		float[] floating = Player(output, 349), dived = Player(output, 451), surfaced = Player(output, 511);
+		float[] floating = PlayerPosition(output, 349), dived = PlayerPosition(output, 451), surfaced = PlayerPosition(output, 511);
 		Assert.True(dived[1] < floating[1] - 3f);
 		Assert.True(surfaced[1] > dived[1] + 2f);
-	}
-
-	static float[] Player(string output, int frame)
-	{
-		string line = output.Substring(output.IndexOf("[frame " + frame + "] items:")).Split('\n').First(l => l.StartsWith("  player "));
-		return Regex.Match(line, " at (-?[\\d.]+),(-?[\\d.]+)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
 	}
 }

@@ -33,8 +33,8 @@ public class StartFixedLevelTests
 			+ "340 mouse 208 40\n410 screen\n420 items\n", 421);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("切换到关卡：islanda-049-005(", output);
-		Assert.Contains("\"物品栏 ", output.Substring(output.IndexOf("[frame 330] screen:"), output.IndexOf("[frame 410] screen:") - output.IndexOf("[frame 330] screen:")));
-		Assert.Contains("\"工具栏 ", output.Substring(output.IndexOf("[frame 410] screen:"), output.IndexOf("[frame 420] items:") - output.IndexOf("[frame 410] screen:")));
+		Assert.Contains("\"物品栏 ", Screen(output, 330));
+		Assert.Contains("\"工具栏 ", Screen(output, 410));
 		string[] items = Items(output, 420);
 		float[] player = Position(items.First(l => l.StartsWith("  player ")));
 		string[] raft = items.Where(l => l.StartsWith("  plank_4 ") || l.StartsWith("  anchor_link ")).ToArray();
@@ -51,8 +51,8 @@ public class StartFixedLevelTests
 	{
 		string output = new GameRun().Play("30 clicktext OK\n61 clicktext 开始\n100 click 1119 175\n301 key D down\n302 tap W\n360 key D up\n"
 			+ "430 items\n431 tap W\n445 items\n", 446);
-		float[] before = Position(Items(output, 430).First(l => l.StartsWith("  player ")));
+		float[] before = PlayerPosition(output, 430);
 		Assert.True(before[0] > 82f);
-		Assert.True(Position(Items(output, 445).First(l => l.StartsWith("  player ")))[1] - before[1] > 1f);
+		Assert.True(PlayerPosition(output, 445)[1] - before[1] > 1f);
 	}
 }

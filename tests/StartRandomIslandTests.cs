@@ -24,7 +24,7 @@ public class StartRandomIslandTests
 		int start = int.Parse(Regex.Match(output, "切换到关卡：random-(\\d{3})-005\\(").Groups[1].Value);
 		Assert.Contains(start, new[] { lowx, lowx + 2, highx - 1, highx - 3 });
 
-		string screen = output.Substring(output.IndexOf("[frame 300] screen:"), output.IndexOf("[frame 300] items:") - output.IndexOf("[frame 300] screen:"));
+		string screen = Screen(output, 300);
 		Assert.Contains("\"第一天 ", screen);
 		Assert.Contains("\"你的", screen);
 		bool raft = screen.Contains("有救生筏");
@@ -32,7 +32,7 @@ public class StartRandomIslandTests
 		if (named.Success && named.Groups[2].Value != "一座岛")
 			Assert.Contains(named.Groups[2].Value, RandomIslandName.islandNames);
 
-		string[] items = output.Substring(output.IndexOf("[frame 300] items:")).Split('\n').Skip(1).TakeWhile(l => l.StartsWith("  ")).ToArray();
+		string[] items = Items(output, 300);
 		float[] player = Position(items.First(l => l.StartsWith("  player ")));
 		Assert.Equal(raft ? 2 : 0, items.Count(l => l.StartsWith("  plank_4 ")));
 		Assert.Equal(raft ? 1 : 0, items.Count(l => l.StartsWith("  anchor_link ")));

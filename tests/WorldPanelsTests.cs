@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 public class WorldPanelsTests
 {
@@ -19,17 +20,16 @@ public class WorldPanelsTests
 			+ "260 find RainDrop\n260 find Main Camera\n260 items\n262 key T down\n1042 key T up\n1045 find water\n1046 tap F8\n"
 			+ "1950 tap L\n1970 clicktext Log\n1990 screen\n", 1991);
 		Assert.DoesNotContain("Exception", output);
-		Assert.Contains("\"暴风雨要来了 ", Section(output, "[frame 214] screen:"));
+		Assert.Contains("\"暴风雨要来了 ", Screen(output, 214));
 		Assert.True(int.Parse(Regex.Match(output, "find RainDrop: (\\d+)").Groups[1].Value) > 1);
-		float camera = Numbers(Section(output, "[frame 260] find Main Camera:"), "  at (-?[\\d.]+)")[0];
-		float player = Numbers(Section(output, "[frame 260] items:"), "  player at (-?[\\d.]+)")[0];
+		float camera = Position(Items(output, 260, "find Main Camera")[0])[0];
+		float player = PlayerPosition(output, 260)[0];
 		Assert.InRange(camera, player - 3f, player + 3f);
-		Assert.NotEqual(Numbers(Section(output, "[frame 210] find water:"), "  at -?[\\d.]+,(-?[\\d.]+)")[0],
-			Numbers(Section(output, "[frame 1045] find water:"), "  at -?[\\d.]+,(-?[\\d.]+)")[0]);
+		Assert.NotEqual(Position(Items(output, 210, "find water")[0])[1], Position(Items(output, 1045, "find water")[0])[1]);
 		float time = Numbers(File.ReadAllText(Path.Combine(game.saveFolder, "housing", "player.txt")), "\"time\":([\\d.]+)")[0];
 		Assert.Equal(2, (int)(time - 0.15f) + 1);
 		// Day 2 starts one page, the second, which the log's "天2" heads once the log may write again.
-		Assert.True(Numbers(Section(output, "[frame 1990] screen:"), "\"\\s*天2 \" at (\\d+)").Max() > 640);
+		Assert.True(Numbers(Screen(output, 1990), "\"\\s*天2 \" at (\\d+)").Max() > 640);
 	}
 
 	// Job 22: the Inventory (X), Toolbelt (H) and Journal (L) inputs open and close their panels (a
@@ -44,16 +44,16 @@ public class WorldPanelsTests
 			+ "351 tap L\n375 screen\n376 tap L\n395 screen\n400 mouse 128 40\n401 button 0 down\n403 mouse 300 200\n406 mouse 500 400\n410 button 0 up\n"
 			+ "420 mouse 1252 127\n435 screen\n436 mouse 500 400\n450 screen\n", 451);
 		Assert.DoesNotContain("Exception", output);
-		Assert.Contains("\"物品栏 ", Section(output, "[frame 260] screen:"));
-		Assert.DoesNotContain("\"物品栏 ", Section(output, "[frame 280] screen:"));
-		Assert.Contains("\"物品栏 ", Section(output, "[frame 300] screen:"));
-		Assert.DoesNotContain("\"工具栏 ", Section(output, "[frame 330] screen:"));
-		Assert.Contains("\"工具栏 ", Section(output, "[frame 350] screen:"));
+		Assert.Contains("\"物品栏 ", Screen(output, 260));
+		Assert.DoesNotContain("\"物品栏 ", Screen(output, 280));
+		Assert.Contains("\"物品栏 ", Screen(output, 300));
+		Assert.DoesNotContain("\"工具栏 ", Screen(output, 330));
+		Assert.Contains("\"工具栏 ", Screen(output, 350));
 		Assert.Contains("satchelopen_**", output);
-		Assert.Contains("\"Recipes ", Section(output, "[frame 375] screen:"));
-		Assert.DoesNotContain("\"Recipes ", Section(output, "[frame 395] screen:"));
-		Assert.Contains("\"石头 卵石 ", Section(output, "[frame 435] screen:"));
-		float x = Numbers(Section(output, "[frame 450] screen:"), "\"物品栏 \" at (\\d+)")[0];
+		Assert.Contains("\"Recipes ", Screen(output, 375));
+		Assert.DoesNotContain("\"Recipes ", Screen(output, 395));
+		Assert.Contains("\"石头 卵石 ", Screen(output, 435));
+		float x = Numbers(Screen(output, 450), "\"物品栏 \" at (\\d+)")[0];
 		Assert.InRange(x, 450f, 650f);
 	}
 
@@ -66,9 +66,9 @@ public class WorldPanelsTests
 		string output = game.Play(freeBuild + "250 tap Escape\n280 click 692 439\n290 click 721 411\n300 screen\n301 clicktext Log\n320 screen\n"
 			+ "321 clicktext Recipes\n340 screen\n341 click 871 223\n360 screen\n", 361);
 		Assert.DoesNotContain("Exception", output);
-		Assert.Contains("\"全屏地图（标签） ", Section(output, "[frame 300] screen:"));
-		Assert.Contains("\"第一天 ", Section(output, "[frame 320] screen:"));
-		string first = Section(output, "[frame 340] screen:"), second = Section(output, "[frame 360] screen:");
+		Assert.Contains("\"全屏地图（标签） ", Screen(output, 300));
+		Assert.Contains("\"第一天 ", Screen(output, 320));
+		string first = Screen(output, 340), second = Screen(output, 360);
 		Assert.Equal(2, Regex.Matches(first, "\"= ").Count);
 		Assert.Equal(2, Regex.Matches(second, "\"= ").Count);
 		Assert.NotEqual(Regex.Matches(first, "\"[^\"]+\" at").Select(m => m.Value), Regex.Matches(second, "\"[^\"]+\" at").Select(m => m.Value));
@@ -91,7 +91,7 @@ public class WorldPanelsTests
 		Assert.Matches("\\[frame 280\\] image map-icon-player:\n  at ", output);
 		Assert.Contains("mapopen_**", output);
 		Assert.Contains("mapclose_**", output);
-		Assert.NotEqual(Section(output, "[frame 280] image point:").Substring(24), Section(output, "[frame 301] image point:").Substring(24));
+		Assert.NotEqual(Items(output, 280, "image point"), Items(output, 301, "image point"));
 		Assert.Contains("\"fullScreenMap\":true", File.ReadAllText(Path.Combine(game.saveFolder, "config.txt")));
 	}
 
@@ -105,15 +105,7 @@ public class WorldPanelsTests
 		Assert.DoesNotContain("Exception", output);
 		Assert.True(File.Exists(Path.Combine(game.saveFolder, "housing", "housing-050-005.txt")));
 		Assert.Matches("切换到关卡：mainmenu\\(mainmenu\\)[\\s\\S]*切换到关卡：housing[\\s\\S]*切换到关卡：mainmenu\\(mainmenu\\)", output);
-		Assert.Contains("\"开始 ", Section(output, "[frame 500] screen:"));
-	}
-
-	static string Section(string output, string head)
-	{
-		int start = output.IndexOf(head);
-		Assert.True(start >= 0, head);
-		int end = output.IndexOf("\n[frame ", start + 1);
-		return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
+		Assert.Contains("\"开始 ", Screen(output, 500));
 	}
 
 	static float[] Numbers(string text, string pattern)
