@@ -9,14 +9,23 @@ public class PathsTests
 	// starting on random-051-005. A walks the player off the left edge into random-049-005, where W, tapped
 	// again and again, keeps him in the air above the items that the generator placed (they differ each run)
 	// until he lands at the fork, which opens the map with its paths and the tooltip; W there takes the
-	// branch, random-050-005.
+	// branch, random-050-005. One time in ten the game puts a door blocker on the branch's switch
+	// (LevelSwitchLocations), which must be burnt or blown up before W takes the branch; a run that draws
+	// one (the player is still on random-049-005 at the end, beside it) is played again, up to three times.
 	[Fact]
 	public void RandomIslandWalkOffAndForkTakeTheBranch()
 	{
-		GameRun game = new GameRun { seed = 32 };
-		string output = game.Play("30 clicktext OK\n61 clicktext 开始\n100 click 319 188\n230 key A down\n"
-			+ string.Concat(Enumerable.Range(0, 23).Select(i => (392 + i * 4) + " tap W\n")) + "485 key A up\n500 image path\n"
-			+ "660 screen\n660 image path\n661 tap W\n720 items\n", 721);
+		GameRun game;
+		string output;
+		int runs = 0;
+		do
+		{
+			game = new GameRun { seed = 32 };
+			output = game.Play("30 clicktext OK\n61 clicktext 开始\n100 click 319 188\n230 key A down\n"
+				+ string.Concat(Enumerable.Range(0, 23).Select(i => (392 + i * 4) + " tap W\n")) + "485 key A up\n500 image path\n"
+				+ "660 screen\n660 image path\n661 tap W\n720 items\n", 721);
+		}
+		while (Items(output, 720).Any(l => l.StartsWith("  doorblocker_")) && ++runs < 3);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("[frame 202] 切换到关卡：random-051-005(", output);
 		string walked = output.Substring(output.IndexOf("切换到关卡：random-049-005("));
