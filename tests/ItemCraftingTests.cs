@@ -44,7 +44,7 @@ public class ItemCraftingTests
 		Assert.Single(items, l => l.StartsWith("  斧子 ") && l.EndsWith(" turned 20 in inventory_light"));
 		Assert.Contains("[frame 435] 空音频片段：layer_switch", output);
 		Assert.Single(items, l => l.StartsWith("  crude_pick ") && l.EndsWith(" in quickslot_light"));
-		Assert.Contains("\"左击取消选定 \"", output.Substring(output.IndexOf("[frame 590] screen:")));
+		Assert.Contains("\"左击取消选定 \"", Screen(output, 590));
 		Assert.Contains("[frame 601] 空音频片段：swing_item_**", output);
 		Assert.DoesNotContain("impact", output.Substring(0, output.IndexOf("[frame 650]")));
 		Assert.Contains("pick_impact_**", output.Substring(output.IndexOf("[frame 650]")));
@@ -63,9 +63,9 @@ public class ItemCraftingTests
 			+ "695 click 900 300\n735 items\n", 736);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Single(Items(output, 535), l => l.StartsWith("  rifle ") && l.EndsWith(" in inventory_light"));
-		Assert.Contains("\"左击枪支填装 \"", output.Substring(output.IndexOf("[frame 575] screen:")));
+		Assert.Contains("\"左击枪支填装 \"", Screen(output, 575));
 		Assert.DoesNotContain(Items(output, 595), l => l.StartsWith("  ammo "));
-		string selected = output.Substring(output.IndexOf("[frame 635] screen:"));
+		string selected = Screen(output, 635);
 		Assert.Contains("\"6/6剩余子弹 \"", selected);
 		Assert.Contains("\"左击取消选定 \"", selected);
 		Assert.Contains("[frame 668] 空音频片段：rifle_fire_**", output);
@@ -83,7 +83,7 @@ public class ItemCraftingTests
 			+ "495 clicktext 削尖的树枝\n520 items\n", 521);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Single(Items(output, 480), l => l.StartsWith("  stick_short") && l.EndsWith(" in crafting-hands"));
-		Assert.Contains("\"削尖的树枝 \"", output.Substring(output.IndexOf("[frame 490] screen:")));
+		Assert.Contains("\"削尖的树枝 \"", Screen(output, 490));
 		string[] after = Items(output, 520);
 		Assert.Single(after, l => l.StartsWith("  stick_short_sharp ") && l.EndsWith(" in crafting-hands"));
 		Assert.DoesNotContain(after, l => Regex.IsMatch(l, "^  stick_short\\d "));
@@ -104,9 +104,9 @@ public class ItemCraftingTests
 	{
 		string output = AtWorkbench("stone_boulder", "560 clicktext 石砌块\n570 items\n", 571);
 		Assert.DoesNotContain("Exception", output);
-		Assert.Contains("\"工作台 \"", output.Substring(output.IndexOf("[frame 428] screen:")));
+		Assert.Contains("\"工作台 \"", Screen(output, 428));
 		Assert.Single(Items(output, 555), l => l.StartsWith("  stone_boulder ") && l.EndsWith(" in crafting-workbench1"));
-		Assert.Contains("\"石砌块 \"", output.Substring(output.IndexOf("[frame 556] screen:")));
+		Assert.Contains("\"石砌块 \"", Screen(output, 556));
 		string[] after = Items(output, 570);
 		Assert.Single(after, l => l.StartsWith("  stoneblock ") && l.EndsWith(" in crafting-workbench1"));
 		Assert.Equal(5, after.Count(l => l.StartsWith("  stone_boulder ")));
@@ -120,7 +120,7 @@ public class ItemCraftingTests
 		string output = AtWorkbench("树", "", 557);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Single(Items(output, 555), l => l.StartsWith("  树 ") && l.EndsWith(" in crafting-workbench1"));
-		string screen = output.Substring(output.IndexOf("[frame 556] screen:"));
+		string screen = Screen(output, 556);
 		Assert.Contains("\"木板 \"", screen);
 		Assert.Contains("\"木块 \"", screen);
 	}

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Xunit;
+using static GameRun;
 
 public class MenuSessionTests
 {
@@ -96,7 +97,7 @@ public class MenuSessionTests
 		{
 			// The cards fade in one after another; by 60 frames after Start all their texts are in.
 			string output = game.Play("30 clicktext OK\n100 clicktext 开始\n160 screen\n170 clicktext 返回\n280 screen\n290 clicktext 开始\n390 click 570 188\n", 440, server.proxy);
-			string cards = output.Substring(output.IndexOf("[frame 160] screen:"), output.IndexOf("[frame 280] screen:") - output.IndexOf("[frame 160] screen:"));
+			string cards = Screen(output, 160);
 			string back = output.Substring(output.IndexOf("[frame 280] screen:"));
 			foreach (string card in new[] { "\"随机 ", "\"自由建造 ", "\"旧关卡 ", "\"返回 " })
 			{

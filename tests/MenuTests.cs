@@ -1,4 +1,5 @@
 using Xunit;
+using static GameRun;
 
 public class MenuTests
 {
@@ -10,7 +11,7 @@ public class MenuTests
 		GameRun game = new GameRun();
 		// The popup's texts have all faded in by frame 45; the sliders fade in from the menu's tick 140 and 150.
 		string output = game.Play("45 screen\n46 clicktext OK\n200 screen\n", 201);
-		string before = output.Substring(output.IndexOf("[frame 45] screen:"), output.IndexOf("[frame 200] screen:") - output.IndexOf("[frame 45] screen:"));
+		string before = Screen(output, 45);
 		string after = output.Substring(output.IndexOf("[frame 200] screen:"));
 		Assert.Contains("切换到关卡：mainmenu", output);
 		Assert.Contains("\"OK ", before);

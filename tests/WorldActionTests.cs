@@ -21,7 +21,7 @@ public class WorldActionTests
 			+ "420 mouseitem flint\n421 button 1 down\n423 button 1 up\n430 mouseitem smoke_bomb\n440 screen\n441 clicktext 灯用保险丝\n460 screen\n470 items\n471 button 1 down\n473 button 1 up\n"
 			+ "480 key T down\n1380 key T up\n1381 items\n1382 mouseitem tomatobush\n1383 button 1 down\n1385 button 1 up\n1410 items\n", 1411);
 		Assert.DoesNotContain("Exception", output);
-		Assert.Contains("\"灯用保险丝 ", output.Substring(output.IndexOf("[frame 440] screen:"), output.IndexOf("[frame 460] screen:") - output.IndexOf("[frame 440] screen:")));
+		Assert.Contains("\"灯用保险丝 ", Screen(output, 440));
 		Assert.DoesNotContain("\"灯用保险丝 ", output.Substring(output.IndexOf("[frame 460] screen:"), output.IndexOf("[frame 470] items:") - output.IndexOf("[frame 460] screen:")));
 		Assert.Single(Items(output, 470), l => l.StartsWith("  smoke_bomb "));
 		string[] grown = Items(output, 1381);
@@ -61,7 +61,7 @@ public class WorldActionTests
 		string[] fishBefore = Items(output, 379).Where(l => l.StartsWith("  fish-")).ToArray();
 		string[] fishAfter = Items(output, 440).Where(l => l.StartsWith("  fish-")).ToArray();
 		Assert.Contains(fishBefore.Zip(fishAfter), p => p.First != p.Second);
-		string screen = output.Substring(output.IndexOf("[frame 520] screen:"));
+		string screen = Screen(output, 520);
 		Assert.Contains("\"200 ", screen);
 		Assert.Contains("\"Butcher ", screen);
 		string[] items = Items(output, 550);
