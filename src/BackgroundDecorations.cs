@@ -296,11 +296,17 @@ public class BackgroundDecorations {
 		var startPos = inpos + Vector3.up * 100;
 		var dir = Vector3.down * 200;
 		var endPos = startPos + dir;
-		var all = Physics.RaycastAll(startPos, dir);
+		var all = Physics.RaycastAll(startPos, dir.normalized, dir.magnitude);
+		var best = -1;
 		for (int i = 0; i < all.Length; i++) {
 			if (all[i].collider != null && all[i].collider.gameObject != null && validHit(all[i].collider.gameObject)) {
-				return all[i].point.y;
+				if (best < 0 || all[i].distance < all[best].distance) {
+					best = i;
+				}
 			}
+		}
+		if (best >= 0) {
+			return all[best].point.y;
 		}
 
 		return -10000;
