@@ -1064,13 +1064,13 @@ public class BlockBehaviour
     public static bool shouldCreateShapedCollider(string[] tiles, int x, int y)
     {
         // Checks the cells left and right of x at rows y and y + 1 and the cell at y - 1; indexes
-        // ignore row edges and the side indexes have no lower bound check.
+        // ignore row edges.
         int num = y * BlockBehaviour.width + x - 1;
         int index = (y + 1) * BlockBehaviour.width + x - 1;
         int num2 = y * BlockBehaviour.width + x + 1;
         int index2 = (y + 1) * BlockBehaviour.width + x + 1;
         int num3 = (y - 1) * BlockBehaviour.width + x;
-        string text = (num < tiles.Length) ? tiles[num] : "-1";
+        string text = (num < tiles.Length && num >= 0) ? tiles[num] : "-1";
         string block = (index < tiles.Length) ? tiles[index] : "-1";
         string block2 = (num2 < tiles.Length) ? tiles[num2] : "-1";
         string block3 = (index2 < tiles.Length) ? tiles[index2] : "-1";
