@@ -76,19 +76,19 @@ public class BlockDeformation
 
                 msh.vertices = verts;
                 msh.RecalculateBounds();
-                // Rebuilds the collider so it picks up the deformed mesh; the check looks at the
-                // child while the swap acts on the root.
+                // Rebuilds the collider so it picks up the deformed mesh.
                 if (t.GetComponent("MeshCollider") != null)
                 {
-                    Object.DestroyImmediate(go.GetComponent("MeshCollider"));
-                    go.AddComponent("MeshCollider");
+                    Object.DestroyImmediate(t.GetComponent("MeshCollider"));
+                    t.AddComponent("MeshCollider");
                 }
             }
         }
     }
 
     /// <summary>
-    /// Weights each point's height by the total distance minus its own distance, over the total.
+    /// Weights each point's height by the total distance minus its own distance, over the total
+    /// times one less than the point count (at least 1), so the weights sum to 1.
     /// Distances are clamped to at least 1. Example with two points 1 and 3 away, heights 4 and 0:
     /// (3/4)*4 + (1/4)*0 = 3. With one point the weight is 0, so the offset is always 0.
     /// </summary>
@@ -110,7 +110,7 @@ public class BlockDeformation
         float heightOffset = 0.0f;
         for (int pointIndex = 0; pointIndex < distance.Length; pointIndex++)
         {
-            heightOffset += (distanceTotal - distance[pointIndex]) / distanceTotal * levelHeightPoints[pointIndex].y;
+            heightOffset += (distanceTotal - distance[pointIndex]) / (distanceTotal * Mathf.Max(1, distance.Length - 1)) * levelHeightPoints[pointIndex].y;
         }
 
         return heightOffset;
