@@ -145,7 +145,7 @@ public class CameraControl : MonoBehaviour
 
 	private void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.LeftShift) && Input.GetKeyDown(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.W))
+		if (Input.GetKey(KeyCode.LeftShift) && Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.W))
 		{
 			this.disableFlashing = true;
 		}
