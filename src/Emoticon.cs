@@ -42,7 +42,8 @@ public class Emoticon  {
 		
 		// Throws on an empty name because of name[0].
 		string gameObjectName = "Emote-"+char.ToUpper(name[0])+name.Substring(1);
-		gameObjectName = "Emote-Surprised";
+		if (GameObject.Find(gameObjectName)==null)
+			gameObjectName = "Emote-Surprised";
 		e.gameObject = Object.Instantiate(GameObject.Find(gameObjectName)) as GameObject;
 		e.name = name;
 		
