@@ -83,7 +83,7 @@ public class Audio
                 // An existing channel moves 5% of the way toward the requested volume each call,
                 // so repeated calls glide rather than jump; from 0.2 toward 1 the next value is
                 // 0.24.
-                channel.setVolume(channel.getVolume() * 0.95f + vol * 0.05f);
+                channel.setVolume(channel.userVolume * 0.95f + vol * 0.05f);
                 channel.setLooping(true);
             }
             else
@@ -308,6 +308,7 @@ public class GameConfig
             depthRunning = false;
             new3D = false;
             perspectiveCamera = false;
+            dev = false;
         }
         
         Application.runInBackground = isEditor();
