@@ -111,8 +111,8 @@ public class ColorCorrection {
 		float[] floats = new float[nums.Length];
 		for (int i = 0; i < nums.Length; i++){
 			// The tint scales every key value, so a tint of 0.5 turns "0,1" into 0 and 0.5.
-			// float.Parse uses the current culture and throws on bad text.
-			floats[i] = float.Parse(nums[i])*tint;
+			// float.Parse uses the invariant culture and throws on bad text.
+			floats[i] = float.Parse(nums[i], System.Globalization.CultureInfo.InvariantCulture)*tint;
 		}
 		return floats;
 	}
