@@ -82,7 +82,7 @@ public class Interpolation
 
     public static float linearRangeClamp(float start, float end, float tStart, float tEnd, float t)
     {
-        return clamp(linear(start, end, (t - tStart) / (tEnd - tStart)), start, end);
+        return clamp(linear(start, end, (t - tStart) / (tEnd - tStart)), Mathf.Min(start, end), Mathf.Max(start, end));
     }
     
     public static float squareSquareInterpolateLock(float start, float finish, float t)
