@@ -640,9 +640,10 @@ public class IslandMap : UI
                 {
                     path.flash = 3;
                     // Faces the end of the destination path that is not shared with the current
-                    // path. This needs a current path, as getCurrentPath returns null when no path
-                    // belongs to the level.
-                    if (getCurrentPath().definition.hasPoint(destPath.startPoint))
+                    // path. When no path belongs to the level, getCurrentPath returns null and the
+                    // end point is faced.
+                    IslandMapPath currentPath = getCurrentPath();
+                    if (currentPath == null || currentPath.definition.hasPoint(destPath.startPoint))
                     {
                         this.overridePlayerGaze = definitionToRealPosition(destPath.endPoint.position);
                     }
