@@ -697,7 +697,7 @@ public class Item : MonoBehaviour
         floating = false;
         if (definition.glow > 0 && !GameConfig.shootingVideo)
         {
-            if (rigidbody == null)
+            if (_rigidbody == null)
             {
                 glowBacking().setAlpha(0f);
                 return;
@@ -1094,8 +1094,7 @@ public class Item : MonoBehaviour
     /// <summary>
     /// True if the player stands on this object, or on something reachable from it through up to
     /// `levels` recorded collisions. indirectPlayerMap stops revisiting items. It is cleared only
-    /// on the top-level call (initial = true), and recursive calls share the map of whichever item
-    /// they visit.
+    /// on the top-level call (initial = true), and recursive calls share the top-level call's map.
     /// </summary>
     public bool indirectlyCollidesWithPlayer(int levels = 2, bool initial = true)
     {
@@ -1131,8 +1130,9 @@ public class Item : MonoBehaviour
                 if (obj.GetComponent("Item") != null)
                 {
                     Item item = obj.GetComponent("Item") as Item;
-                    // Recursion uses the other item's own map, with initial false, so that map is
-                    // not cleared here.
+                    // Recursion hands this query's map to the other item, with initial false, so
+                    // that map is not cleared here.
+                    item.indirectPlayerMap = indirectPlayerMap;
                     if (item.indirectlyCollidesWithPlayer(levels - 1, false))
                     {
                         return true;
@@ -2476,6 +2476,7 @@ public class Item : MonoBehaviour
             if (model == null)
             {
                 Debug.Log("无法找到：" + def.name);
+                return getModelByName(def.name);
             }
             List<GameObject> allChildren = GameObjectTools.getAllGameObjects(model);
             foreach (GameObject child in allChildren)
@@ -2507,7 +2508,7 @@ public class Item : MonoBehaviour
         obj.transform.position = def.position;
         obj.transform.localScale = def.scale;
         obj.transform.rotation = def.rotation;
-        if (r.definition.kinematic || r.definition.kinematicUntilDragged)
+        if ((r.definition.kinematic || r.definition.kinematicUntilDragged) && obj.rigidbody != null)
         {
             obj.rigidbody.isKinematic = true;
         }
@@ -2743,7 +2744,7 @@ public class Item : MonoBehaviour
     {
         Item item = _createItem(obj);
         ItemProperties.applyProperties(item, obj.name);
-        if (item.definition.kinematic || item.definition.kinematicUntilDragged)
+        if ((item.definition.kinematic || item.definition.kinematicUntilDragged) && item._rigidbody != null)
         {
             item._rigidbody.isKinematic = true;
         }
@@ -3125,7 +3126,7 @@ public class Item : MonoBehaviour
                 ItemPropertyJoint ij = i.getProperty("Joint") as ItemPropertyJoint;
                 foreach (JointInformation jinfo in ij.joints)
                 {
-                    if (jinfo.joint.gameObject == gameObject || jinfo.joint.connectedBody == gameObject.rigidbody)
+                    if (jinfo.joint != null && (jinfo.joint.gameObject == gameObject || jinfo.joint.connectedBody == gameObject.rigidbody))
                     {
                         joints.Add(jinfo);
                     }
