@@ -561,9 +561,9 @@ public class ItemPropertiesGeneratorBlub : ItemPropertiesGenerator
 		foreach(ItemProperties p in cropChildrenProperties)
 		{
 			ip = p;
-			// p.name already holds the child's name, so the model used is "poisoned" followed by
-			// that name.
-			p.modelOverride = "poisoned" + p.name;
+			// p.name already holds the child's name, including the poisoned prefix, so the model
+			// used is that name.
+			p.modelOverride = p.name;
 			ip.addProperty(new ItemPropertyPoisoned());
 			ItemPropertyThrowable mushroomThrowable = new ItemPropertyThrowable();
 			ip.addProperty(mushroomThrowable);
