@@ -20,6 +20,7 @@ public class ItemPropertyActivateFuse : ItemProperty {
 		Item parentItem = item;
 		if (item.transform.parent != null) {
 			parentItem = item.transform.parent.gameObject.GetComponent("Item") as Item;
+			if (parentItem == null) parentItem = item;
 		}
 
 		if (parentItem.hasProperty("Activatable")) {
