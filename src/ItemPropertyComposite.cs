@@ -166,6 +166,10 @@ public class ItemPropertyComposite : ItemProperty {
     Item newItem = Item.CreateItem(randomChild);
 
     JointInformation[] allJoints = item.getJoints();
+    if (allJoints.Length == 0) {
+      item.gameObject.reset(true);
+      return;
+    }
     JointInformation j = allJoints[allJoints.Length - 1];
     j.ipj.removeJoint(j);
 
@@ -238,12 +242,12 @@ public class ItemPropertyComposite : ItemProperty {
         Item c = randomBranch.GetComponent("Item") as Item;
         if (c != null) {
           c.definition.colliderEnabled = true;
+          c.updateColliders();
+          c.reIgnoreCollisions = true;
+          List<GameObject> allBranchGos = GameObjectTools.getAllGameObjects(c.gameObject);
+          item.gameObject.reset(true);
+          GameObjectTools.ignoreCollisionRecursively(c.gameObject, item.gameObject, true);
         }
-        c.updateColliders();
-        c.reIgnoreCollisions = true;
-        List<GameObject> allBranchGos = GameObjectTools.getAllGameObjects(c.gameObject);
-        item.gameObject.reset(true);
-        GameObjectTools.ignoreCollisionRecursively(c.gameObject, item.gameObject, true);
         item.gameObject.reset(true);
       }
       return true;
