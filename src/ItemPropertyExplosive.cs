@@ -18,11 +18,11 @@ public class ItemPropertyExplosive : ItemProperty
 		{
 			explode();
 		}
-		if (item.getDamage() > 100)
+		else if (item.getDamage() > 100)
 		{
 			explode();
 		}
-		if (item.hasProperty("OnFire"))
+		else if (item.hasProperty("OnFire"))
 		{
 			ItemPropertyOnFire fire = item.getProperty("OnFire") as ItemPropertyOnFire;
 			if (fire.ticks > 100)
