@@ -39,10 +39,10 @@ public class ItemPropertyGlow : ItemProperty {
 	}
 
 	/// <summary>
-	/// Without an override keyword this hides the base method rather than replacing it; only calls
-	/// made through this type get the extra exclusions.
+	/// Overrides the base method, so calls made through the base type also get the extra
+	/// exclusions.
 	/// </summary>
-	public string[] exceptFields(){ return ArrayTools.concat( base.exceptFields(), new string[]{ "light", "glow", "heatHaze" } ); }
+	public override string[] exceptFields(){ return ArrayTools.concat( base.exceptFields(), new string[]{ "light", "glow", "heatHaze" } ); }
 
 	public override void removed(){
 		Object.Destroy(light);
