@@ -38,11 +38,11 @@ public class ItemPropertyRifle : ItemProperty
 	/// <summary>
 	/// With no ammoClass, a blunderbuss is ready only if it holds both blackpowder and shot; with
 	/// an ammoClass, only whether that load type is present. Zero ammo is refused first, for every
-	/// rifle.
+	/// rifle other than a blunderbuss.
 	/// </summary>
 	public bool ammoToShoot(string ammoClass = "")
 	{
-		if (ammo == 0)
+		if (ammo == 0 && !blunderbuss())
 		{
 			return false;
 		}
@@ -132,7 +132,12 @@ public class ItemPropertyRifle : ItemProperty
 		{
 			return null;
 		}
-		return item.gameObject.transform.FindChild("bulletsource").gameObject;
+		Transform source = item.gameObject.transform.FindChild("bulletsource");
+		if (source == null)
+		{
+			return null;
+		}
+		return source.gameObject;
 	}
 
 	public override void update()
