@@ -33,8 +33,10 @@ public class ItemPropertySecret : ItemProperty {
 			}
 		}
 
-		// Updated every tick, so any drop between checks is lost before the next check sees it.
-		breakableCount = countSecretBlocks();
+		// Updated on check ticks only, so a drop between checks is seen at the next check.
+		if (randTicks % 20 == 0) {
+			breakableCount = countSecretBlocks();
+		}
 	}
 
 	public int countSecretBlocks()
