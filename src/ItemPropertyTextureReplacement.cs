@@ -26,7 +26,7 @@ public class ItemPropertyTextureReplacement : ItemProperty
 		foreach (GameObject obj in GameObjectTools.getAllGameObjects(item.gameObject))
 		{
 			// An empty nameFilter matches every object.
-			if (obj.name.Contains(nameFilter))
+			if (obj.name.Contains(nameFilter) && obj.renderer != null)
 			{
 				Material m = Resources.Load(texture, typeof(Material)) as Material;
 				obj.renderer.material = m;
