@@ -11,7 +11,7 @@ public class ItemPropertyTripPlate : ItemProperty {
 
 	/// <summary>
 	/// Returns the distance to the nearest item with the animal property, or -5 if there is none.
-	/// Because -5 is below 1, having no animals counts as triggered.
+	/// A negative result means there are no animals and does not trigger the plate.
 	/// </summary>
 	public float distanceToAnimal()
 	{
@@ -30,7 +30,8 @@ public class ItemPropertyTripPlate : ItemProperty {
 
 	public override void update ()
 	{
-		if (this.distanceToAnimal() < 1) {
+		float dist = this.distanceToAnimal();
+		if (dist >= 0 && dist < 1) {
 			// Fires once per approach. The latch clears only when no animal is within 1.
 			if (latch == false) {
 				latch = true;
