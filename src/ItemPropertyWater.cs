@@ -82,10 +82,12 @@ public class ItemPropertyWater : ItemProperty {
 			splash();
 		}
 
-		// Moved less than 0.01 units since lastPosition is treated as resting, so it splashes.
-		if (Vector3.Distance(lastPosition, item.transform.position) < 0.01f) {
+		// Moved less than 0.01 units since the last tick is treated as resting, so it splashes. Not
+		// in the first 20 ticks after a respawn, while a drop that starts at rest is still speeding up.
+		if (lastRecycled >= 20 && Vector3.Distance(lastPosition, item.transform.position) < 0.01f) {
 			splash();
 		}
+		lastPosition = item.transform.position;
 
 		if (KeyboardTools.GetDeveloperKey(KeyCode.T)) {
 			item._shouldRemove = true;
