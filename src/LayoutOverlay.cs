@@ -5,7 +5,7 @@ public class LayoutOverlay : Layout
     public override void compute()
     {
         this._height = this.greatestHeight(this.children);
-        this._width = this.greatestHeight(this.children);
+        this._width = this.greatestWidth(this.children);
         int i = 0;
         int count = this.children.Count;
 
