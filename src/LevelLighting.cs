@@ -239,10 +239,10 @@ public class LevelLighting
 			return;
 		}
 		LevelLighting.nightStart = 0.95f + Island.current.nightLengthShorten;
-		// Wraps nightStart back into 0..1, e.g. a shortening of 0.1 gives 1.05 -> 0.05.
+		// Caps nightStart at 1, e.g. a shortening of 0.1 gives 1.05 -> 1.
 		while (LevelLighting.nightStart > 1f)
 		{
-			LevelLighting.nightStart -= 1f;
+			LevelLighting.nightStart = 1f;
 		}
 		LevelLighting.nightEnd = 0.1f - Island.current.nightLengthShorten;
 		LevelLighting.afternoonEnd = 0.89f + Island.current.nightLengthShorten;
