@@ -72,8 +72,6 @@ public class MeshTools {
 			i2++;
 		}
 		
-		// Normals and tangents are gathered but not written back, so the merged mesh keeps
-		// whatever the engine does with them after the vertex count changes.
 		m.vertices = flatten<Vector3>(vertsArray);
 		m.uv = flatten<Vector2>(uvArray);
 		m.uv1 = flatten<Vector2>(uv1Array);
@@ -81,6 +79,8 @@ public class MeshTools {
 		// Triangles are set after vertices so every index already refers to an existing vertex.
 		m.triangles = flatten<int>(triArray);
 		m.colors = flatten<Color>(colArray);
+		m.normals = flatten<Vector3>(normArray);
+		m.tangents = flatten<Vector4>(tangArray);
 		
 	}
 	
@@ -195,6 +195,8 @@ public class MeshTools {
 		targetMesh.colors = targetColors;
 		targetMesh.uv1 = targetuv1;
 		targetMesh.uv2 = targetuv2;
+		targetMesh.normals = targetNormals;
+		targetMesh.tangents = targetTangents;
 	}
 	
 	public static List<GameObject> batchedMeshes = new List<GameObject>();
