@@ -102,10 +102,9 @@ public class Mod
             ticks++;
             // At tick 20 the island properties are told the game has started and story lines go to
             // the journal once; ticks keeps growing so this never repeats.
-            if (ticks == 20)
+            if (ticks == 20 && randomIsland != null)
             {
-                // Only the property loop checks island; getLines is still called on randomIsland,
-                // which is null when the island is not a RandomIsland.
+                // The property loop and getLines run only when the island is a RandomIsland.
                 if (island != null)
                 {
                     foreach (IslandProperty prop in randomIsland.properties)
