@@ -93,7 +93,7 @@ public class Particles {
 		for(int i = 1; i < 10; i++) {
 			if(find (name + intToString[i]) != null) {
 				GameObject particle2 = find (name + intToString[i]);
-				if(particle2.particleEmitter != null) particle2.particleEmitter.worldVelocity = particle.particleEmitter.worldVelocity;
+				if(particle2.particleEmitter != null && particle.particleEmitter != null) particle2.particleEmitter.worldVelocity = particle.particleEmitter.worldVelocity;
 				spawnOnce(name + intToString[i], position);
 			} else if(i >= 2) break;
 		}
