@@ -107,7 +107,7 @@ public class PlayerState
 			{
 				Logging.logError("loadPlayerState " + exception.StackTrace);
 			}
-			if (PlayerState.playerState.currentMod != null && PlayerState.playerState.currentMod.randomIsland != null && PlayerState.playerState.currentMod.randomIsland.map != null)
+			if (PlayerState.playerState != null && PlayerState.playerState.currentMod != null && PlayerState.playerState.currentMod.randomIsland != null && PlayerState.playerState.currentMod.randomIsland.map != null)
 			{
 				// The random island map needs a post-deserialisation step that JSON mapping alone
 				// does not perform.
