@@ -137,8 +137,9 @@ public class RainDrop : MonoBehaviour {
 		}
 	}
 	public void hit() {
+		bool below = transform.position.y - 0.4f < hitInfo.point.y && hitInfo.collider != null;
 		destroy();
-		if (transform.position.y - 0.4f < hitInfo.point.y && hitInfo.collider != null) {
+		if (below) {
 			hitCollider(hitInfo.collider);
 		}
 	}
