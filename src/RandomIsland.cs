@@ -425,7 +425,7 @@ public class RandomIsland : Island
 			if (screenExists (i, 5 - towards)) {
 				continue;
 			}
-			if (screenExists (i, 5)) {
+			if (screenExists (i, 5) && getScreen (i, 5 + towards) != null) {
 				getScreen (i, 5 + towards).overrideName = "base";
 			}
 		}
