@@ -50,8 +50,8 @@ for (int i=0;i<5;i++){
     }
     public virtual void generateThemesForScreen(RandomScreen rs)
     {
-        // The Y coordinate is compared with getStartX, not getStartY.
-        if (rs.getX() == getStartX() && rs.getY() == getStartX())
+        // The X coordinate is compared with getStartX and the Y coordinate with getStartY.
+        if (rs.getX() == getStartX() && rs.getY() == getStartY())
         {
             rs.addCertainTheme("开始", 1f);
         }
