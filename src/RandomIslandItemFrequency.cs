@@ -34,9 +34,9 @@ public class IslandPropertyItemFrequency : IslandProperty
         themeStarts = Tools.shuffleJenkins <LevelThemeStart>(themeStarts, getSeed() + "shuffle");
 
         var setsToGenerate = allSets;
-        // Shuffles the shared allSets list in place with Unity's random generator, so the set
-        // order changes each run even though the placement draws are seeded.
-        setsToGenerate = Tools.shuffle<ItemGenSet>(setsToGenerate);
+        // Shuffles a copy of allSets with the screen seed, so the set order repeats for the same
+        // screen and seed.
+        setsToGenerate = Tools.shuffleJenkins<ItemGenSet>(setsToGenerate, getSeed() + "sets");
         foreach (var s in setsToGenerate)
         {
             if (gensetAppropriateForThemes(s))

@@ -5,38 +5,28 @@ using static GameRun;
 
 public class PathsTests
 {
-	// Jobs 10 and 24: seed 32 gives the island of map01 (four paths, one a branch off the middle of another),
-	// starting on random-051-005. A walks the player off the left edge into random-049-005, where W, tapped
-	// again and again, keeps him in the air above the items that the generator placed (they differ each run)
-	// until he lands at the fork, which opens the map with its paths and the tooltip; W there takes the
-	// branch, random-050-005. One time in ten the game puts a door blocker on the branch's switch
-	// (LevelSwitchLocations), which must be burnt or blown up before W takes the branch; a run that draws
-	// one (the player is still on random-049-005 at the end, beside it) is played again, up to three times.
+	// Jobs 10 and 24: seed 59 starts on random-051-005. A walks the player off the left edge into
+	// random-049-005, where W, tapped again and again, keeps him in the air above the items that the
+	// generator placed until he lands at the fork, which opens the map with its paths and the tooltip; W there
+	// takes the branch, random-050-005.
 	[Fact]
 	public void RandomIslandWalkOffAndForkTakeTheBranch()
 	{
-		GameRun game;
-		string output;
-		int runs = 0;
-		do
-		{
-			game = new GameRun { seed = 32 };
-			output = game.Play("30 clicktext OK\n61 clicktext 开始\n100 click 319 188\n230 key A down\n"
-				+ string.Concat(Enumerable.Range(0, 23).Select(i => (392 + i * 4) + " tap W\n")) + "485 key A up\n500 image path\n"
-				+ "660 screen\n660 image path\n661 tap W\n720 items\n", 721);
-		}
-		while (Items(output, 720).Any(l => l.StartsWith("  doorblocker_")) && ++runs < 3);
+		GameRun game = new GameRun { seed = 59 };
+		string output = game.Play("30 clicktext OK\n61 clicktext 开始\n100 click 319 188\n230 key A down\n"
+			+ string.Concat(Enumerable.Range(0, 28).Select(i => (441 + i * 4) + " tap W\n")) + "552 key A up\n600 image path\n"
+			+ "727 screen\n727 image path\n728 tap W\n787 items\n", 788);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("[frame 202] 切换到关卡：random-051-005(", output);
 		string walked = output.Substring(output.IndexOf("切换到关卡：random-049-005("));
 		Assert.Contains("保存中：" + Path.Combine(game.saveFolder, "random_new", "random-051-005.txt"), walked);
-		Assert.Matches("\\[frame 500\\] image path:\n\\[", walked);
-		Assert.Contains("空音频片段：mapopen_**", walked.Substring(walked.IndexOf("[frame 500]"), walked.IndexOf("[frame 660]") - walked.IndexOf("[frame 500]")));
-		Assert.Matches("\\[frame 660\\] image path:\n  at ", walked);
+		Assert.Matches("\\[frame 600\\] image path:\n\\[", walked);
+		Assert.Contains("空音频片段：mapopen_**", walked.Substring(walked.IndexOf("[frame 600]"), walked.IndexOf("[frame 727]") - walked.IndexOf("[frame 600]")));
+		Assert.Matches("\\[frame 727\\] image path:\n  at ", walked);
 		Assert.Contains("\"地图叉 \"", walked);
-		string branch = walked.Substring(walked.IndexOf("[frame 660] image path"));
+		string branch = walked.Substring(walked.IndexOf("[frame 727] image path"));
 		Assert.Contains("切换到关卡：random-050-005(", branch);
-		Assert.InRange(PlayerPosition(output, 720)[0], 5f, 12f);
+		Assert.InRange(PlayerPosition(output, 787)[0], 5f, 12f);
 	}
 
 	// Job 11: on the free build level, with the construction bench switched on (right click), a ladder from

@@ -10,13 +10,14 @@ public class StartRandomIslandTests
 	// goes into the journal, and the starting equipment comes at Mod tick 20 (frame 222). The code puts it
 	// into the backpack only while the open backpack is under the mouse, so the script holds it there; an
 	// item that does not fit is moved to the player's start by the off-map check. The screen's theme starts
-	// get the generated items (in an order that differs each run); grass, with its definition, and a tree
-	// are among them.
+	// get the generated items, the same for the same seed; grass, with its definition, and a tree are among
+	// them.
 	[Fact]
 	public void RandomIslandStartsWithStoryRaftAndEquipment()
 	{
-		string output = new GameRun().Play("30 clicktext OK\n61 clicktext 开始\n100 click 319 188\n205 tap X\n206 mouse 632 394\n"
-			+ "230 tap X\n240 tap L\n270 clicktext Log\n300 screen\n300 items\n", 301);
+		string script = "30 clicktext OK\n61 clicktext 开始\n100 click 319 188\n205 tap X\n206 mouse 632 394\n"
+			+ "230 tap X\n240 tap L\n270 clicktext Log\n300 screen\n300 items\n";
+		string output = new GameRun().Play(script, 301);
 		Assert.DoesNotContain("Exception", output);
 		int width = int.Parse(Regex.Match(output, "创建岛屿，使用：(\\d+),1").Groups[1].Value);
 		Assert.True(width >= 3);
@@ -47,6 +48,8 @@ public class StartRandomIslandTests
 		Assert.Contains(items, l => l.StartsWith("  grass"));
 		Assert.Contains(items, l => l.StartsWith("  树 ") || l.StartsWith("  tree-big "));
 		Assert.True(items.Count(l => !Regex.IsMatch(l, "^  (player|fish-|levelswitch|rifle|ammo|bandages|plank_4|anchor_link) ")) >= 5);
+		// A second game with the same seed gets the same items in the same places.
+		Assert.Equal(items, Items(new GameRun().Play(script, 301), 300));
 	}
 
 }
