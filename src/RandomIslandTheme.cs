@@ -28,7 +28,7 @@ public class RandomIslandTheme {
 
 	/// <summary>
 	/// Makes count * 100 weighted draws and skips duplicates by name. The size check runs before
-	/// the add, so up to count + 1 themes can be returned, or fewer if draws keep repeating.
+	/// the add, so up to count themes can be returned, or fewer if draws keep repeating.
 	/// </summary>
 	public static List<RandomIslandTheme> pickThemes(int count = 3) {
 		init ();
@@ -39,7 +39,7 @@ public class RandomIslandTheme {
 				continue;
 			}
 
-			if (themes.Count > count) {
+			if (themes.Count >= count) {
 				continue;
 			}
 
