@@ -22,8 +22,11 @@ public class RandomTools {
 		for (int ii = 0; ii < probabilities.Length; ii ++) {
 			totalProbability += probabilities[ii];
 		}
-		// The loop wraps around so it cannot index past the end, but it never returns if all
-		// weights are zero.
+		// The loop wraps around so it cannot index past the end; if all weights are zero an
+		// index is picked uniformly instead.
+		if (totalProbability <= 0f) {
+			return UnityEngine.Random.Range(0, probabilities.Length);
+		}
 		float chosenRandom = UnityEngine.Random.Range(0 + 0f, totalProbability);
 		int p = 0;
 		while (true) {
