@@ -757,7 +757,7 @@ public class Recipe
     }
 
     /// <summary>
-    /// The result's DefaultMaterial entry x takes its material from applied items that match
+    /// The result's DefaultMaterial entry x takes its material from the applied item matched to
     /// ingredient x. Only ingredient 0 also copies the material type's properties onto the result.
     /// If the result has more material slots than the recipe has ingredients, each extra slot logs
     /// an error once for every applied item.
@@ -777,7 +777,7 @@ public class Recipe
                     continue;
                 }
 
-                if (ingredients[x].matches(item) && item.hasProperty("Material"))
+                if (item == appliedItems[x] && ingredients[x].matches(item) && item.hasProperty("Material"))
                 {
                     ItemPropertyMaterial itemMat = item.getProperty("Material") as ItemPropertyMaterial;
                     // Only the first material type of the ingredient is carried over.
