@@ -274,13 +274,19 @@ public class RecipeDisplay : UI
         {
             Debug.Log("problem " + ro.display);
         }
-        ro.postProcessModel(uIModelDisplay.i);
+        else
+        {
+            ro.postProcessModel(uIModelDisplay.i);
+        }
         uIModelDisplay.width = sizeMult;
         uIModelDisplay.height = sizeMult;
         backing.setParent(uIModelDisplay);
-        // The shown label always comes from the model's nameText, replacing the name looked up
-        // above.
-        displayName = uIModelDisplay.i.nameText();
+        // The shown label comes from the model's nameText when a model loaded, replacing the name
+        // looked up above.
+        if (uIModelDisplay.i != null)
+        {
+            displayName = uIModelDisplay.i.nameText();
+        }
         UI nameText = gUIHelper.text(displayName, 0.5f, 20);
         object paddedName = gUIHelper.pad(nameText, 1f, 0.1f);
         return gUIHelper.vert(new object[]
