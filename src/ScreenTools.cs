@@ -58,10 +58,10 @@ public static class ScreenTools
         inPos.z = z - cam.transform.position.z;
         Vector3 wp = cam.ViewportToWorldPoint(inPos);
         Vector3 ret = Vector3.zero;
-        // This is the ratio of the depth the projection reached to the depth that was asked for.
+        // This is the ratio of the depth that was asked for to the depth the projection reached.
         // It is 1 when the camera looks straight along +z. Otherwise the x and y offsets are
         // stretched by it so the point lands on the plane z.
-        var scale = ((wp.z - cam.transform.position.z) / (z - cam.transform.position.z));
+        var scale = ((z - cam.transform.position.z) / (wp.z - cam.transform.position.z));
         ret.x = cam.transform.position.x + (wp.x - cam.transform.position.x) * scale;
         ret.y = cam.transform.position.y + (wp.y - cam.transform.position.y) * scale;
         // z is forced so the result always lies exactly on the requested plane.
@@ -80,7 +80,8 @@ public static class ScreenTools
         Vector3 ret = cam.transform.position;
         // This marches from the camera along the mouse ray in steps of 0.01 units until it reaches
         // or passes below y. The result is therefore within one step of the true crossing.
-        while (ret.y > y)
+        // A ray that does not point downward never crosses y, so no march is done for it.
+        while (ret.y > y && ndp.y < 0)
         {
             ret = ret + (ndp * 0.01f);
         }
