@@ -117,6 +117,7 @@ public class ClassSerialization
 			writeBody.setReplacement( "var", "obj." + pi.Name );
 			readHeader.setReplacement( "var", "obj." + pi.Name );
 			readBody.setReplacement( "var", "obj." + pi.Name );
+			readBody.setReplacement( "REFTYPE", pi.FieldType.FullName.Replace( '+', '.' ) );
 
 			if( fieldType == "System.Int32" ) {
 				generateInt();
@@ -190,8 +191,8 @@ public class ClassSerialization
 	{
 		writeHeader.addLine( "size+=4;",applyIndent:true);
 		writeBody.addLine( "writeRef( outb, ref offset, var );",applyIndent:true);
-		// The reference is always cast to TestObject, whatever the field's type.
-		readBody.addLine("var = readRef( inb, ref offset ) as TestObject;",applyIndent:true);
+		// The reference is cast to the field's own type.
+		readBody.addLine("var = readRef( inb, ref offset ) as REFTYPE;",applyIndent:true);
 	}
 	public void generateString() 
 	{
