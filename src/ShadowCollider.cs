@@ -122,6 +122,7 @@ public class ShadowCollider
 		if (this.baseGameObject == null)
 		{
 			UnityEngine.Debug.Log("Shadow collider on destroyed game object! ");
+			this.destroy();
 			return;
 		}
 		foreach (ShadowPair shadowPair in this.shadowPairs)
