@@ -96,6 +96,7 @@ public class MultiplayerSession {
 			ControlMessageCreateSyncObject ccs = cm as ControlMessageCreateSyncObject;
 
 			SyncObject syncObject =  SyncObject.deserialize(ccs.obj);
+			syncObject.local = false;
 
 
 			if(syncObject.owner == id) return;
@@ -110,6 +111,7 @@ public class MultiplayerSession {
 		if(cm is ControlMessageUpdateSyncObject) {
 			ControlMessageUpdateSyncObject cus = cm as ControlMessageUpdateSyncObject;
 			SyncObject syncObject =  SyncObject.deserialize(cus.obj);
+			syncObject.local = false;
 
 			if(syncObject.owner == id) return;
 
