@@ -52,6 +52,9 @@ public class ToolTip : UI {
 		
 		// Refreshing resets the counter that update() uses to destroy a tooltip nobody keeps
 		// asking for.
+		if (go == null) {
+			return null;
+		}
 		if (allToolTips.ContainsKey(go)) {
 			allToolTips[go].lastRefreshed = 0;
 			return null;
@@ -118,7 +121,7 @@ public class ToolTip : UI {
 		tt.width = lvert._width + 0.25f;
 		tt.height = lvert._height + 0.25f;
 		
-		// Keyed by target, so a null target also occupies a single entry.
+		// Keyed by target, so each target occupies a single entry.
 		allToolTips[tt.target] = tt;
 		
 		lastToolTip = tt;
