@@ -652,7 +652,7 @@ public class UI
 	
 	public  static float getYForObject(Vector3 obj){
 		Camera camera = Camera.allCameras[0];
-		return camera.WorldToViewportPoint(obj).y*10.0f;	
+		return camera.WorldToViewportPoint(obj).y*screenHeight;	
 	}
 	
 	public  static float getYForObject(GameObject gobj){
