@@ -193,8 +193,8 @@ public class UIModelDisplay : UI{
 		if (i != null){
 			i.dummyLastRefreshed = 0;
 		}
-		// Assumes a model is set whenever setRotation is on.
-		if (setRotation && model.transform.rotation != displayObject.transform.rotation){
+		// Rotation follows the display only while a model is set.
+		if (setRotation && model != null && model.transform.rotation != displayObject.transform.rotation){
 			model.transform.rotation = displayObject.transform.rotation;
 		}
 		base.update ();
