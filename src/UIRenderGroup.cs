@@ -185,6 +185,10 @@ public class UIRenderGroup
     public void addGameObject(GameObject go)
     {
         gobjs.Add(go);
+        if (!visible && go != null)
+        {
+            go.transform.position += Vector3.right * 100f;
+        }
     }
 
     public void removeGameObject(GameObject go)
