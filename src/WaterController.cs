@@ -165,17 +165,18 @@ public class WaterController
         foreach (string strPart in strArray)
         {
             GameObject water;
-            // On later frames the cache is indexed by position; it was built skipping missing
-            // objects, so a missing name shifts the indices.
+            // On later frames the cache is indexed by position; missing objects are kept as null
+            // entries, so the indices match the name list.
             if (cachedGameObjects != null)
             {
-                water = cachedGameObjects[strIndex];
+                water = cachedGameObjects[strIndex++];
             }
             else
             {
                 water = GameObjectTools.Find(strPart);
                 if (water == null)
                 {
+                    waterList.Add(null);
                     continue;
                 }
 
@@ -199,8 +200,6 @@ public class WaterController
                     mat.SetFloat("strength", heatStrength);
                 }
             }
-
-            strIndex++;
         }
 
         if (waterList != null)
