@@ -10,7 +10,7 @@ public class ItemPropertyFarmingDirt : ItemProperty {
 
 	/// <summary>
 	/// A seed that touches the dirt is replaced by its plant at the same x and y, and the plant
-	/// gets a grow property.
+	/// gets a grow property that starts from progress 0.
 	/// </summary>
 	public override void handleHit(Item other)
 	{
@@ -18,7 +18,7 @@ public class ItemPropertyFarmingDirt : ItemProperty {
 			ItemPropertySeed seed = other.getProperty("Seed") as ItemPropertySeed;
 			other._shouldRemove = true;
 			Item plant = Item.CreateItem(seed.plantName, other.transform.position.x, other.transform.position.y);
-			plant.addProperty(new ItemPropertyGrow());
+			plant.addProperty(new ItemPropertyGrow { growProgress = 0f });
 		}
 	}
 }
