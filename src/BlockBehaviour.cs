@@ -86,10 +86,10 @@ public class BlockBehaviour
         string c = reader.GetAttribute("y");
         string d = reader.GetAttribute("width");
         string e = reader.GetAttribute("height");
-        float x = System.Convert.ToSingle(b) / 32f;
-        float y = System.Convert.ToSingle(c) / 32f;
-        float w = System.Convert.ToSingle(d) / 32f;
-        float h = System.Convert.ToSingle(e) / 32f;
+        float x = System.Convert.ToSingle(b, System.Globalization.CultureInfo.InvariantCulture) / 32f;
+        float y = System.Convert.ToSingle(c, System.Globalization.CultureInfo.InvariantCulture) / 32f;
+        float w = System.Convert.ToSingle(d, System.Globalization.CultureInfo.InvariantCulture) / 32f;
+        float h = System.Convert.ToSingle(e, System.Globalization.CultureInfo.InvariantCulture) / 32f;
         if (Level.current.flipped())
         {
             x = (float)BlockBehaviour.width - x - w;

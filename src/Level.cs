@@ -142,11 +142,11 @@ public class Level
 			this.waterLevelWaveHeight = 0f;
 			if (lobj.properties.ContainsKey("waveheight"))
 			{
-				this.waterLevelWaveHeight = Single.Parse(lobj.properties["waveheight"]);
+				this.waterLevelWaveHeight = Single.Parse(lobj.properties["waveheight"], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			if (lobj.properties.ContainsKey("drift"))
 			{
-				this.waterDrift = Single.Parse(lobj.properties["drift"]);
+				this.waterDrift = Single.Parse(lobj.properties["drift"], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			if (lobj.properties.ContainsKey("swamp"))
 			{
@@ -569,12 +569,12 @@ public class Level
                 if (obj.properties.ContainsKey("offsetx"))
                 {
                     // An "offsetx" property also requires "offsety"; both are parsed together.
-                    offsetX = Single.Parse(obj.properties["offsetx"]);
-                    offsetY = Single.Parse(obj.properties["offsety"]);
+                    offsetX = Single.Parse(obj.properties["offsetx"], System.Globalization.CultureInfo.InvariantCulture);
+                    offsetY = Single.Parse(obj.properties["offsety"], System.Globalization.CultureInfo.InvariantCulture);
                 }
                 if (obj.properties.ContainsKey("daylightbleed"))
                 {
-                    daylightBleed = Single.Parse(obj.properties["daylightbleed"]);
+                    daylightBleed = Single.Parse(obj.properties["daylightbleed"], System.Globalization.CultureInfo.InvariantCulture);
                 }
                 string r = string.Empty;
                 string g = string.Empty;
@@ -582,7 +582,7 @@ public class Level
 				this.fogAmount = 0f;
                 if (obj.properties.ContainsKey("fog") )
                 {
-                    this.fogAmount = Single.Parse(obj.properties["fog"]);
+                    this.fogAmount = Single.Parse(obj.properties["fog"], System.Globalization.CultureInfo.InvariantCulture);
                 }
                 if (obj.properties.ContainsKey("tintr"))
                 {

@@ -346,7 +346,7 @@ public class MainMenu : MonoBehaviour {
 				// The server version is compared as a float with the local version string parsed
 				// as a float.
 				float ver = (float)(data["version"]);
-				if(ver > float.Parse(GameConfig.version)) {
+				if(ver > float.Parse(GameConfig.version, System.Globalization.CultureInfo.InvariantCulture)) {
 					updateDisplay.setText ("新版本可用！" + data["human_version"], -1f);
 				} else {
 					updateDisplay.setText ("汉化版：" + GameConfig.versionName, -1f);
