@@ -1,5 +1,5 @@
 // The start's scene: the objects that the Unity scene held, as blank placeholders with the components
-// that the game's code finds and reads (see SCENE.md in the project notes and the README).
+// that the game's code finds and reads (see the README).
 using System.Collections.Generic;
 using UnityEngine;
 

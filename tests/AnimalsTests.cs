@@ -7,13 +7,13 @@ using System.Threading.Tasks;
 using Xunit;
 using static GameRun;
 
-// Jobs 20, 12 and 13: animals, fishing, breath under water and rain water. Items come from the developer
+// Animals, fishing, breath under water and rain water. Items come from the developer
 // console (Shift+F9, then a name and Enter spawns it at the mouse).
 public class AnimalsTests
 {
 	const string oldLevels = "30 clicktext OK\n61 clicktext 开始\n100 click 1119 175\n300 key LeftShift down\n301 tap F9\n303 key LeftShift up\n";
 
-	// Job 20 on the old levels: a boar beside the player growls, then charges, and its hit wounds the
+	// On the old levels: a boar beside the player growls, then charges, and its hit wounds the
 	// player (bleeding, bruise, fear of animals); a chicken that sees the player is surprised, then runs
 	// away from it, to the sea's far side (its saved state: surprised past 30 ticks, running at the fleeing speed of 14).
 	[Fact]
@@ -36,9 +36,9 @@ public class AnimalsTests
 		Assert.Equal(14f, chicken.GetProperty("movement").GetProperty("maxSpeed").GetSingle());
 	}
 
-	// Job 20: a sharpened stick is put in the backpack and selected; from a jump at the pool's edge it is
+	// A sharpened stick is put in the backpack and selected; from a jump at the pool's edge it is
 	// thrown at a fish just spawned in the pool, which it spears (the fish goes where the stick goes).
-	// Job 12: the player then wades in and dives, breath falls and its icon shows. Job 13 on the free
+	// The player then wades in and dives, breath falls and its icon shows. On the free
 	// build level: rain (O) fills a bucket standing on the floor with fresh water (seed 18's rain fills it
 	// by frame 800), drunk with "Drink".
 	[Fact]

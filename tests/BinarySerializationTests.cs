@@ -1,4 +1,4 @@
-// Job 29: the binary serializer's generated code matches the checked-in BinarySerialization, and a round trip keeps the data.
+// The binary serializer's generated code matches the checked-in BinarySerialization, and a round trip keeps the data.
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;

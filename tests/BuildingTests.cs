@@ -4,14 +4,14 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
 
-// Jobs 19 and 14 on the free build level, with items spawned from the developer console at the mouse.
+// On the free build level, with items spawned from the developer console at the mouse.
 public class BuildingTests
 {
 
-	// Job 19: a right click turns the construction bench on (its layer panel opens); in its zone the bed
+	// A right click turns the construction bench on (its layer panel opens); in its zone the bed
 	// dragged against the floor locks, and a plank dragged onto the locked bed's corner locks to it in
 	// the air. Turned off, the bench leaves both locked: the plank stays up and the bed takes no
-	// tooltip. Job 14: the mouse held on the locked bed, with the player standing, is sleep: level time
+	// tooltip. The mouse held on the locked bed, with the player standing, is sleep: level time
 	// runs 25 times as fast (a day is 20000 frames awake, from 0.2 at a new game), seen in the time F8 saves.
 	// Tooltips fade in a while after the mouse rests, so the bench's is read 30 frames after the mouse
 	// reaches it, and the bed's absence 70 frames after.
@@ -37,7 +37,7 @@ public class BuildingTests
 		Assert.True(time - 0.2f > 3 * 681 / 20000f);
 	}
 
-	// Job 19: five sharpened sticks dragged into a workbench offer the spike trap, whose sticks fill the
+	// Five sharpened sticks dragged into a workbench offer the spike trap, whose sticks fill the
 	// trap's five slots and give it their stacked damage (logged as low,high); dragged out onto the
 	// floor, it wounds the boar that falls on it, and the wound's damage is shown above the boar.
 	[Fact]

@@ -37,7 +37,7 @@ public class ChopMineTests
 
 	// The lines that the script's "items" (or "screen") printed at a frame.
 
-	// Jobs 15 and 18: the pick and the axe left of the player, a tree (its two trunk pieces) right
+	// The pick and the axe left of the player, a tree (its two trunk pieces) right
 	// of him and a boulder at his left. With the backpack open (X) the pick goes to quick slot 1 and
 	// the axe to slot 2, side by side. Key 2 takes the axe, whose swings at the lower trunk piece
 	// chop the tree in two; key 1 takes the pick, whose swings break the boulder into small and
@@ -58,7 +58,7 @@ public class ChopMineTests
 		Assert.Equal(12, after.Count(l => l.StartsWith("  smallrock") || l.StartsWith("  mineralrock")));
 	}
 
-	// Job 16: the crude axe, which the toolbelt crafts, is an axe too: from quick slot 1 its swings
+	// The crude axe, which the toolbelt crafts, is an axe too: from quick slot 1 its swings
 	// at the lower trunk piece chop the tree in two.
 	[Fact]
 	public void CrudeAxeChopsTheTree()
@@ -69,7 +69,7 @@ public class ChopMineTests
 		Assert.Equal(2, Items(output, 680).Count(l => l.StartsWith("  树 ")));
 	}
 
-	// Job 18: meat lies on the floor beside a fireplace, raw. A click opens the fireplace, and a tree
+	// Meat lies on the floor beside a fireplace, raw. A click opens the fireplace, and a tree
 	// dragged into it lights it; the fire's heat cooks the meat within a few seconds. The meat's tooltip
 	// is read 30 frames after the mouse reaches the meat, once it has faded in.
 	[Fact]

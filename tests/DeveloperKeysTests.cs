@@ -8,7 +8,7 @@ public class DeveloperKeysTests
 {
 	const string start = "5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n30 clicktext OK\n61 clicktext 开始\n100 click 1119 175\n";
 
-	// Job 27: on the old levels, F10 shows the console with the level's name; an item name typed with
+	// On the old levels, F10 shows the console with the level's name; an item name typed with
 	// Enter spawns it at the mouse, a level name switches to it, and the arrows step to the
 	// neighbouring level only where its file exists.
 	[Fact]
@@ -29,7 +29,7 @@ public class DeveloperKeysTests
 		Assert.Contains("\"islanda-049-005\" at 1130,20", Frames(output, 450, 451));
 	}
 
-	// Job 28: B damages the player (the injury shows, N's debug text lists it) and F12 heals it; O and
+	// B damages the player (the injury shows, N's debug text lists it) and F12 heals it; O and
 	// U start the rain and hail sounds; I brings the storm, which F8 saves in player.txt.
 	[Fact]
 	public void HotkeysDamageHealChangeTheWeatherAndSave()

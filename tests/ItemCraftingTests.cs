@@ -27,7 +27,7 @@ public class ItemCraftingTests
 		return s + release + " button 0 up\n";
 	}
 
-	// Jobs 15 and 16: the axe is dragged from the floor into the open backpack (X), turned 20 degrees
+	// The axe is dragged from the floor into the open backpack (X), turned 20 degrees
 	// by a step of the wheel on the way, while Z steps the depth layer up (items take it only while a
 	// construction bench's layer panel is open); the crude pick goes onto the quick slots below (the
 	// placeholder's three slots overlap, so it lands in the front one, slot 3). A click on the axe in
@@ -50,7 +50,7 @@ public class ItemCraftingTests
 		Assert.Contains("pick_impact_**", output.Substring(output.IndexOf("[frame 650]")));
 	}
 
-	// Job 16: the rifle goes into the backpack and a stick onto the quick slots; a right click on the
+	// The rifle goes into the backpack and a stick onto the quick slots; a right click on the
 	// ammo takes it in use mode and shows the rifle's "Reload" target, whose click loads the rifle and
 	// uses the ammo up; a click on the rifle in the backpack selects it, and with the backpack shut a
 	// left click fires a bullet. Key 3 then selects the stick, which a left click throws.
@@ -74,7 +74,7 @@ public class ItemCraftingTests
 		Assert.Single(after, l => l.StartsWith("  stick_short") && !l.Contains(" in ") && Position(l)[0] > Position(after[0])[0] + 5f);
 	}
 
-	// Job 17: a short stick dragged onto the open toolbelt (H) offers its recipe's button; a click on
+	// A short stick dragged onto the open toolbelt (H) offers its recipe's button; a click on
 	// it crafts the sharpened stick in its place.
 	[Fact]
 	public void ToolbeltCraftsTheSharpStick()
@@ -89,7 +89,7 @@ public class ItemCraftingTests
 		Assert.DoesNotContain(after, l => Regex.IsMatch(l, "^  stick_short\\d "));
 	}
 
-	// Job 17: a workbench spawned beside the player shows its panel above it; a click opens it and the
+	// A workbench spawned beside the player shows its panel above it; a click opens it and the
 	// item is dragged in from the floor; then the rest of the script. The mouse rests on the panel from
 	// frame 400, so that its tooltip has faded in by the screen at 428.
 	static string AtWorkbench(string item, string then, int frames)
@@ -98,7 +98,7 @@ public class ItemCraftingTests
 			+ "430 click 800 250\n" + Drag(480, 450, 132, 800, 480, 545) + "550 mouse 1000 650\n555 items\n556 screen\n" + then, frames);
 	}
 
-	// Job 17: the boulder in the workbench offers the stone block, and a click on that button makes it.
+	// The boulder in the workbench offers the stone block, and a click on that button makes it.
 	[Fact]
 	public void WorkbenchCraftsTheStoneBlock()
 	{
@@ -112,7 +112,7 @@ public class ItemCraftingTests
 		Assert.Equal(5, after.Count(l => l.StartsWith("  stone_boulder ")));
 	}
 
-	// Job 17: a piece of tree ("树", two trunk segments) in the workbench offers the planks and the wood
+	// A piece of tree ("树", two trunk segments) in the workbench offers the planks and the wood
 	// blocks, the recipes that ask for the tree property.
 	[Fact]
 	public void TreePieceOffersPlanksAtTheWorkbench()
@@ -125,7 +125,7 @@ public class ItemCraftingTests
 		Assert.Contains("\"木块 \"", screen);
 	}
 
-	// Job 17: a tin box spawned beside the player is opened by a click on its panel and holds the
+	// A tin box spawned beside the player is opened by a click on its panel and holds the
 	// stick dragged into it.
 	[Fact]
 	public void TinBoxHoldsAnItem()

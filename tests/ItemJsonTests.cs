@@ -1,4 +1,4 @@
-// Job 30: an item definition saved as JSON (alone and inside a level) comes back with its properties.
+// An item definition saved as JSON (alone and inside a level) comes back with its properties.
 using UnityEngine;
 using Xunit;
 

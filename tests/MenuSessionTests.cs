@@ -46,7 +46,7 @@ public class MenuSessionTests
 		}
 	}
 
-	// Job 2: the version text comes from the server's answer, newer or current, and the hello reaches it.
+	// The version text comes from the server's answer, newer or current, and the hello reaches it.
 	[Fact]
 	public void UpdateCheckShowsTheServersVersion()
 	{
@@ -64,7 +64,7 @@ public class MenuSessionTests
 		}
 	}
 
-	// Job 3: the sliders moved with the mouse are saved in config.txt and shown again at the next start.
+	// The sliders moved with the mouse are saved in config.txt and shown again at the next start.
 	[Fact]
 	public void VolumesAreSavedAndReadBackAtTheNextStart()
 	{
@@ -83,7 +83,7 @@ public class MenuSessionTests
 		Assert.Contains(gadgets, x => Math.Abs(x - (13.5f + (music - 0.5f) * 1.2f) * 80f) < 8f);
 	}
 
-	// Job 4: Start shows the three cards, back returns, and the free build card's reset deletes its saves
+	// Start shows the three cards, back returns, and the free build card's reset deletes its saves
 	// and tells the server.
 	[Fact]
 	public void StartShowsTheCardsBackReturnsAndResetDeletesTheSaves()
@@ -110,7 +110,7 @@ public class MenuSessionTests
 		}
 	}
 
-	// Job 5: Esc in the menu ends the run; Alt+F4 in a free build game ends it too, saving the game on the way.
+	// Esc in the menu ends the run; Alt+F4 in a free build game ends it too, saving the game on the way.
 	[Fact]
 	public void EscAndAltF4EndTheRun()
 	{

@@ -3,7 +3,7 @@ using static GameRun;
 
 public class MenuTests
 {
-	// Job 1: the menu level loads behind the menu, the Start button and the sliders are shown, and the
+	// The menu level loads behind the menu, the Start button and the sliders are shown, and the
 	// welcome popup closes on its OK.
 	[Fact]
 	public void MenuShowsStartAndSlidersAndThePopupClosesOnOk()

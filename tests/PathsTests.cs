@@ -5,7 +5,7 @@ using static GameRun;
 
 public class PathsTests
 {
-	// Jobs 10 and 24: seed 59 starts on random-051-005. A walks the player off the left edge into
+	// Seed 59 starts on random-051-005. A walks the player off the left edge into
 	// random-049-005, where W, tapped again and again, keeps him in the air above the items that the
 	// generator placed until he lands at the fork, which opens the map with its paths and the tooltip; W there
 	// takes the branch, random-050-005.
@@ -29,7 +29,7 @@ public class PathsTests
 		Assert.InRange(PlayerPosition(output, 787)[0], 5f, 12f);
 	}
 
-	// Job 11: on the free build level, with the construction bench switched on (right click), a ladder from
+	// On the free build level, with the construction bench switched on (right click), a ladder from
 	// the console is dragged, turned upright with the wheel and set on the floor, where it locks; W beside it
 	// climbs it, and the player stays up on it after W is let go.
 	[Fact]

@@ -8,7 +8,7 @@ public class PlayerMovementTests
 	const string oldLevels = "30 clicktext OK\n61 clicktext 开始\n100 click 1119 175\n";
 	const string freeBuild = "30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n";
 
-	// Job 10: on the old levels (the developer console takes the player to islanda-050-005 first), A walks
+	// On the old levels (the developer console takes the player to islanda-050-005 first), A walks
 	// the player through the levelswitch at the left edge back into islanda-049-005, at its right side,
 	// saving the player and the screen left.
 	[Fact]
@@ -25,7 +25,7 @@ public class PlayerMovementTests
 		Assert.True(File.Exists(Path.Combine(game.saveFolder, "islanda", "player.txt")));
 	}
 
-	// Job 11: in the free build level A walks the player left, W jumps and the floor stops the fall; on the
+	// In the free build level A walks the player left, W jumps and the floor stops the fall; on the
 	// old levels the player wades left into the pool, S dives below the surface and W swims back up.
 	[Fact]
 	public async Task WalkJumpAndSwim()

@@ -11,7 +11,7 @@ public class PlayerNeedsTests
 
 	// Typed into the developer console's field (always drawn once the keys are on): an item made at the mouse.
 
-	// Job 12: the intro leaves the player thirsty (thirst 80% of 20000, icon past half), hunger's icon
+	// The intro leaves the player thirsty (thirst 80% of 20000, icon past half), hunger's icon
 	// shows once it is past a quarter, thirst goes on rising by one a tick, breath stays full above the
 	// water, and the storm's rain cools.
 	[Fact]
@@ -29,7 +29,7 @@ public class PlayerNeedsTests
 		Assert.InRange(Property(game, "ItemPropertyTemperature", "temperature"), -0.1f, -0.001f);
 	}
 
-	// Job 13: a coconut right-clicked and put on the mouth (Eat) empties hunger, which then rises again
+	// A coconut right-clicked and put on the mouth (Eat) empties hunger, which then rises again
 	// by one a tick; a bucket filled in the sea beside the raft and drunk from (Drink) makes the player sick; a waterfall
 	// over the player clears thirst.
 	[Fact]
@@ -50,7 +50,7 @@ public class PlayerNeedsTests
 		Assert.InRange(Property(game, "ItemPropertyDamageSick", "severity"), 9f, 10f);
 	}
 
-	// Job 14: the B key wounds by 10, a bandage applied to the player heals; past 100 the player dies
+	// The B key wounds by 10, a bandage applied to the player heals; past 100 the player dies
 	// and respawns about 100 ticks later where the game began, the damage scaled by 0.9 until it is at
 	// most 60 (110 gives 110 x 0.9^6).
 	[Fact]
@@ -72,7 +72,7 @@ public class PlayerNeedsTests
 		Assert.Contains("\"昏倒 ", Screen(output, 560));
 	}
 
-	// Job 14, authentic mode (the journal's setting, here in config.txt): a death starts a new game,
+	// Authentic mode (the journal's setting, here in config.txt): a death starts a new game,
 	// without wounds, and the game goes on.
 	[Fact]
 	public void DeathInAuthenticModeStartsANewGame()

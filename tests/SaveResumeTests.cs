@@ -14,7 +14,7 @@ public class SaveResumeTests
 		+ "305 tap X\n310 mouse 900 450\n311 tap F10\n315 type \\b\\b\\b\\b\\b\\b\\b\\b\\b\\b\\b\\b\\b\\b\\b\\bcoconut\\n\n317 button 0 down\n"
 		+ "322 mouse 800 420\n326 mouse 700 400\n330 mouse 632 394\n340 button 0 up\n350 tap X\n360 items\n";
 
-	// Job 25: the journal's menu button saves player.txt (level, place, the item in the backpack, time,
+	// The journal's menu button saves player.txt (level, place, the item in the backpack, time,
 	// weather) and the level's file (each item with its properties).
 	[Fact]
 	public void JournalMenuButtonSavesThePlayerAndTheLevel()
@@ -41,7 +41,7 @@ public class SaveResumeTests
 		Assert.Contains(forge.GetProperty("properties").EnumerateArray(), p => p.GetProperty("$type").GetString() == "ItemPropertyForge");
 	}
 
-	// Job 26: after a quit (Alt+F4), the same card's start button resumes: the level, the player's place, the
+	// After a quit (Alt+F4), the same card's start button resumes: the level, the player's place, the
 	// backpack, each item of the level from its file, and the time and weather go on from the saved ones.
 	[Fact]
 	public void StartButtonResumesWhereThePlayerQuit()

@@ -6,7 +6,7 @@ using static GameRun;
 
 public class StartFixedLevelTests
 {
-	// Job 8: Start, then the free build card's start button. The housing level loads and the items of
+	// Start, then the free build card's start button. The housing level loads and the items of
 	// Player.showHousing fall onto its floor.
 	[Fact]
 	public void FreeBuildStartsInTheHousingLevelWithItsItems()
@@ -22,7 +22,7 @@ public class StartFixedLevelTests
 			Assert.InRange(Position(item)[1], 60f, 63f);
 	}
 
-	// Job 9: Start, then the old levels card's start button. islanda-049-005 loads with the raft (two
+	// Start, then the old levels card's start button. islanda-049-005 loads with the raft (two
 	// planks and the link) at the player, loose rocks lie under the water, and the inventory and toolbelt
 	// panels show their tooltips.
 	[Fact]
@@ -44,7 +44,7 @@ public class StartFixedLevelTests
 		Assert.Contains(items, l => l.StartsWith("  smallrock") || l.StartsWith("  rock_destroyable_small"));
 	}
 
-	// Job 10 on the old levels: the raft floats in the sea, below the beach at high tide too; a jump from
+	// On the old levels: the raft floats in the sea, below the beach at high tide too; a jump from
 	// the raft to the right lands on the dry beach, where W jumps again.
 	[Fact]
 	public void PlayerJumpsOnTheOldLevelsBeach()

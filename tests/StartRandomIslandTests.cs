@@ -5,7 +5,7 @@ using static GameRun;
 
 public class StartRandomIslandTests
 {
-	// Job 7: Start, then the random card's start button. The island is made from a map image (one screen a
+	// Start, then the random card's start button. The island is made from a map image (one screen a
 	// path), the crash story puts the player on its start screen (with the raft when the story says so) and
 	// goes into the journal, and the starting equipment comes at Mod tick 20 (frame 222). The code puts it
 	// into the backpack only while the open backpack is under the mouse, so the script holds it there; an

@@ -4,13 +4,13 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
 
-// Jobs 18-20 on the free build level: items come from the developer console (Shift+F9, then a name and
+// On the free build level: items come from the developer console (Shift+F9, then a name and
 // Enter spawns it at the mouse), and the mouse is put on them where they are on screen.
 public class WorldActionTests
 {
 	const string start = "5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n";
 
-	// Job 18: the flint in use mode (right click) offers to light the smoke bomb's fuse, which burns down
+	// The flint in use mode (right click) offers to light the smoke bomb's fuse, which burns down
 	// and sets it off. A seed dropped on farming dirt becomes its plant; with fast time (T) the plant grows
 	// its fruit on a slot, and a right click on the plant picks the fruit up.
 	[Fact]
@@ -34,7 +34,7 @@ public class WorldActionTests
 		Assert.NotEqual(bush, Position(Items(output, 1410).Single(l => l.StartsWith("  tomato "))));
 	}
 
-	// Job 19: a mine (trip plate, smoke bomb and explosive) lit with a right click goes off and kills the
+	// A mine (trip plate, smoke bomb and explosive) lit with a right click goes off and kills the
 	// boar beside it; a rocket lit the same way flies up.
 	[Fact]
 	public void MineKillsABoarAndARocketFliesUp()
@@ -50,7 +50,7 @@ public class WorldActionTests
 		Assert.True(after[1] > before[1] + 10f);
 	}
 
-	// Job 20: the level's fish swim; a boar dropped on another boar kills it, and the sword (a knife)
+	// The level's fish swim; a boar dropped on another boar kills it, and the sword (a knife)
 	// in use mode offers "Butcher" on the dead boar, which gives the carcass and its parts.
 	[Fact]
 	public void FishSwimAndAKilledBoarIsButcheredWithTheSword()

@@ -9,7 +9,7 @@ public class WorldPanelsTests
 {
 	const string freeBuild = "30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n";
 
-	// Job 21: in free build with the developer keys, a storm is logged and its drops fall from the
+	// In free build with the developer keys, a storm is logged and its drops fall from the
 	// RainDrop object; the camera follows the player; with time fast-forwarded (T) the tide moves the
 	// water and the day count, saved with F8, rises to day 2, which starts one new journal page.
 	[Fact]
@@ -32,7 +32,7 @@ public class WorldPanelsTests
 		Assert.True(Numbers(Screen(output, 1990), "\"\\s*天2 \" at (\\d+)").Max() > 640);
 	}
 
-	// Job 22: the Inventory (X), Toolbelt (H) and Journal (L) inputs open and close their panels (a
+	// The Inventory (X), Toolbelt (H) and Journal (L) inputs open and close their panels (a
 	// panel's tooltip shows only while it is closed), the inventory is dragged by its handle, and a boulder
 	// under the mouse shows its tooltip.
 	[Fact]
@@ -57,7 +57,7 @@ public class WorldPanelsTests
 		Assert.InRange(x, 450f, 650f);
 	}
 
-	// Job 23: Esc opens the journal; the log tab shows its first page, the recipes tab two recipes a
+	// Esc opens the journal; the log tab shows its first page, the recipes tab two recipes a
 	// spread and turns the page; the settings tab's tickboxes change Config and save it.
 	[Fact]
 	public void JournalLogRecipesAndSettings()
@@ -77,7 +77,7 @@ public class WorldPanelsTests
 		Assert.Contains("\"authenticMode\":true", config);
 	}
 
-	// Job 24: on the random island the map panel (V) opens and closes and shows the paths, points and the player's place;
+	// On the random island the map panel (V) opens and closes and shows the paths, points and the player's place;
 	// Tab turns on the full-screen map and saves it; the keypad pans the map.
 	[Fact]
 	public void IslandMapShowsPathsAndTabSavesFullScreen()
@@ -95,7 +95,7 @@ public class WorldPanelsTests
 		Assert.Contains("\"fullScreenMap\":true", File.ReadAllText(Path.Combine(game.saveFolder, "config.txt")));
 	}
 
-	// Job 6: the journal's menu button saves the level, fades, and the main menu is back with its
+	// The journal's menu button saves the level, fades, and the main menu is back with its
 	// Start buttons.
 	[Fact]
 	public void JournalMenuButtonReturnsToTheMenu()
