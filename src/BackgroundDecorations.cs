@@ -258,8 +258,7 @@ public class BackgroundDecorations {
 					}
 					
 					if (GameConfig.new3D) {
-						var all2 = GameObjectTools.getAllGameObjects(bg.gobj);
-						foreach (var gobj in all2) {
+						foreach (var gobj in GameObjectTools.getAllGameObjects(bg.gobj)) {
 							gobj.AddComponent("MeshCollider");
 						}
 					}
@@ -273,17 +272,17 @@ public class BackgroundDecorations {
 	public void createByDefinition(BackgroundDecorationDefinition bdd) {
 		// The count is drawn from numLow..numHigh. A theme multiplier scales it by the screen's
 		// theme strength in random mode and sets it to zero in any other mode.
-		var num = Tools.jenkinsRange(seed+bdd.seed+"cc", bdd.numLow, bdd.numHigh);
+		var count = Tools.jenkinsRange(seed+bdd.seed+"cc", bdd.numLow, bdd.numHigh);
 		
 		if (bdd.themeMultiplier != string.Empty) {
 			if (MainMenu.gameContext == "random") {
-				num = (int)((float)num * RandomIsland.current.getCurrentScreen().themeStrength(bdd.themeMultiplier));
+				count = (int)((float)count * RandomIsland.current.getCurrentScreen().themeStrength(bdd.themeMultiplier));
 			} else {
-				num = 0;
+				count = 0;
 			}
 		}
 		
-		for (int c = 0; c < num; c++) {
+		for (int c = 0; c < count; c++) {
 			createSingularByDefiniton(bdd, c);
 		}
 	}

@@ -40,16 +40,16 @@ public class Block : MonoBehaviour
         if (behaviour.overlayPossibilities.Length > 0 && Tools.jenkinsRange(Level.current.jenkinsSeed + "," + x.ToString() + "," + y.ToString(), 0, 4) == 2)
         {
             // The same seed string as the previous roll is reused to pick the overlay index.
-            int num = Tools.jenkinsRange(Level.current.jenkinsSeed + "," + x.ToString() + "," + y.ToString(), 0, behaviour.overlayPossibilities.Length - 1);
+            int overlayIndex = Tools.jenkinsRange(Level.current.jenkinsSeed + "," + x.ToString() + "," + y.ToString(), 0, behaviour.overlayPossibilities.Length - 1);
 
-            string str = behaviour.overlayPossibilities[num];
+            string overlay = behaviour.overlayPossibilities[overlayIndex];
 
-            if (!overlayValidForLocation(str))
+            if (!overlayValidForLocation(overlay))
             {
                 return;
             }
 
-            Object box = Resources.Load("boxes/" + str);
+            Object box = Resources.Load("boxes/" + overlay);
 
             if (box == null)
             {
@@ -63,7 +63,7 @@ public class Block : MonoBehaviour
             gob.transform.position = new Vector3(transform.position.x + behaviour.overlayLocationX * 0.5f, transform.position.y + (behaviour.overlayLocationY) * 0.7f, transform.position.z);
 
             // The angle comes from the overlay offset, e.g. offset (1, 0) gives 90 degrees.
-            float angle = Mathf.Atan2(behaviour.overlayLocationX, behaviour.overlayLocationY) * 180.0f / 3.1415927f;
+            float angle = Mathf.Atan2(behaviour.overlayLocationX, behaviour.overlayLocationY) * 180.0f / Mathf.PI;
 
             // Added to the level decorations list so it is tracked with the level's other
             // decorations.

@@ -81,15 +81,15 @@ public class BlockBehaviour
     /// </summary>
     public static void readObjects(System.Xml.XmlReader reader)
     {
-        string a = reader.GetAttribute("name");
-        string b = reader.GetAttribute("x");
-        string c = reader.GetAttribute("y");
-        string d = reader.GetAttribute("width");
-        string e = reader.GetAttribute("height");
-        float x = System.Convert.ToSingle(b, System.Globalization.CultureInfo.InvariantCulture) / 32f;
-        float y = System.Convert.ToSingle(c, System.Globalization.CultureInfo.InvariantCulture) / 32f;
-        float w = System.Convert.ToSingle(d, System.Globalization.CultureInfo.InvariantCulture) / 32f;
-        float h = System.Convert.ToSingle(e, System.Globalization.CultureInfo.InvariantCulture) / 32f;
+        string objectName = reader.GetAttribute("name");
+        string xText = reader.GetAttribute("x");
+        string yText = reader.GetAttribute("y");
+        string widthText = reader.GetAttribute("width");
+        string heightText = reader.GetAttribute("height");
+        float x = System.Convert.ToSingle(xText, System.Globalization.CultureInfo.InvariantCulture) / 32f;
+        float y = System.Convert.ToSingle(yText, System.Globalization.CultureInfo.InvariantCulture) / 32f;
+        float w = System.Convert.ToSingle(widthText, System.Globalization.CultureInfo.InvariantCulture) / 32f;
+        float h = System.Convert.ToSingle(heightText, System.Globalization.CultureInfo.InvariantCulture) / 32f;
         if (Level.current.flipped())
         {
             x = (float)BlockBehaviour.width - x - w;
@@ -102,7 +102,7 @@ public class BlockBehaviour
         y -= 0.5f;
         x -= 0.5f;
         LevelObject levelObject = new LevelObject();
-        levelObject.name = a;
+        levelObject.name = objectName;
         levelObject.x = x;
         levelObject.y = y;
         levelObject.width = w;
@@ -208,15 +208,15 @@ public class BlockBehaviour
     public static string[] preprocessTiles(string[] tiles)
     {
         BlockBehaviour.currentTiles = tiles;
-        bool flag = false;
+        bool hasTile121 = false;
         for (int i = 0; i < tiles.Length; i++)
         {
             if (tiles[i] == "121")
             {
-                flag = true;
+                hasTile121 = true;
             }
         }
-        if (!flag)
+        if (!hasTile121)
         {
             return tiles;
         }
@@ -227,54 +227,54 @@ public class BlockBehaviour
         blockPathfinding.pathfind();
         BlockBehaviour.debugOutput(tiles);
         // Shaping writes into a copy so every neighbour test reads the unshaped tiles.
-        string[] array = (string[])tiles.Clone();
+        string[] shapedTiles = (string[])tiles.Clone();
         for (int j = 0; j < tiles.Length; j++)
         {
-            string text = tiles[j];
+            string tile = tiles[j];
             if (BlockBehaviour.genericTile(tiles[j]))
             {
                 if (BlockBehaviour.topf(j) && BlockBehaviour.leftf(j))
                 {
                     if (BlockBehaviour.empty(BlockBehaviour.right(j)))
                     {
-                        text = BlockBehaviour.t("26", text);
+                        tile = BlockBehaviour.t("26", tile);
                     }
                     else
                     {
-                        text = BlockBehaviour.t("10", text);
+                        tile = BlockBehaviour.t("10", tile);
                     }
                 }
                 if (BlockBehaviour.topf(j) && BlockBehaviour.rightf(j))
                 {
                     if (BlockBehaviour.empty(BlockBehaviour.bottom(j)))
                     {
-                        text = BlockBehaviour.t("25", text);
+                        tile = BlockBehaviour.t("25", tile);
                     }
                     else
                     {
-                        text = BlockBehaviour.t("9", text);
+                        tile = BlockBehaviour.t("9", tile);
                     }
                 }
                 if (BlockBehaviour.bottomf(j) && BlockBehaviour.leftf(j))
                 {
                     if (BlockBehaviour.empty(BlockBehaviour.right(j)))
                     {
-                        text = BlockBehaviour.t("18", text);
+                        tile = BlockBehaviour.t("18", tile);
                     }
                     else
                     {
-                        text = BlockBehaviour.t("2", text);
+                        tile = BlockBehaviour.t("2", tile);
                     }
                 }
                 if (BlockBehaviour.bottomf(j) && BlockBehaviour.rightf(j))
                 {
                     if (BlockBehaviour.empty(BlockBehaviour.top(j)))
                     {
-                        text = BlockBehaviour.t("17", text);
+                        tile = BlockBehaviour.t("17", tile);
                     }
                     else
                     {
-                        text = BlockBehaviour.t("1", text);
+                        tile = BlockBehaviour.t("1", tile);
                     }
                 }
                 if (BlockBehaviour.leftf(j) && BlockBehaviour.rightf(j))
@@ -283,23 +283,23 @@ public class BlockBehaviour
                     {
                         // Seeding with the map seed and index makes the top-edge variant repeat on
                         // every load of the same map.
-                        int num = Tools.jenkinsRange(Level.current.jenkinsSeed + j.ToString() + j.ToString() + j.ToString(), 0, 2);
-                        if (num == 0)
+                        int topVariant = Tools.jenkinsRange(Level.current.jenkinsSeed + j.ToString() + j.ToString() + j.ToString(), 0, 2);
+                        if (topVariant == 0)
                         {
-                            text = BlockBehaviour.t("41", text);
+                            tile = BlockBehaviour.t("41", tile);
                         }
-                        else if (num == 1)
+                        else if (topVariant == 1)
                         {
-                            text = BlockBehaviour.t("42", text);
+                            tile = BlockBehaviour.t("42", tile);
                         }
-                        else if (num == 2)
+                        else if (topVariant == 2)
                         {
-                            text = BlockBehaviour.t("50", text);
+                            tile = BlockBehaviour.t("50", tile);
                         }
                     }
                     else
                     {
-                        text = BlockBehaviour.t("49", text);
+                        tile = BlockBehaviour.t("49", tile);
                     }
                 }
                 if (Tools.jenkinsRange(BlockBehaviour.currentMapName + j.ToString(), 0, 2) == 1)
@@ -312,17 +312,17 @@ public class BlockBehaviour
                 {
                     if (BlockBehaviour.empty(BlockBehaviour.left(j)))
                     {
-                        text = BlockBehaviour.t("33", text);
+                        tile = BlockBehaviour.t("33", tile);
                     }
                     else
                     {
-                        text = BlockBehaviour.t("34", text);
+                        tile = BlockBehaviour.t("34", tile);
                     }
                 }
             }
-            array[j] = text;
+            shapedTiles[j] = tile;
         }
-        tiles = array;
+        tiles = shapedTiles;
         BlockBehaviour.makeHoles(tiles);
         // "-1" is turned into empty and empty into "122", so holes from makeHoles-style markers
         // and fill are told apart afterwards.
@@ -364,24 +364,24 @@ public class BlockBehaviour
     /// </summary>
     public static string t(string ins, string tile)
     {
-        int num = 0;
+        int kindOffset = 0;
         if (tile == "116")
         {
-            num = 0;
+            kindOffset = 0;
         }
         if (tile == "117")
         {
-            num = 2;
+            kindOffset = 2;
         }
         if (tile == "118")
         {
-            num = 4;
+            kindOffset = 4;
         }
         if (tile == "119")
         {
-            num = 6;
+            kindOffset = 6;
         }
-        return (int.Parse(ins) + num).ToString();
+        return (int.Parse(ins) + kindOffset).ToString();
     }
 
     public static bool nothing(string tile)
@@ -434,12 +434,12 @@ public class BlockBehaviour
 
     public static string offset(int i, int x, int y)
     {
-        int num = i + x + y * BlockBehaviour.width;
-        if (num < 0 || num >= BlockBehaviour.currentTiles.Length)
+        int tileIndex = i + x + y * BlockBehaviour.width;
+        if (tileIndex < 0 || tileIndex >= BlockBehaviour.currentTiles.Length)
         {
             return string.Empty;
         }
-        return BlockBehaviour.currentTiles[num];
+        return BlockBehaviour.currentTiles[tileIndex];
     }
 
     public static string top(int i)
@@ -480,14 +480,14 @@ public class BlockBehaviour
 
     public static bool hasLeft(int i)
     {
-        int num = i % BlockBehaviour.width;
-        return num > 0;
+        int column = i % BlockBehaviour.width;
+        return column > 0;
     }
 
     public static bool hasRight(int i)
     {
-        int num = i % BlockBehaviour.width;
-        return num != BlockBehaviour.width - 1;
+        int column = i % BlockBehaviour.width;
+        return column != BlockBehaviour.width - 1;
     }
 
     public static bool hasTop(int i)
@@ -565,30 +565,30 @@ public class BlockBehaviour
                     if (xmlTextReader.Name == "data")
                     {
                         xmlTextReader.Read();
-                        string text = xmlTextReader.Value.ToString();
-                        text = text.Trim();
-                        string[] array = text.Split(new char[]
+                        string layerData = xmlTextReader.Value.ToString();
+                        layerData = layerData.Trim();
+                        string[] layerTiles = layerData.Split(new char[]
                         {
                         ','
                         });
-                        for (int i = 0; i < array.Length; i++)
+                        for (int i = 0; i < layerTiles.Length; i++)
                         {
-                            array[i] = array[i].Trim();
+                            layerTiles[i] = layerTiles[i].Trim();
                         }
                         // Layers are assumed square; a 10000-entry layer gives width 100.
-                        BlockBehaviour.width = (int)UnityEngine.Mathf.Round(UnityEngine.Mathf.Sqrt((float)array.Length));
+                        BlockBehaviour.width = (int)UnityEngine.Mathf.Round(UnityEngine.Mathf.Sqrt((float)layerTiles.Length));
                         BlockBehaviour.height = BlockBehaviour.width;
                         // finalTiles is sized by the first data layer and added last as the
                         // "final" layer.
                         if (BlockBehaviour.finalTiles == null)
                         {
-                            BlockBehaviour.finalTiles = new string[array.Length];
+                            BlockBehaviour.finalTiles = new string[layerTiles.Length];
                             for (int j = 0; j < BlockBehaviour.finalTiles.Length; j++)
                             {
                                 BlockBehaviour.finalTiles[j] = "0";
                             }
                         }
-                        BlockBehaviour._addTiles(layerName, array);
+                        BlockBehaviour._addTiles(layerName, layerTiles);
                     }
                 }
             }
@@ -602,14 +602,14 @@ public class BlockBehaviour
             BlockBehaviour.finalizeTiles();
             Profiling.leaveRegion("Cleanup");
             Profiling.enterRegion("Squares");
-            UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("boxes/box1")) as UnityEngine.GameObject;
-            gameObject.name = "额外至高点";
-            gameObject.transform.position = UnityEngine.Vector3.zero;
-            gameObject.transform.localScale = UnityEngine.Vector3.one;
-            gameObject.transform.eulerAngles = UnityEngine.Vector3.zero;
-            gameObject.renderer.material = (UnityEngine.Resources.Load("blackblock") as UnityEngine.Material);
-            GameObjectTools.addSquaresToMesh(gameObject, BlockBehaviour.extraVerts);
-            Level.current.extraVerts = gameObject;
+            UnityEngine.GameObject extraVertsObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("boxes/box1")) as UnityEngine.GameObject;
+            extraVertsObject.name = "额外至高点";
+            extraVertsObject.transform.position = UnityEngine.Vector3.zero;
+            extraVertsObject.transform.localScale = UnityEngine.Vector3.one;
+            extraVertsObject.transform.eulerAngles = UnityEngine.Vector3.zero;
+            extraVertsObject.renderer.material = (UnityEngine.Resources.Load("blackblock") as UnityEngine.Material);
+            GameObjectTools.addSquaresToMesh(extraVertsObject, BlockBehaviour.extraVerts);
+            Level.current.extraVerts = extraVertsObject;
             Profiling.leaveRegion("Squares");
             Profiling.leaveRegion("LoadMap");
         }
@@ -629,27 +629,27 @@ public class BlockBehaviour
         {
             return;
         }
-        bool flag = false;
-        bool flag2 = true;
-        if (MainMenu.gameContext == "random" && flag2 && PlayerState.playerState != null && Level.current.flipped())
+        bool mirrored = false;
+        bool flipEnabled = true;
+        if (MainMenu.gameContext == "random" && flipEnabled && PlayerState.playerState != null && Level.current.flipped())
         {
             for (int i = 0; i < BlockBehaviour.width / 2; i++)
             {
                 for (int j = 0; j < BlockBehaviour.height; j++)
                 {
-                    int num = j * BlockBehaviour.width + i;
-                    int num2 = j * BlockBehaviour.width + (BlockBehaviour.width - 1 - i);
-                    if (num >= 0 && num < tiles.Length && num2 >= 0 && num2 < tiles.Length)
+                    int leftIndex = j * BlockBehaviour.width + i;
+                    int rightIndex = j * BlockBehaviour.width + (BlockBehaviour.width - 1 - i);
+                    if (leftIndex >= 0 && leftIndex < tiles.Length && rightIndex >= 0 && rightIndex < tiles.Length)
                     {
-                        string text = tiles[num];
-                        tiles[num] = tiles[num2];
-                        tiles[num2] = text;
-                        flag = true;
+                        string leftTile = tiles[leftIndex];
+                        tiles[leftIndex] = tiles[rightIndex];
+                        tiles[rightIndex] = leftTile;
+                        mirrored = true;
                     }
                 }
             }
         }
-        if (flag)
+        if (mirrored)
         {
             for (int k = 0; k < tiles.Length; k++)
             {
@@ -676,9 +676,9 @@ public class BlockBehaviour
     /// </summary>
     public static bool flatten()
     {
-        foreach (TileLayer current in BlockBehaviour.allTileLayers)
+        foreach (TileLayer layer in BlockBehaviour.allTileLayers)
         {
-            current.preprocess();
+            layer.preprocess();
         }
         foreach (TileLayer higher in BlockBehaviour.allTileLayers)
         {
@@ -702,9 +702,9 @@ public class BlockBehaviour
         }
         Profiling.leaveRegion("Flatten");
         Profiling.enterRegion("AddTiles");
-        foreach (TileLayer current in BlockBehaviour.allTileLayers)
+        foreach (TileLayer layer in BlockBehaviour.allTileLayers)
         {
-            BlockBehaviour.addTiles(current.tiles);
+            BlockBehaviour.addTiles(layer.tiles);
         }
         Profiling.leaveRegion("AddTiles");
         MeshTools.batchMeshes(Level.current.blockMap.allBlocks);
@@ -715,100 +715,100 @@ public class BlockBehaviour
     {
         tiles = BlockBehaviour.preprocessTiles(tiles);
         BlockBehaviour.currentTiles = tiles;
-        BlockBehaviour[] array = new BlockBehaviour[tiles.Length];
+        BlockBehaviour[] tileBehaviours = new BlockBehaviour[tiles.Length];
         for (int i = 0; i < tiles.Length; i++)
         {
-            int num = int.Parse(tiles[i]);
-            array[i] = BlockBehaviour.getBlock(num);
+            int tileId = int.Parse(tiles[i]);
+            tileBehaviours[i] = BlockBehaviour.getBlock(tileId);
         }
         for (int j = 0; j < tiles.Length; j++)
         {
-            int num2 = int.Parse(tiles[j]);
-            BlockBehaviour blockBehaviour = array[j];
-            int num3 = j % BlockBehaviour.width;
+            int tileId = int.Parse(tiles[j]);
+            BlockBehaviour blockBehaviour = tileBehaviours[j];
+            int blockX = j % BlockBehaviour.width;
             // Rows flip so row 0 of the file becomes the top of the world.
-            int num4 = BlockBehaviour.height - j / BlockBehaviour.width - 1;
+            int blockY = BlockBehaviour.height - j / BlockBehaviour.width - 1;
             int x = j % BlockBehaviour.width;
             int y = j / BlockBehaviour.width;
             if (blockBehaviour != null)
             {
                 blockBehaviour = blockBehaviour.clone();
-                blockBehaviour.x = (float)num3 + BlockBehaviour.offx;
-                blockBehaviour.y = (float)num4 + BlockBehaviour.offy;
+                blockBehaviour.x = (float)blockX + BlockBehaviour.offx;
+                blockBehaviour.y = (float)blockY + BlockBehaviour.offy;
                 Level.current.blockMap.allBlockBehaviours.Add(blockBehaviour);
                 if (blockBehaviour.theme != string.Empty)
                 {
                     LevelThemeStart levelThemeStart = new LevelThemeStart();
                     levelThemeStart.theme = blockBehaviour.theme.Replace("theme_", string.Empty);
-                    levelThemeStart.x = (float)num3 + BlockBehaviour.offx;
-                    levelThemeStart.y = (float)num4 + BlockBehaviour.offy;
+                    levelThemeStart.x = (float)blockX + BlockBehaviour.offx;
+                    levelThemeStart.y = (float)blockY + BlockBehaviour.offy;
                     Level.current.themeStarts.Add(levelThemeStart);
                 }
                 if (blockBehaviour.playerStart)
                 {
-                    Player.startLocation = new UnityEngine.Vector3((float)num3 + BlockBehaviour.offx, (float)num4 + BlockBehaviour.offy, 0f + BlockBehaviour.offz);
+                    Player.startLocation = new UnityEngine.Vector3((float)blockX + BlockBehaviour.offx, (float)blockY + BlockBehaviour.offy, 0f + BlockBehaviour.offz);
                 }
                 if (blockBehaviour.itemGroundStart)
                 {
                     Level.current.groundStarts.Add(new float[]
                     {
-                    (float)num3 + BlockBehaviour.offx,
-                    (float)num4 + BlockBehaviour.offy
+                    (float)blockX + BlockBehaviour.offx,
+                    (float)blockY + BlockBehaviour.offy
                     });
                 }
                 if (blockBehaviour.itemAirStart)
                 {
                     Level.current.airStarts.Add(new float[]
                     {
-                    (float)num3 + BlockBehaviour.offx,
-                    (float)num4 + BlockBehaviour.offy
+                    (float)blockX + BlockBehaviour.offx,
+                    (float)blockY + BlockBehaviour.offy
                     });
                 }
                 if (blockBehaviour.physical)
                 {
                     if (blockBehaviour.model == "box1")
                     {
-                        if (num3 >= 200 || num4 >= 200 || num3 < 0 || num4 < 0)
+                        if (blockX >= 200 || blockY >= 200 || blockX < 0 || blockY < 0)
                         {
-                            UnityEngine.Debug.Log("超出范围" + num3 + "," + num4);
+                            UnityEngine.Debug.Log("超出范围" + blockX + "," + blockY);
                         }
                         // Only the first filled block at a cell is recorded; box1 tiles draw
                         // through the shared extraVerts mesh, not separate objects.
-                        if (BlockBehaviour.map.getBlock(num3, num4) == null)
+                        if (BlockBehaviour.map.getBlock(blockX, blockY) == null)
                         {
-                            BlockBehaviour.map.setBlockFilled(num3, num4);
+                            BlockBehaviour.map.setBlockFilled(blockX, blockY);
                         }
                         BlockBehaviour.extraVerts.Add(new float[]
                         {
-                        (float)num3 + BlockBehaviour.offx,
-                        (float)num4 + BlockBehaviour.offy
+                        (float)blockX + BlockBehaviour.offx,
+                        (float)blockY + BlockBehaviour.offy
                         });
                     }
                     else
                     {
-                        UnityEngine.Object @object = null;
-                        string text = blockBehaviour.model;
-                        UnityEngine.Vector3 localScale = UnityEngine.Vector3.one;
+                        UnityEngine.Object prefab = null;
+                        string modelName = blockBehaviour.model;
+                        UnityEngine.Vector3 blendScale = UnityEngine.Vector3.one;
                         // Blending looks only at the tile to the right; that tile may sit on the
                         // next row when j ends a row.
-                        if (j + 1 < array.Length && array[j + 1] != null)
+                        if (j + 1 < tileBehaviours.Length && tileBehaviours[j + 1] != null)
                         {
-                            BlockBlending blockBlending = BlockBlending.shouldBlend(blockBehaviour.model, array[j + 1].model);
+                            BlockBlending blockBlending = BlockBlending.shouldBlend(blockBehaviour.model, tileBehaviours[j + 1].model);
                             if (blockBlending != null)
                             {
-                                text = blockBlending.blendName;
+                                modelName = blockBlending.blendName;
                                 if (blockBlending.direction == -1)
                                 {
-                                    localScale.x = -1f;
+                                    blendScale.x = -1f;
                                 }
                             }
                         }
-                        string text2 = blockBehaviour.basePath + "/" + text;
-                        if (text2.Contains("***"))
+                        string resourcePath = blockBehaviour.basePath + "/" + modelName;
+                        if (resourcePath.Contains("***"))
                         {
-                            text2 = Tools.findRandomResource(text2);
+                            resourcePath = Tools.findRandomResource(resourcePath);
                         }
-                        if (GameConfig.hackSpeedUp && text2.Contains("decoration"))
+                        if (GameConfig.hackSpeedUp && resourcePath.Contains("decoration"))
                         {
                             // With hackSpeedUp decorations are skipped entirely, before any object
                             // is created.
@@ -816,12 +816,12 @@ public class BlockBehaviour
                         }
                         try
                         {
-                            @object = (UnityEngine.Resources.Load(text2));
+                            prefab = (UnityEngine.Resources.Load(resourcePath));
                         }
                         catch
                         {
                         }
-                        if (@object == null)
+                        if (prefab == null)
                         {
                             if (blockBehaviour.model != string.Empty)
                             {
@@ -830,127 +830,126 @@ public class BlockBehaviour
                         }
                         else
                         {
-                            UnityEngine.GameObject gameObject;
+                            UnityEngine.GameObject blockObject;
                             if (GameConfig.newBatchTest)
                             {
-                                gameObject = UnityEngine.GameObject.CreatePrimitive(UnityEngine.PrimitiveType.Cube);
-                                gameObject.renderer.castShadows = false;
-                                gameObject.renderer.receiveShadows = false;
+                                blockObject = UnityEngine.GameObject.CreatePrimitive(UnityEngine.PrimitiveType.Cube);
+                                blockObject.renderer.castShadows = false;
+                                blockObject.renderer.receiveShadows = false;
                             }
                             else
                             {
-                                gameObject = (UnityEngine.Object.Instantiate(@object) as UnityEngine.GameObject);
+                                blockObject = (UnityEngine.Object.Instantiate(prefab) as UnityEngine.GameObject);
                             }
-                            MaterialTools.uniquifyObjectMaterials(gameObject);
-                            CachedAccess.reset(gameObject, true);
+                            MaterialTools.uniquifyObjectMaterials(blockObject);
+                            CachedAccess.reset(blockObject, true);
                             if (GameConfig.reducedDetail)
                             {
-                                System.Collections.Generic.List<UnityEngine.GameObject> allGameObjects = GameObjectTools.getAllGameObjects(gameObject);
+                                System.Collections.Generic.List<UnityEngine.GameObject> allGameObjects = GameObjectTools.getAllGameObjects(blockObject);
                                 using (System.Collections.Generic.List<UnityEngine.GameObject>.Enumerator enumerator = allGameObjects.GetEnumerator())
                                 {
                                     while (enumerator.MoveNext())
                                     {
-                                        UnityEngine.GameObject current2 = enumerator.Current;
-                                        if (current2.name.Contains("Object"))
+                                        UnityEngine.GameObject part = enumerator.Current;
+                                        if (part.name.Contains("Object"))
                                         {
-                                            UnityEngine.Object.Destroy(current2);
+                                            UnityEngine.Object.Destroy(part);
                                         }
                                     }
                                 }
-                                CachedAccess.reset(gameObject, true);
+                                CachedAccess.reset(blockObject, true);
                             }
-                            gameObject.isStatic = true;
-                            if (gameObject.renderer != null && gameObject.renderer.sharedMaterial != null && gameObject.renderer.sharedMaterial.name.Contains("block"))
+                            blockObject.isStatic = true;
+                            if (blockObject.renderer != null && blockObject.renderer.sharedMaterial != null && blockObject.renderer.sharedMaterial.name.Contains("block"))
                             {
-                                string text3 = "1";
+                                string textureVariant = "1";
                                 if (RandomIsland.current != null)
                                 {
-                                    int num5 = Tools.jenkinsRange(RandomIsland.current.jenkinsSeed + "_mats", 1, 4);
-                                    text3 = num5.ToString();
+                                    textureVariant = Tools.jenkinsRange(RandomIsland.current.jenkinsSeed + "_mats", 1, 4).ToString();
                                 }
                                 if (MainMenu.gameContext == "islanda")
                                 {
-                                    text3 = "1";
+                                    textureVariant = "1";
                                 }
                                 if (RandomIslandOverride.enabled && RandomIslandOverride.tileset != -1)
                                 {
-                                    text3 = RandomIslandOverride.tileset.ToString();
+                                    textureVariant = RandomIslandOverride.tileset.ToString();
                                     UnityEngine.Debug.Log("随机覆写");
                                 }
-                                gameObject.renderer.sharedMaterial.mainTexture = (UnityEngine.Resources.Load("baseblocks" + text3, typeof(UnityEngine.Texture2D)) as UnityEngine.Texture2D);
+                                blockObject.renderer.sharedMaterial.mainTexture = (UnityEngine.Resources.Load("baseblocks" + textureVariant, typeof(UnityEngine.Texture2D)) as UnityEngine.Texture2D);
                             }
                             if (blockBehaviour.model == "decorations-25")
                             {
-                                Level.current.godRays.Add(gameObject);
+                                Level.current.godRays.Add(blockObject);
                             }
                             if (!blockBehaviour.shouldScale)
                             {
                                 // Unscaled models keep their own scale times 2.55 and ignore
                                 // scaleX, scaleY and blend mirroring.
-                                UnityEngine.Vector3 localScale2 = gameObject.transform.localScale * 2.55f;
+                                UnityEngine.Vector3 newScale = blockObject.transform.localScale * 2.55f;
                                 if (GameConfig.new3D)
                                 {
-                                    localScale2.y *= 5f;
+                                    newScale.y *= 5f;
                                 }
-                                gameObject.transform.localScale = localScale2;
+                                blockObject.transform.localScale = newScale;
                             }
                             else
                             {
-                                float num6 = 2.55f;
+                                float heightScale = 2.55f;
                                 if (GameConfig.new3D)
                                 {
-                                    num6 *= 5f;
+                                    heightScale *= 5f;
                                 }
                                 // Model z takes scaleY, and the blend direction mirrors x through
                                 // localScale.
-                                UnityEngine.Vector3 localScale3 = new UnityEngine.Vector3(2.55f * blockBehaviour.scaleX, num6, 2.55f * blockBehaviour.scaleY);
-                                localScale3 *= GameConfig.blockSize;
-                                localScale3.Scale(localScale);
-                                gameObject.transform.localScale = localScale3;
+                                UnityEngine.Vector3 newScale = new UnityEngine.Vector3(2.55f * blockBehaviour.scaleX, heightScale, 2.55f * blockBehaviour.scaleY);
+                                newScale *= GameConfig.blockSize;
+                                newScale.Scale(blendScale);
+                                blockObject.transform.localScale = newScale;
                             }
-                            if (gameObject.transform.childCount > 0)
+                            if (blockObject.transform.childCount > 0)
                             {
-                                gameObject.transform.eulerAngles = UnityEngine.Vector3.zero;
+                                blockObject.transform.eulerAngles = UnityEngine.Vector3.zero;
                             }
-                            Block block = gameObject.AddComponent("Block") as Block;
-                            block.cachedName = gameObject.name;
+                            Block block = blockObject.AddComponent("Block") as Block;
+                            block.cachedName = blockObject.name;
                             block.createOverlays();
                             if (blockBehaviour.meshCollides || GameConfig.newNewLevels())
                             {
-                                System.Collections.Generic.List<UnityEngine.GameObject> allGameObjects2 = GameObjectTools.getAllGameObjects(gameObject);
-                                using (System.Collections.Generic.List<UnityEngine.GameObject>.Enumerator enumerator = allGameObjects2.GetEnumerator())
+                                System.Collections.Generic.List<UnityEngine.GameObject> allGameObjects = GameObjectTools.getAllGameObjects(blockObject);
+                                using (System.Collections.Generic.List<UnityEngine.GameObject>.Enumerator enumerator = allGameObjects.GetEnumerator())
                                 {
                                     while (enumerator.MoveNext())
                                     {
-                                        UnityEngine.GameObject current3 = enumerator.Current;
-                                        bool flag = false;
+                                        UnityEngine.GameObject part = enumerator.Current;
+                                        bool hide = false;
                                         // Random hiding uses UnityEngine.Random, so it differs
                                         // from load to load.
-                                        if (current3.name.Contains("randhide") && UnityEngine.Random.Range(0, 100) < 50)
+                                        if (part.name.Contains("randhide") && UnityEngine.Random.Range(0, 100) < 50)
                                         {
-                                            flag = true;
+                                            hide = true;
                                         }
-                                        if (flag)
+                                        if (hide)
                                         {
-                                            UnityEngine.Object.Destroy(current3);
+                                            UnityEngine.Object.Destroy(part);
                                         }
                                     }
                                 }
-                                CachedAccess.reset(gameObject, true);
+                                CachedAccess.reset(blockObject, true);
                             }
                             else if (blockBehaviour.collides)
                             {
                                 if (!BlockBehaviour.shouldCreateShapedCollider(tiles, x, y))
                                 {
-                                    gameObject.AddComponent("BoxCollider");
-                                    UnityEngine.BoxCollider boxCollider = gameObject.GetComponent("BoxCollider") as UnityEngine.BoxCollider;
+                                    blockObject.AddComponent("BoxCollider");
+                                    UnityEngine.BoxCollider boxCollider = blockObject.GetComponent("BoxCollider") as UnityEngine.BoxCollider;
                                     boxCollider.material = (UnityEngine.Resources.Load("PhysicsMaterials/Box") as UnityEngine.PhysicMaterial);
                                     boxCollider.center = new UnityEngine.Vector3(0f, 0f, 0f);
                                     if (GameConfig.wideTerrain)
                                     {
                                         boxCollider.size = new UnityEngine.Vector3(0.4f, 0.4f, 0.4f);
                                     }
-                                    else if (gameObject.transform.eulerAngles == UnityEngine.Vector3.zero)
+                                    else if (blockObject.transform.eulerAngles == UnityEngine.Vector3.zero)
                                     {
                                         boxCollider.size = new UnityEngine.Vector3(0.4f, 0.4f, 2f);
                                     }
@@ -961,96 +960,96 @@ public class BlockBehaviour
                                 }
                                 else
                                 {
-                                    BlockBehaviour.createChildCollider(gameObject);
+                                    BlockBehaviour.createChildCollider(blockObject);
                                 }
                             }
-                            Block block2 = gameObject.GetComponent("Block") as Block;
-                            if (UnityEngine.Mathf.Abs(num3 + BlockBehaviour.offx - 21f) < 0.2f && UnityEngine.Mathf.Abs(num4 + BlockBehaviour.offy - 100f) < 0.2f)
+                            Block blockComponent = blockObject.GetComponent("Block") as Block;
+                            if (UnityEngine.Mathf.Abs(blockX + BlockBehaviour.offx - 21f) < 0.2f && UnityEngine.Mathf.Abs(blockY + BlockBehaviour.offy - 100f) < 0.2f)
                             {
                                 UnityEngine.Debug.Log("获得砖块" + blockBehaviour.model);
                             }
-                            block2.x = num3;
-                            block2.y = num4;
-                            block2.map = BlockBehaviour.map;
+                            blockComponent.x = blockX;
+                            blockComponent.y = blockY;
+                            blockComponent.map = BlockBehaviour.map;
                             // The first block placed at a cell owns the blocks and behaviours
                             // entries; later layers at the same cell are only in allBlocks.
-                            if (block2.map.blocks[num4 * block2.map.width + num3] == null)
+                            if (blockComponent.map.blocks[blockY * blockComponent.map.width + blockX] == null)
                             {
-                                block2.map.blocks[num4 * block2.map.width + num3] = block2;
-                                block2.map.behaviours[num4 * block2.map.width + num3] = blockBehaviour;
+                                blockComponent.map.blocks[blockY * blockComponent.map.width + blockX] = blockComponent;
+                                blockComponent.map.behaviours[blockY * blockComponent.map.width + blockX] = blockBehaviour;
                             }
-                            block2.map.allBlocks.Add(block2.gameObject);
-                            block2.behaviour = blockBehaviour;
-                            if (block2.animation != null)
+                            blockComponent.map.allBlocks.Add(blockComponent.gameObject);
+                            blockComponent.behaviour = blockBehaviour;
+                            if (blockComponent.animation != null)
                             {
-                                block2.animation.Play();
+                                blockComponent.animation.Play();
                             }
-                            block2.num = num2;
-                            for (int k = 0; k < block2.transform.childCount; k++)
+                            blockComponent.num = tileId;
+                            for (int k = 0; k < blockComponent.transform.childCount; k++)
                             {
-                                if (block2.transform.GetChild(k).animation != null)
+                                if (blockComponent.transform.GetChild(k).animation != null)
                                 {
-                                    block2.transform.GetChild(k).animation.Play();
+                                    blockComponent.transform.GetChild(k).animation.Play();
                                 }
                             }
-                            gameObject.transform.position = new UnityEngine.Vector3((float)num3 * GameConfig.blockSize + BlockBehaviour.offx, (float)num4 * GameConfig.blockSize + BlockBehaviour.offy, 0f + BlockBehaviour.offz);
-                            if (BlockMap.current.leftEdge(num3, num4))
+                            blockObject.transform.position = new UnityEngine.Vector3((float)blockX * GameConfig.blockSize + BlockBehaviour.offx, (float)blockY * GameConfig.blockSize + BlockBehaviour.offy, 0f + BlockBehaviour.offz);
+                            if (BlockMap.current.leftEdge(blockX, blockY))
                             {
-                                block2.onLeft = true;
-                                gameObject.transform.position += blockBehaviour.pushInLeft * 1f;
+                                blockComponent.onLeft = true;
+                                blockObject.transform.position += blockBehaviour.pushInLeft * 1f;
                             }
-                            if (BlockMap.current.rightEdge(num3, num4))
+                            if (BlockMap.current.rightEdge(blockX, blockY))
                             {
-                                block2.onRight = true;
-                                gameObject.transform.position += blockBehaviour.pushInRight;
+                                blockComponent.onRight = true;
+                                blockObject.transform.position += blockBehaviour.pushInRight;
                             }
-                            if (BlockMap.current.topEdge(num3, num4))
+                            if (BlockMap.current.topEdge(blockX, blockY))
                             {
-                                block2.onTop = true;
-                                gameObject.transform.position += blockBehaviour.pushInTop;
+                                blockComponent.onTop = true;
+                                blockObject.transform.position += blockBehaviour.pushInTop;
                             }
-                            if (BlockMap.current.bottomEdge(num3, num4))
+                            if (BlockMap.current.bottomEdge(blockX, blockY))
                             {
-                                block2.onBottom = true;
-                                gameObject.transform.position += blockBehaviour.pushInBottom;
+                                blockComponent.onBottom = true;
+                                blockObject.transform.position += blockBehaviour.pushInBottom;
                             }
-                            string name = gameObject.name;
-                            gameObject.name = string.Concat(new object[]
+                            string name = blockObject.name;
+                            blockObject.name = string.Concat(new object[]
                             {
                             name,
                             blockBehaviour.id,
                             ",",
-                            block2.onLeft,
+                            blockComponent.onLeft,
                             ",",
-                            block2.onRight,
+                            blockComponent.onRight,
                             ",",
-                            block2.onTop,
+                            blockComponent.onTop,
                             ",",
-                            block2.onBottom
+                            blockComponent.onBottom
                             });
-                            if (gameObject.name.Contains("decoration_rock") || gameObject.name.Contains("angle-inner"))
+                            if (blockObject.name.Contains("decoration_rock") || blockObject.name.Contains("angle-inner"))
                             {
                                 // Each rock or inner angle moves 0.001 further back than the one
                                 // before so overlapping pieces do not fight for depth.
-                                gameObject.transform.position += UnityEngine.Vector3.back * BlockBehaviour.slidingBackProgress;
+                                blockObject.transform.position += UnityEngine.Vector3.back * BlockBehaviour.slidingBackProgress;
                                 BlockBehaviour.slidingBackProgress += 0.001f;
                             }
                             if (GameObjectTools.Find("Particles/" + blockBehaviour.model) != null && !GameConfig.reducedDetail)
                             {
-                                block2.particles = (UnityEngine.Object.Instantiate(UnityEngine.GameObject.Find("Particles/" + blockBehaviour.model)) as UnityEngine.GameObject);
-                                block2.particles.transform.position = block2.particles.transform.localPosition + block2.transform.position;
-                                UnityEngine.ParticleSystem particleSystem = block2.particles.GetComponent("ParticleSystem") as UnityEngine.ParticleSystem;
+                                blockComponent.particles = (UnityEngine.Object.Instantiate(UnityEngine.GameObject.Find("Particles/" + blockBehaviour.model)) as UnityEngine.GameObject);
+                                blockComponent.particles.transform.position = blockComponent.particles.transform.localPosition + blockComponent.transform.position;
+                                UnityEngine.ParticleSystem particleSystem = blockComponent.particles.GetComponent("ParticleSystem") as UnityEngine.ParticleSystem;
                                 particleSystem.enableEmission = true;
                             }
                             if (GameConfig.newBatchTest)
                             {
-                                System.Collections.Generic.List<UnityEngine.GameObject> allGameObjects3 = GameObjectTools.getAllGameObjects(gameObject);
-                                using (System.Collections.Generic.List<UnityEngine.GameObject>.Enumerator enumerator = allGameObjects3.GetEnumerator())
+                                System.Collections.Generic.List<UnityEngine.GameObject> allGameObjects = GameObjectTools.getAllGameObjects(blockObject);
+                                using (System.Collections.Generic.List<UnityEngine.GameObject>.Enumerator enumerator = allGameObjects.GetEnumerator())
                                 {
                                     while (enumerator.MoveNext())
                                     {
-                                        UnityEngine.GameObject current4 = enumerator.Current;
-                                        current4.transform.localScale = UnityEngine.Vector3.one;
+                                        UnityEngine.GameObject part = enumerator.Current;
+                                        part.transform.localScale = UnityEngine.Vector3.one;
                                     }
                                 }
                             }
@@ -1065,33 +1064,33 @@ public class BlockBehaviour
     {
         // Checks the cells left and right of x at rows y and y + 1 and the cell at y - 1; indexes
         // ignore row edges.
-        int num = y * BlockBehaviour.width + x - 1;
-        int index = (y + 1) * BlockBehaviour.width + x - 1;
-        int num2 = y * BlockBehaviour.width + x + 1;
-        int index2 = (y + 1) * BlockBehaviour.width + x + 1;
-        int num3 = (y - 1) * BlockBehaviour.width + x;
-        string text = (num < tiles.Length && num >= 0) ? tiles[num] : "-1";
-        string block = (index < tiles.Length) ? tiles[index] : "-1";
-        string block2 = (num2 < tiles.Length) ? tiles[num2] : "-1";
-        string block3 = (index2 < tiles.Length) ? tiles[index2] : "-1";
-        string block4 = (num3 < tiles.Length && num3 >= 0) ? tiles[num3] : "-1";
-        bool flag = BlockBehaviour.emptyBlock(text) && BlockBehaviour.fullBlock(block);
-        bool flag2 = BlockBehaviour.emptyBlock(block2) && BlockBehaviour.fullBlock(block3);
-        bool flag3 = BlockBehaviour.emptyBlock(block4);
-        if (flag3 && (flag || flag2))
+        int leftIndex = y * BlockBehaviour.width + x - 1;
+        int belowLeftIndex = (y + 1) * BlockBehaviour.width + x - 1;
+        int rightIndex = y * BlockBehaviour.width + x + 1;
+        int belowRightIndex = (y + 1) * BlockBehaviour.width + x + 1;
+        int aboveIndex = (y - 1) * BlockBehaviour.width + x;
+        string leftTile = (leftIndex < tiles.Length && leftIndex >= 0) ? tiles[leftIndex] : "-1";
+        string belowLeftTile = (belowLeftIndex < tiles.Length) ? tiles[belowLeftIndex] : "-1";
+        string rightTile = (rightIndex < tiles.Length) ? tiles[rightIndex] : "-1";
+        string belowRightTile = (belowRightIndex < tiles.Length) ? tiles[belowRightIndex] : "-1";
+        string aboveTile = (aboveIndex < tiles.Length && aboveIndex >= 0) ? tiles[aboveIndex] : "-1";
+        bool leftOpen = BlockBehaviour.emptyBlock(leftTile) && BlockBehaviour.fullBlock(belowLeftTile);
+        bool rightOpen = BlockBehaviour.emptyBlock(rightTile) && BlockBehaviour.fullBlock(belowRightTile);
+        bool aboveEmpty = BlockBehaviour.emptyBlock(aboveTile);
+        if (aboveEmpty && (leftOpen || rightOpen))
         {
             BlockBehaviour.createShapedColliderName = string.Concat(new string[]
             {
-            text,
+            leftTile,
             ",",
-            block,
+            belowLeftTile,
             ",",
-            block2,
+            rightTile,
             ",",
-            block3
+            belowRightTile
             });
         }
-        return flag3 && (flag || flag2);
+        return aboveEmpty && (leftOpen || rightOpen);
     }
 
     public static bool emptyBlock(string block)
@@ -1108,15 +1107,15 @@ public class BlockBehaviour
 
     public static void createChildCollider(UnityEngine.GameObject go)
     {
-        UnityEngine.GameObject gameObject = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("boxes/edge-collision")) as UnityEngine.GameObject);
-        gameObject.transform.parent = go.transform;
-        gameObject.transform.position = go.transform.position;
-        gameObject.transform.localScale = UnityEngine.Vector3.one;
-        gameObject.renderer.enabled = false;
-        gameObject.AddComponent("MeshCollider");
+        UnityEngine.GameObject colliderObject = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("boxes/edge-collision")) as UnityEngine.GameObject);
+        colliderObject.transform.parent = go.transform;
+        colliderObject.transform.position = go.transform.position;
+        colliderObject.transform.localScale = UnityEngine.Vector3.one;
+        colliderObject.renderer.enabled = false;
+        colliderObject.AddComponent("MeshCollider");
         // The collider child takes the neighbour tuple last set by shouldCreateShapedCollider, so
         // that call must come first.
-        gameObject.name = BlockBehaviour.createShapedColliderName;
+        colliderObject.name = BlockBehaviour.createShapedColliderName;
     }
 
     public static void setTileType(string type)
@@ -1154,7 +1153,7 @@ public class BlockBehaviour
         terr + "-overlay2",
         terr + "-overlay3"
         };
-        string[] overlays2 = new string[]
+        string[] upOverlays = new string[]
         {
         terr + "-overlay1",
         terr + "-overlay2",
@@ -1167,13 +1166,13 @@ public class BlockBehaviour
         BlockBehaviour.create(32 + offset, terr + "-side", 1f, 1f);
         BlockBehaviour.setOverlay(1f, 0f, overlays);
         BlockBehaviour.create(33 + offset, terr + "-side", -1f, 1f);
-        BlockBehaviour.setOverlay(0f, 1f, overlays2);
+        BlockBehaviour.setOverlay(0f, 1f, upOverlays);
         BlockBehaviour.create(40 + offset, terr + "-up", 1f, 1f);
-        BlockBehaviour.setOverlay(0f, 1f, overlays2);
+        BlockBehaviour.setOverlay(0f, 1f, upOverlays);
         BlockBehaviour.create(41 + offset, terr + "-upvariant1", 1f, 1f);
         BlockBehaviour.setOverlay(0f, -1f, overlays);
         BlockBehaviour.create(48 + offset, terr + "-down", 1f, 1f);
-        BlockBehaviour.setOverlay(0f, 1f, overlays2);
+        BlockBehaviour.setOverlay(0f, 1f, upOverlays);
         BlockBehaviour.create(49 + offset, terr + "-upvariant2", 1f, 1f);
         BlockBehaviour.setOverlay(-1f, 0f, new string[0]);
         // Id 128 + offset lies in the 128 to 135 range that genericTileForConnecting counts as
@@ -1203,7 +1202,7 @@ public class BlockBehaviour
         BlockBehaviour.hasInited = true;
         for (int i = 0; i < 8; i++)
         {
-            string[] array = new string[]
+            string[] decorationSets = new string[]
             {
             "decoration_heavycave",
             "decoration_lightcave",
@@ -1216,47 +1215,47 @@ public class BlockBehaviour
             };
             // Decoration sets take ids 136 to 143; "***" in the model path is resolved to a random
             // resource at placement.
-            BlockBehaviour blockBehaviour = BlockBehaviour.create(136 + i, array[i] + "_***", 1f, 1f);
-            blockBehaviour.basePath = "decorations";
-            blockBehaviour.pushInLeft = UnityEngine.Vector3.left * 1f;
-            blockBehaviour.pushInRight = UnityEngine.Vector3.right * 1f;
+            BlockBehaviour decorationBehaviour = BlockBehaviour.create(136 + i, decorationSets[i] + "_***", 1f, 1f);
+            decorationBehaviour.basePath = "decorations";
+            decorationBehaviour.pushInLeft = UnityEngine.Vector3.left * 1f;
+            decorationBehaviour.pushInRight = UnityEngine.Vector3.right * 1f;
             // These offsets are added to the block position when it sits on the matching edge of
             // the map, pushing decorations outward.
-            blockBehaviour.pushInTop = (UnityEngine.Vector3.up * 0.5f * 1f);
+            decorationBehaviour.pushInTop = (UnityEngine.Vector3.up * 0.5f * 1f);
         }
-        BlockBehaviour blockBehaviour2 = BlockBehaviour.create(120, string.Empty, 1f, 1f);
-        blockBehaviour2.playerStart = true;
-        blockBehaviour2.physical = false;
+        BlockBehaviour blockBehaviour = BlockBehaviour.create(120, string.Empty, 1f, 1f);
+        blockBehaviour.playerStart = true;
+        blockBehaviour.physical = false;
         BlockBehaviour.createTerrain(0, "stone");
         BlockBehaviour.createTerrain(2, "sand");
         BlockBehaviour.createTerrain(4, "dirt");
         BlockBehaviour.createTerrain(6, "草");
         BlockBehaviour.create(121, "box1", 1f, 1f);
-        blockBehaviour2 = BlockBehaviour.create(123, string.Empty, 1f, 1f);
-        blockBehaviour2.itemGroundStart = true;
-        blockBehaviour2 = BlockBehaviour.create(124, string.Empty, 1f, 1f);
-        blockBehaviour2.itemAirStart = true;
-        // Rows j = 2 and 3 map to num = -2 and -1, so decorations-17 to 32 land at ids 80 to 95
+        blockBehaviour = BlockBehaviour.create(123, string.Empty, 1f, 1f);
+        blockBehaviour.itemGroundStart = true;
+        blockBehaviour = BlockBehaviour.create(124, string.Empty, 1f, 1f);
+        blockBehaviour.itemAirStart = true;
+        // Rows j = 2 and 3 map to rowOffset = -2 and -1, so decorations-17 to 32 land at ids 80 to 95
         // and decorations-1 to 16 at ids 96 to 111. Example: j = 2, k = 0 gives id 96 - 16 = 80.
         for (int j = 0; j < 4; j++)
         {
             for (int k = 0; k < 8; k++)
             {
-                int num = j;
-                if (num >= 2)
+                int rowOffset = j;
+                if (rowOffset >= 2)
                 {
-                    num -= 4;
+                    rowOffset -= 4;
                 }
-                blockBehaviour2 = BlockBehaviour.create(96 + num * 8 + k, "decorations-" + (j * 8 + k + 1), 1f, 1f);
-                blockBehaviour2.collides = false;
-                blockBehaviour2.shouldScale = false;
+                blockBehaviour = BlockBehaviour.create(96 + rowOffset * 8 + k, "decorations-" + (j * 8 + k + 1), 1f, 1f);
+                blockBehaviour.collides = false;
+                blockBehaviour.shouldScale = false;
             }
         }
         for (int l = 0; l < 8; l++)
         {
-            blockBehaviour2 = BlockBehaviour.create(72 + l, "decorations-" + (32 + l), 1f, 1f);
-            blockBehaviour2.collides = false;
-            blockBehaviour2.shouldScale = false;
+            blockBehaviour = BlockBehaviour.create(72 + l, "decorations-" + (32 + l), 1f, 1f);
+            blockBehaviour.collides = false;
+            blockBehaviour.shouldScale = false;
         }
         // Mesh-collided decorations take ids 56 to 71 and get a mesh collider pass instead of a
         // box collider.
@@ -1264,10 +1263,10 @@ public class BlockBehaviour
         {
             for (int n = 0; n < 8; n++)
             {
-                blockBehaviour2 = BlockBehaviour.create(56 + m * 8 + n, "decorationscollide-" + (m * 8 + n + 1), 1f, 1f);
-                blockBehaviour2.shouldScale = false;
-                blockBehaviour2.collides = false;
-                blockBehaviour2.meshCollides = true;
+                blockBehaviour = BlockBehaviour.create(56 + m * 8 + n, "decorationscollide-" + (m * 8 + n + 1), 1f, 1f);
+                blockBehaviour.shouldScale = false;
+                blockBehaviour.collides = false;
+                blockBehaviour.meshCollides = true;
             }
         }
         BlockBehaviour.createAllPlacers();
@@ -1275,7 +1274,7 @@ public class BlockBehaviour
 
     public static void createPlacers(string s0, string s1, string s2, string s3, string s4, string s5, string s6, string s7)
     {
-        string[] array = new string[]
+        string[] placerNames = new string[]
         {
         s0,
         s1,
@@ -1288,9 +1287,9 @@ public class BlockBehaviour
         };
         for (int i = 0; i < 8; i++)
         {
-            if (ItemNameMigration.containsMigration(array[i]))
+            if (ItemNameMigration.containsMigration(placerNames[i]))
             {
-                Logging.logError("Block behaviour placement has migration! " + array[i]);
+                Logging.logError("Block behaviour placement has migration! " + placerNames[i]);
             }
             // Placer i of row p gets slot p * 8 + i, plus one inside create. Example: the first
             // row (p = 31) fills behaviour[249] through behaviour[256].
@@ -1299,13 +1298,13 @@ public class BlockBehaviour
             blockBehaviour.physical = false;
             // Any name containing "theme" becomes a theme start and not an item, so an item name
             // must not contain that word.
-            if (array[i].Contains("theme"))
+            if (placerNames[i].Contains("theme"))
             {
-                blockBehaviour.theme = array[i];
+                blockBehaviour.theme = placerNames[i];
             }
             else
             {
-                blockBehaviour.createItem = array[i];
+                blockBehaviour.createItem = placerNames[i];
             }
         }
         // Advanced once per call, so even a row padded with empty names uses up eight ids.

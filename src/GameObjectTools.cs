@@ -134,7 +134,7 @@ public static class GameObjectTools {
 	public static void centerOnChildren(GameObject go) {
 		Vector3 center = Vector3.zero;
 
-		float num = 0;
+		float childCount = 0;
 		List<GameObject> children = getChildrenList(go);
 		if (children.Count == 0) { return; }
 		foreach(GameObject child in children) {
@@ -142,10 +142,10 @@ public static class GameObjectTools {
 			// unchanged, then they are reattached with the same world positions.
 			child.transform.parent = null;
 			center += child.transform.position;			
-			num++;
+			childCount++;
 		}
-		// num is at least 1 here because of the early return on no children.
-		center /= num;
+		// childCount is at least 1 here because of the early return on no children.
+		center /= childCount;
 
 		go.transform.position = center;
 		
@@ -940,8 +940,7 @@ public static class GameObjectTools {
 		GameObject go = Find(obj);
 		if (go == null) { return null; }
 		
-		GameObject ngo = UnityEngine.Object.Instantiate(go) as GameObject;
-		return ngo;
+		return UnityEngine.Object.Instantiate(go) as GameObject;
 	}
 	
 	//Instantiates a gameObject from its path by using Resources.load
@@ -949,8 +948,7 @@ public static class GameObjectTools {
 		UnityEngine.Object obj = ResourcesTools.Load(path);
 		if (obj == null) { return null; }
 		
-		GameObject ngo = UnityEngine.Object.Instantiate(obj) as GameObject;
-		return ngo;
+		return UnityEngine.Object.Instantiate(obj) as GameObject;
 	}
 	
 	//Returns the parent with parent == null.

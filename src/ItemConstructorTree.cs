@@ -83,28 +83,27 @@ public class ItemConstructorTree {
 				string branch = branches [UnityEngine.Random.Range (0, 3)];
 				Item bi = Item.CreateItem (branch, 0f, 0f);
 				bi.definition.colliderEnabled = false;
-				GameObject b1 = bi.gameObject;
-				branchList.Add (b1);
+				GameObject branchObject = bi.gameObject;
+				branchList.Add (branchObject);
 				float extrarot = UnityEngine.Random.Range (-20, 20);
-				b1.transform.position = i.transform.position + Vector3.up * offy + Vector3.right * offx;
+				branchObject.transform.position = i.transform.position + Vector3.up * offy + Vector3.right * offx;
 				GameObject leafspawner = GameObjectTools.findChild (_i.gameObject, "leafspawner");
 				CachedAccess.reset (_i.gameObject, true);
 				if (leafspawner != null) {
-					b1.transform.position = leafspawner.gameObject.transform.position;
+					branchObject.transform.position = leafspawner.gameObject.transform.position;
 				}
 				// Branches are spread evenly around the trunk, for example 6 branches sit 60
 				// degrees apart, plus up to 20 degrees of jitter.
-				b1.transform.eulerAngles = new Vector3 (270, b * (360f / branchCount) + extrarot, 0);
-				b1.transform.Rotate (new Vector3 (0f, (-j * 30) + 45, 0f));
-				b1.transform.Rotate (new Vector3 (90, 0, 0));
+				branchObject.transform.eulerAngles = new Vector3 (270, b * (360f / branchCount) + extrarot, 0);
+				branchObject.transform.Rotate (new Vector3 (0f, (-j * 30) + 45, 0f));
+				branchObject.transform.Rotate (new Vector3 (90, 0, 0));
 				float scale = UnityEngine.Random.Range (0.65f, 0.67f);
-				b1.transform.localScale = Vector3.one * scale;
+				branchObject.transform.localScale = Vector3.one * scale;
 				// After rotating, the branch is pushed 1.35 local units outward along its own left
 				// axis, so its base sits away from the spawn point.
-				Vector3 a = b1.transform.TransformPoint (Vector3.left * 1.35f);
-				b1.transform.position = a;
+				branchObject.transform.position = branchObject.transform.TransformPoint (Vector3.left * 1.35f);
 				bi.definition.scale *= scale;
-				b1.transform.parent = i.gameObject.transform;
+				branchObject.transform.parent = i.gameObject.transform;
 				bi.addProperty (new ItemPropertyChildLock ());
 				ipm = new ItemPropertyMaterial ();
 				ipm.setMaterialType (treeWood);

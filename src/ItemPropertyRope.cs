@@ -88,9 +88,9 @@ public class ItemPropertyRope : ItemPropertyClimbable
 			this.display = UnityEngine.Object.Instantiate(ResourcesTools.Load("ropedisplay")) as GameObject;
 			List<GameObject> gameObjects = GameObjectTools.getAllGameObjects(this.display);
 			Debug.Log(gameObjects.Count);
-			foreach (GameObject current in gameObjects)
+			foreach (GameObject part in gameObjects)
 			{
-				SkinnedMeshRenderer skinnedMeshRenderer = current.GetComponent("SkinnedMeshRenderer") as SkinnedMeshRenderer;
+				SkinnedMeshRenderer skinnedMeshRenderer = part.GetComponent("SkinnedMeshRenderer") as SkinnedMeshRenderer;
 				if (skinnedMeshRenderer != null)
 				{
 					skinnedMeshRenderer.updateWhenOffscreen = true;
@@ -106,15 +106,15 @@ public class ItemPropertyRope : ItemPropertyClimbable
 				List<GameObject> lBones = new List<GameObject>();
 				List<GameObject> lNotBones = new List<GameObject>();
 				
-				foreach (GameObject current in gameObjects)
+				foreach (GameObject part in gameObjects)
 				{
-					if (current.name.Contains("Bone"))
+					if (part.name.Contains("Bone"))
 					{
-						lBones.Add(current);
+						lBones.Add(part);
 					}
 					else
 					{
-						lNotBones.Add(current);
+						lNotBones.Add(part);
 					}
 				}
 				// Reversed so that indices past the last link hide the parts at the far end of the
@@ -124,16 +124,16 @@ public class ItemPropertyRope : ItemPropertyClimbable
 				notBonesArray = lNotBones.ToArray();
 				
 			}
-			int num = 0;
+			int boneIndex = 0;
 			ItemPropertyRope next = this;
 			while (next != null)
 			{
 				// A chain longer than the skeleton stops at the last bone.
-				if (num >= bonesArray.Length)
+				if (boneIndex >= bonesArray.Length)
 				{
 					break;
 				}
-				bonesArray[num].transform.position = next.item.transform.position;
+				bonesArray[boneIndex].transform.position = next.item.transform.position;
 				// A link whose neighbour has lost its item ends the walk, so no destroyed position
 				// is read.
 				if (next.lastLink != null && next.lastLink.item == null)
@@ -153,28 +153,28 @@ public class ItemPropertyRope : ItemPropertyClimbable
 					Vector3 midpoint = (currentPosition + nearpos) / 2f;
 					// Overwritten two lines down; the smoothed value only feeds
 					// lastInterpolatedPosition.
-					bonesArray[num].transform.position = midpoint / 2f + next.lastInterpolatedPosition / 2f;
+					bonesArray[boneIndex].transform.position = midpoint / 2f + next.lastInterpolatedPosition / 2f;
 					next.lastInterpolatedPosition = midpoint;
-					bonesArray[num].transform.position = midpoint;
+					bonesArray[boneIndex].transform.position = midpoint;
 				}
 				if (next.nextLink != null)
 				{
-					bonesArray[num].transform.LookAt(next.nextLink.item.transform.position, Vector3.forward);
+					bonesArray[boneIndex].transform.LookAt(next.nextLink.item.transform.position, Vector3.forward);
 					// LookAt aims the z axis at the next link; the 90° turn about y lines up the
 					// bone's own axis.
-					bonesArray[num].transform.Rotate(new Vector3(0f, 90f, 0f));
+					bonesArray[boneIndex].transform.Rotate(new Vector3(0f, 90f, 0f));
 				}
-				bonesArray[num].transform.position += Vector3.up * 0.25f;
+				bonesArray[boneIndex].transform.position += Vector3.up * 0.25f;
 				// Bounds are recalculated only every 100 ticks to limit the cost.
 				if (randTicks % 100 == 0)
 				{
 					(next.item.gameObject.GetComponent("MeshFilter") as MeshFilter).mesh.RecalculateBounds();
 				}
-				num++;
+				boneIndex++;
 				next = next.nextLink;
 				if (next == null)
 				{
-					for (int i = num; i < notBonesArray.Length; i++)
+					for (int i = boneIndex; i < notBonesArray.Length; i++)
 					{
 						if (notBonesArray[i].renderer != null)
 						{

@@ -180,7 +180,7 @@ public class Level
 		}
 		case "cameramax":
 		{
-			float cutoff2 = lobj.x + lobj.width - Level.current.rightCutaway() * lobj.width;
+			float cutoff = lobj.x + lobj.width - Level.current.rightCutaway() * lobj.width;
 			float rightMin = lobj.x + Level.current.leftCutaway() * lobj.width;
 			if (this.flipped())
 			{
@@ -188,7 +188,7 @@ public class Level
 			}
 			else
 			{
-				this.setMaxX(cutoff2);
+				this.setMaxX(cutoff);
 			}
 			this.setMinY(lobj.y + lobj.height / 2f);
 			break;
@@ -203,8 +203,7 @@ public class Level
 		this.objects.Add(lobj);	
 		if (!objectMap.ContainsKey(lobj.name.ToLower()))
 		{
-			List<LevelObject> list = new List<LevelObject>();
-			this.objectMap.Add(lobj.name, list);
+			this.objectMap.Add(lobj.name, new List<LevelObject>());
 		}
 		this.objectMap[lobj.name.ToLower()].Add(lobj);
 	}
@@ -232,36 +231,36 @@ public class Level
 		UnityEngine.Camera camera = Camera.allCameras[0];
 		// The camera limit is the level edge minus the offset from camera centre to viewport edge,
 		// so the view edge, not the centre, stops at the level edge.
-		Vector3 camPos1 = camera.ViewportToWorldPoint(new Vector3(0f, 0f, 10f - camera.transform.position.z));
-		float def1 = camPos1.x - camera.transform.position.x;
-		this.cameraMinX = x - def1;
+		Vector3 edgePoint = camera.ViewportToWorldPoint(new Vector3(0f, 0f, 10f - camera.transform.position.z));
+		float edgeOffset = edgePoint.x - camera.transform.position.x;
+		this.cameraMinX = x - edgeOffset;
 		this.levelMinX = x;
 	}
 
 	public void setMaxX(float x)
 	{
 		Camera camera = Camera.allCameras[0];
-		Vector3 camPos1 = camera.ViewportToWorldPoint(new Vector3(1f, 0f, 10f - camera.transform.position.z));
-		float def1 = camPos1.x - camera.transform.position.x;
-		this.cameraMaxX = x - def1;
+		Vector3 edgePoint = camera.ViewportToWorldPoint(new Vector3(1f, 0f, 10f - camera.transform.position.z));
+		float edgeOffset = edgePoint.x - camera.transform.position.x;
+		this.cameraMaxX = x - edgeOffset;
 		this.levelMaxX = x;
 	}
 
 	public void setMinY(float y)
 	{
 		UnityEngine.Camera camera = Camera.allCameras[0];
-		Vector3 camPos1 = camera.ViewportToWorldPoint(new Vector3(0f, 0f, 10f - camera.transform.position.z));
-		float def1 = camPos1.y - camera.transform.position.y;
-		this.cameraMinY = y - def1;
+		Vector3 edgePoint = camera.ViewportToWorldPoint(new Vector3(0f, 0f, 10f - camera.transform.position.z));
+		float edgeOffset = edgePoint.y - camera.transform.position.y;
+		this.cameraMinY = y - edgeOffset;
 		this.levelMinY = y;
 	}
 
 	public void setMaxY(float y)
 	{
 		Camera camera = Camera.allCameras[0];
-		Vector3 camPos1 = camera.ViewportToWorldPoint(new Vector3(0f, 1f, 10f - camera.transform.position.z));
-		float def1 = camPos1.y - camera.transform.position.y;
-		this.cameraMaxY = y - def1;
+		Vector3 edgePoint = camera.ViewportToWorldPoint(new Vector3(0f, 1f, 10f - camera.transform.position.z));
+		float edgeOffset = edgePoint.y - camera.transform.position.y;
+		this.cameraMaxY = y - edgeOffset;
 		this.levelMaxY = y;
 	}
 
@@ -365,8 +364,7 @@ public class Level
 		{
 			audioName = name;
 		}
-		float val = RandomIsland.current.getCurrentScreen().themeStrength(name);
-		Level.playAmbient("ambience_" + audioName + "_**", val);
+		Level.playAmbient("ambience_" + audioName + "_**", RandomIsland.current.getCurrentScreen().themeStrength(name));
 	}
 
 	public static void playAmbient(string name, float vol = 1f)
@@ -429,9 +427,9 @@ public class Level
 		}
 		if (this._cachedSparkles != null)
 		{
-			Vector3 v1 = this._cachedSparkles.transform.position;
-			v1.x = CachedAccess.mainCamera.transform.position.x;
-			this._cachedSparkles.transform.position = v1;
+			Vector3 sparklesPosition = this._cachedSparkles.transform.position;
+			sparklesPosition.x = CachedAccess.mainCamera.transform.position.x;
+			this._cachedSparkles.transform.position = sparklesPosition;
 		}
 		int i = 1;
 		while (i <= 3)
@@ -689,7 +687,7 @@ public class Level
             GameObject.Find(this.tileset).transform.position = new Vector3(offsetX, offsetY, 0f);
             // The background is moved so its base matches the lowest water level less the wave
             // height, with a fixed 98.56 offset.
-            GameObject.Find(this.tileset).transform.position += Vector3.up * ((float)(current.waterLevelLow - current.waterLevelWaveHeight) - 98.56f);
+            GameObject.Find(this.tileset).transform.position += Vector3.up * ((current.waterLevelLow - current.waterLevelWaveHeight) - 98.56f);
         }
         if (this.tileset != "JungleCaverns")
         {
@@ -736,21 +734,20 @@ public class Level
                 }
             }
         }
-        int i2 = 1;
-        while (i2 <= 3)
+        int waterIndex = 1;
+        while (waterIndex <= 3)
         {
-            GameObject waterGo = GameObject.Find("OceanClose-water" + i2.ToString());
-            GameObject[] childrenWithHide2 = GameObjectTools.getChildrenNameContains(waterGo, "hide");
-            GameObject[] array4 = childrenWithHide2;
-            int j2 = 0;
-            while (j2 < array4.Length)
+            GameObject waterGo = GameObject.Find("OceanClose-water" + waterIndex.ToString());
+            GameObject[] childrenWithHide = GameObjectTools.getChildrenNameContains(waterGo, "hide");
+            int childIndex = 0;
+            while (childIndex < childrenWithHide.Length)
             {
-                GameObject props2 = array4[j2];
-                props2.renderer.enabled = false;
-                j2++;
+                GameObject props = childrenWithHide[childIndex];
+                props.renderer.enabled = false;
+                childIndex++;
             }
-            GameObject waterGo2 = waterGo.transform.FindChild("oceanclosewater").gameObject;
-            Material[] materials = waterGo2.renderer.materials;
+            GameObject oceanCloseWater = waterGo.transform.FindChild("oceanclosewater").gameObject;
+            Material[] materials = oceanCloseWater.renderer.materials;
             string waterTextureWorldOverride = string.Empty;
 			if(RandomIsland.current != null)
 			{
@@ -767,8 +764,8 @@ public class Level
 				waterTextureWorldOverride = RandomIslandOverride.waterTileset.ToString();
 			}
             MaterialTools.replaceTextures(materials, "watertexture", "watertexture" + waterTextureWorldOverride);
-            waterGo2.renderer.materials = materials;
-            i2++;
+            oceanCloseWater.renderer.materials = materials;
+            waterIndex++;
         }
         this.formatItemProperties();
 		if(MainMenu.gameContext == "random")

@@ -58,18 +58,18 @@ public class MeshTools {
 		normArray[0] = m.normals;
 		tangArray[0] = m.tangents;
 		
-		int i2 = 1;
+		int partIndex = 1;
 		
 		foreach (MeshCombineInfo mci in info) {
-			vertsArray[i2] = mci.sourceVertices;
-			uvArray[i2] = mci.sourceUVs;
-			uv1Array[i2] = mci.sourceUV1s;
-			uv2Array[i2] = mci.sourceUV2s;
-			triArray[i2] = mci.sourceTriangles;
-			colArray[i2] = mci.sourceColors;
-			normArray[i2] = mci.sourceNormals;
-			tangArray[i2] = mci.sourceTangents;
-			i2++;
+			vertsArray[partIndex] = mci.sourceVertices;
+			uvArray[partIndex] = mci.sourceUVs;
+			uv1Array[partIndex] = mci.sourceUV1s;
+			uv2Array[partIndex] = mci.sourceUV2s;
+			triArray[partIndex] = mci.sourceTriangles;
+			colArray[partIndex] = mci.sourceColors;
+			normArray[partIndex] = mci.sourceNormals;
+			tangArray[partIndex] = mci.sourceTangents;
+			partIndex++;
 		}
 		
 		m.vertices = flatten<Vector3>(vertsArray);
@@ -127,9 +127,9 @@ public class MeshTools {
 		// target transform is applied.
 		for (int i = 0; i < mci.sourceVertices.Length; i++) {
 			Vector3 v = mci.sourceVertices[i];
-			Vector3 v2 = source.transform.TransformPoint(v);
-			Vector3 v3 = target.transform.InverseTransformPoint(v2);
-			mci.sourceVertices[i] = v3;
+			Vector3 worldPoint = source.transform.TransformPoint(v);
+			Vector3 targetPoint = target.transform.InverseTransformPoint(worldPoint);
+			mci.sourceVertices[i] = targetPoint;
 		}
 		return mci;
 	}
@@ -165,9 +165,9 @@ public class MeshTools {
 		
 		for (int i = 0; i < sourceVertices.Length; i++) {
 			Vector3 v = sourceVertices[i];
-			Vector3 v2 = source.transform.TransformPoint(v);
-			Vector3 v3 = target.transform.InverseTransformPoint(v2);
-			sourceVertices[i] = v3;
+			Vector3 worldPoint = source.transform.TransformPoint(v);
+			Vector3 targetPoint = target.transform.InverseTransformPoint(worldPoint);
+			sourceVertices[i] = targetPoint;
 		}
 		
 		
@@ -314,10 +314,10 @@ public class MeshTools {
 	
 	public static List<GameObject> explode(GameObject go) {
 		List<GameObject> ret = new List<GameObject>();
-		foreach (GameObject go2 in go.getAllGameObjects()) {
-			MeshFilter filter = go2.GetComponent("MeshFilter") as MeshFilter;
-			if (go2.renderer != null && go2.renderer.enabled && filter != null) {
-				explodeSingular(go2,ret);
+		foreach (GameObject part in go.getAllGameObjects()) {
+			MeshFilter filter = part.GetComponent("MeshFilter") as MeshFilter;
+			if (part.renderer != null && part.renderer.enabled && filter != null) {
+				explodeSingular(part,ret);
 			}
 		}
 		return ret;
@@ -351,28 +351,28 @@ public class MeshTools {
 			meshes.Remove(vm);
 			MeshUtilities.VirtualMesh[] mm = sl.Slice(vm,new Plane(rndVector(),vm.Bounds.center),new MeshUtilities.SliceSettings());
 			
-			foreach (MeshUtilities.VirtualMesh vm2 in mm) {
-				vm2.RecalculateBounds();
-				if (vm2.VertexCount > 9) meshes.Add(vm2);
+			foreach (MeshUtilities.VirtualMesh piece in mm) {
+				piece.RecalculateBounds();
+				if (piece.VertexCount > 9) meshes.Add(piece);
 			}
 		
 		}
 		
 		foreach (MeshUtilities.VirtualMesh v in meshes) {
-			GameObject go2 = new GameObject();
+			GameObject fragment = new GameObject();
 			// Fragments only collide with the terrain layer.
-			go2.layer = GameConfig.layerOnlyTerrain;
-			go2.AddComponent("Rigidbody");
-			go2.name = "Split";
-			go2.transform.position = go.transform.position;
+			fragment.layer = GameConfig.layerOnlyTerrain;
+			fragment.AddComponent("Rigidbody");
+			fragment.name = "Split";
+			fragment.transform.position = go.transform.position;
 
-			MeshFilter mf = go2.AddComponent("MeshFilter") as MeshFilter;
+			MeshFilter mf = fragment.AddComponent("MeshFilter") as MeshFilter;
 			mf.mesh = v.ToMesh();
-			go2.AddComponent("MeshRenderer");
-			go2.transform.localScale = go.transform.getScale();
-			go2.renderer.material = go.renderer.material;
-			go2.transform.rotation = go.transform.rotation;
-			outl.Add(go2);
+			fragment.AddComponent("MeshRenderer");
+			fragment.transform.localScale = go.transform.getScale();
+			fragment.renderer.material = go.renderer.material;
+			fragment.transform.rotation = go.transform.rotation;
+			outl.Add(fragment);
 		}
 		// The source object is destroyed once the fragments have been created.
 		UnityEngine.Object.Destroy(go);

@@ -12,10 +12,10 @@ public class ObjectParticlesBehaviour : MonoBehaviour
 	private void Update()
 	{
 		this.ticks += 1f;
-		float num = 50f;
+		float lifetime = 50f;
 		// Shrinks linearly over 50 frames and is destroyed after it reaches zero.
-		base.transform.localScale = Vector3.one * (1f - this.ticks / num);
-		if (this.ticks > num) {
+		base.transform.localScale = Vector3.one * (1f - this.ticks / lifetime);
+		if (this.ticks > lifetime) {
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
 	}

@@ -12,8 +12,8 @@ public class PrefabVines : PrefabBase
         float length = Mathf.Sqrt(height);
 
         int ropeLength = (int)(length*3.5f);
-        Item i1 = Item.CreateItem("rope", x, y+height);
-        Item i2 = Item.CreateItem("rope", x, y);
-        ItemConstructorRope.setup(i1, i2, ropeLength);//create a rope coming down
+        Item topEnd = Item.CreateItem("rope", x, y+height);
+        Item bottomEnd = Item.CreateItem("rope", x, y);
+        ItemConstructorRope.setup(topEnd, bottomEnd, ropeLength);//create a rope coming down
 	}
 }
