@@ -19,28 +19,28 @@ public class HumanReadable
 {
     public static string randomString(int length)
     {
-        string text = string.Empty;
+        string result = string.Empty;
         for (int i = 0; i < length; i++)
         {
             // The integer Range excludes its upper bound, so the index is 0 to 51 and covers all
             // 52 letters.
-            text += "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ".Substring(UnityEngine.Random.Range(0, 52), 1);
+            result += "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ".Substring(UnityEngine.Random.Range(0, 52), 1);
         }
-        return text;
+        return result;
     }
 
     public static string[] splitIntoLines(string[] instr, int maxLength)
     {
-        List<string> list = new List<string>();
+        List<string> lines = new List<string>();
         for (int i = 0; i < instr.Length; i++)
         {
-            string[] array = HumanReadable.splitIntoLines(instr[i], maxLength);
-			foreach (var item in array)
+            string[] wrappedLines = HumanReadable.splitIntoLines(instr[i], maxLength);
+			foreach (var line in wrappedLines)
             {
-                list.Add(item);
+                lines.Add(line);
             }
         }
-        return list.ToArray();
+        return lines.ToArray();
     }
 
     /// <summary>
@@ -50,26 +50,25 @@ public class HumanReadable
     /// </summary>
     public static string[] splitIntoLines(string instr, int maxLength)
     {
-        string[] array = instr.Split(new char[]
+        string[] words = instr.Split(new char[]
         {
             ' '
         });
-        List<string> list = new List<string>();
-        list.Add(string.Empty);
-        string[] array2 = array;
-        for (int i = 0; i < array2.Length; i++)
+        List<string> lines = new List<string>();
+        lines.Add(string.Empty);
+        for (int i = 0; i < words.Length; i++)
         {
-            string text = array2[i];
-            if (list[list.Count - 1].Length + text.Length >= maxLength)
+            string word = words[i];
+            if (lines[lines.Count - 1].Length + word.Length >= maxLength)
             {
-                list.Add(string.Empty);
+                lines.Add(string.Empty);
             }
-            if (list[list.Count - 1].Length > 0)
+            if (lines[lines.Count - 1].Length > 0)
             {
-                list[list.Count - 1] += " ";
+                lines[lines.Count - 1] += " ";
             }
-            list[list.Count - 1] += text;
+            lines[lines.Count - 1] += word;
         }
-        return list.ToArray();
+        return lines.ToArray();
     }
 }

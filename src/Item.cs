@@ -233,11 +233,11 @@ public class Item : MonoBehaviour
         {
             return 10000f;
         }
-        Vector3 pos1 = gameObject.transform.position;
-        Vector3 pos2 = Player.current.transform.position;
-        pos1 = Tools.multiplyVectors(pos1, scaling);
-        pos2 = Tools.multiplyVectors(pos2, scaling);
-        return Vector3.Distance(pos1, pos2);
+        Vector3 itemPosition = gameObject.transform.position;
+        Vector3 playerPosition = Player.current.transform.position;
+        itemPosition = Tools.multiplyVectors(itemPosition, scaling);
+        playerPosition = Tools.multiplyVectors(playerPosition, scaling);
+        return Vector3.Distance(itemPosition, playerPosition);
     }
 
     public float distanceToPlayer()
@@ -626,11 +626,11 @@ public class Item : MonoBehaviour
     {
         foreach (ItemProperty p in properties)
         {
-            foreach (ItemProperty p2 in properties)
+            foreach (ItemProperty otherProperty in properties)
             {
-                if (p == p2)
+                if (p == otherProperty)
                     continue;
-                if (p.GetType().Name == p2.GetType().Name)
+                if (p.GetType().Name == otherProperty.GetType().Name)
                 {
                     if (!p.allowPropertyStacking())
                         Debug.Log("属性完整错误：" + p.getTypeName() + "开启" + definition.name);
@@ -1381,21 +1381,21 @@ public class Item : MonoBehaviour
     /// </summary>
     public void setupCollisionBox()
     {
-        bool beaver = false;
+        bool hasCollisionChildren = false;
         foreach (GameObject gobj in GameObjectTools.getAllGameObjects(gameObject))
         {
             if (gobj.name.Contains("collisionbox"))
             {
                 gobj.AddComponent("BoxCollider");
-                beaver = true;
+                hasCollisionChildren = true;
             }
             if (gobj.name.Contains("collisionmesh"))
             {
                 gobj.AddComponent("MeshCollider");
-                beaver = true;
+                hasCollisionChildren = true;
             }
         }
-        if (beaver)
+        if (hasCollisionChildren)
         {
             if (gameObject.collider != null)
             {
@@ -1845,19 +1845,19 @@ public class Item : MonoBehaviour
         {
             return;
         }
-        bool dp = false;
+        bool pickUpOnDoubleClick = false;
         foreach (ItemProperty p in properties)
         {
             if (p.doubleClickToPickUp())
             {
-                dp = true;
+                pickUpOnDoubleClick = true;
             }
         }
         if (inInventory())
         {
             return;
         }
-        if (dp)
+        if (pickUpOnDoubleClick)
         {
             doubleClickPlaceInInventory();
         }
@@ -2139,7 +2139,7 @@ public class Item : MonoBehaviour
     /// </summary>
     public void throwAt(Vector3 position)
     {
-        float ball = 30f;
+        float throwSpeed = 30f;
         List<GameObject> objs = GameObjectTools.getAllGameObjects(gameObject);
         foreach (GameObject gobj in objs)
         {
@@ -2148,13 +2148,13 @@ public class Item : MonoBehaviour
             {
                 if (item.hasProperty("Feather"))
                 {
-                    ball += 10f;
+                    throwSpeed += 10f;
                 }
             }
         }
         position.z = transform.position.z;
         _rigidbody.isKinematic = false;
-        GameObjectTools.setVelocity(_rigidbody, ((position - transform.position).normalized) * ball);
+        GameObjectTools.setVelocity(_rigidbody, ((position - transform.position).normalized) * throwSpeed);
         GameObjectTools.setAngularVelocity(_rigidbody, Vector3.back * 10000f);
     }
 
@@ -2390,21 +2390,21 @@ public class Item : MonoBehaviour
                 }
             }
         }
-        Item af = lHit.GetComponent("Item") as Item;
-        bool mouse = false;
-        mouse = true;
-        bool inCZ = af != null ? af.inConstructionZone() : false;
+        Item hitItem = lHit.GetComponent("Item") as Item;
+        bool assignToParent = false;
+        assignToParent = true;
+        bool inCZ = hitItem != null ? hitItem.inConstructionZone() : false;
         if (blockParentAssign() && inCZ)
         {
-            mouse = false;
+            assignToParent = false;
         }
-        staticMouseOverChild = af;
-        if (mouse)
+        staticMouseOverChild = hitItem;
+        if (assignToParent)
         {
             assignMouseOverToParent(lHit);
             return;
         }
-        staticMouseOver = af;
+        staticMouseOver = hitItem;
     }
 
     public static bool blockParentAssign()
@@ -2459,8 +2459,7 @@ public class Item : MonoBehaviour
             //failure:
             return null;
         }
-        GameObject model = Instantiate(obj) as GameObject;
-        return model;
+        return Instantiate(obj) as GameObject;
     }
 
     /// <summary>
@@ -2499,39 +2498,39 @@ public class Item : MonoBehaviour
     /// </summary>
     public static Item ApplyDefinitionToGameObject(GameObject obj, ItemDefinition def)
     {
-        Item r = _createItem(obj);
-        if (r.hasProperty("Wetness"))
+        Item item = _createItem(obj);
+        if (item.hasProperty("Wetness"))
         {
-            r.removeProperty(r.getProperty("Wetness"));
+            item.removeProperty(item.getProperty("Wetness"));
         }
-        r.definition = def;
+        item.definition = def;
         obj.transform.position = def.position;
         obj.transform.localScale = def.scale;
         obj.transform.rotation = def.rotation;
-        if ((r.definition.kinematic || r.definition.kinematicUntilDragged) && obj.rigidbody != null)
+        if ((item.definition.kinematic || item.definition.kinematicUntilDragged) && obj.rigidbody != null)
         {
             obj.rigidbody.isKinematic = true;
         }
         if (obj.rigidbody != null)
         {
-            obj.rigidbody.mass = r.definition.mass;
+            obj.rigidbody.mass = item.definition.mass;
         }
         foreach (ItemProperty p in def.properties)
         {
-            r._addPropertySilently(p);
+            item._addPropertySilently(p);
         }
 
-        if (r.definition.colliderDefinition != null)
+        if (item.definition.colliderDefinition != null)
         {
-            if (!r.hasProperty("Level"))
+            if (!item.hasProperty("Level"))
             {
-                r.definition.colliderDefinition.apply(r.gameObject);
+                item.definition.colliderDefinition.apply(item.gameObject);
             }
         }
 
-        r.definition.heirachy.apply(r.gameObject);
+        item.definition.heirachy.apply(item.gameObject);
 
-        return r;
+        return item;
     }
 
     public static Item CreateItemByDefinition(ItemDefinition def)
@@ -2571,7 +2570,7 @@ public class Item : MonoBehaviour
         int colliderMode = ItemProperties.getCollisionMode(obj.name);
         if (ItemProperties.shouldCreateCollider(obj.name))
         {
-            if (colliderMode == 0)
+            if (colliderMode == ItemProperties.collisionMethodBox)
             {
                 if (obj.GetComponent("BoxCollider") == null)
                 {
@@ -2581,11 +2580,11 @@ public class Item : MonoBehaviour
                 cc.center = obj.transform.position - CachedBounds.getBounds(obj).center;
                 if (ItemProperties.getProperties(obj.name) != null)
                 {
-                    ItemProperties i2 = ItemProperties.getProperties(obj.name);
-                    cc.size *= i2.collisionSize;
+                    ItemProperties itemProperties = ItemProperties.getProperties(obj.name);
+                    cc.size *= itemProperties.collisionSize;
                     Vector3 sizeModifier = cc.size;
                     cc.size = sizeModifier;
-                    if (i2.fitCollisionToChildren)
+                    if (itemProperties.fitCollisionToChildren)
                     {
                         Bounds bounds = CachedBounds.getBounds(obj.gameObject);
                         cc.center = bounds.center;
@@ -2601,7 +2600,7 @@ public class Item : MonoBehaviour
             }
             else
             {
-                if (colliderMode == 1)
+                if (colliderMode == ItemProperties.collisionMethodSphere)
                 {
                     SphereCollider sc = obj.AddComponent("SphereCollider") as SphereCollider;
                     if (ItemProperties.getProperties(obj.name) != null)
@@ -2611,13 +2610,13 @@ public class Item : MonoBehaviour
                 }
                 else
                 {
-                    if (colliderMode == 2)
+                    if (colliderMode == ItemProperties.collisionMethodNone)
                     {
                         //Nothing!
                     }
                     else
                     {
-                        if (colliderMode == 3)
+                        if (colliderMode == ItemProperties.collisionMethodMesh)
                         {
                             if (obj.collider != null)
                             {
@@ -2731,13 +2730,13 @@ public class Item : MonoBehaviour
 
     public static Item CreateItemFromExisting(GameObject obj)
     {
-        Item ni = CreateItem(obj);
-        if (ni.transform.parent != null)
+        Item item = CreateItem(obj);
+        if (item.transform.parent != null)
         {
-            ni.definition.parentModelForLoading = ni.transform.parent.name;
+            item.definition.parentModelForLoading = item.transform.parent.name;
         }
-        ni.definition.name = obj.name;
-        return ni;
+        item.definition.name = obj.name;
+        return item;
     }
 
     public static Item CreateItem(GameObject obj)
@@ -2757,9 +2756,9 @@ public class Item : MonoBehaviour
 
     public static Item CreateItem(GameObject obj, float x, float y)
     {
-        Item uhh = CreateItem(obj);
-        uhh.gameObject.transform.position = new Vector3(x, y, 10);
-        return uhh;
+        Item item = CreateItem(obj);
+        item.gameObject.transform.position = new Vector3(x, y, 10);
+        return item;
     }
 
     public static Item CreateItem(string modelName)
@@ -3089,8 +3088,8 @@ public class Item : MonoBehaviour
             // receive it.
             if (p.getTypeName() == dam.getTypeName())
             {
-                ItemPropertyDamage d2 = p as ItemPropertyDamage;
-                d2.applyDamage(dam);
+                ItemPropertyDamage damageProperty = p as ItemPropertyDamage;
+                damageProperty.applyDamage(dam);
                 containsDamage = true;
             }
         }

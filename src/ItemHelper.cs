@@ -43,7 +43,7 @@ public class ItemHelper
 	//dangerous?
 	public List<GameObject> collidingObjectsRecursive(bool topLevel = false)
 	{
-		var rtr = new List<GameObject>();
+		var result = new List<GameObject>();
 		
 		var all = GameObjectTools.getAllGameObjects(item.gameObject);
 		var allDic = new Dictionary<GameObject, bool>();
@@ -51,25 +51,23 @@ public class ItemHelper
 		
 		foreach(var a in all)
 		{
-			GameObject go2 = a;
-				
-			if (go2.GetComponent("Item") != null)
+			if (a.GetComponent("Item") != null)
 			{
-				var itme = go2.GetComponent("Item") as Item;
+				var partItem = a.GetComponent("Item") as Item;
 
 
-				var col = itme.helper.collidingObjects(topLevel);
+				var col = partItem.helper.collidingObjects(topLevel);
 				foreach(var o in col)
 				{
 					if (!allDic.ContainsKey(o))
 					{
-						rtr.Add(o);
+						result.Add(o);
 					}
 				}
 			}
 		}
 		
-		return rtr;
+		return result;
 	}
 	
 	public List<GameObject> collidingObjects(bool topLevel = false)
@@ -113,30 +111,30 @@ public class ItemHelper
 				
 				for(int i = 0 ; i < globalLines.Length ; i ++)
 				{
-					Vector3 a1 = a.transform.TransformPoint(localLines[i][0]);
-					Vector3 a2 = a.transform.TransformPoint(localLines[i][1]);
+					Vector3 lineStart = a.transform.TransformPoint(localLines[i][0]);
+					Vector3 lineEnd = a.transform.TransformPoint(localLines[i][1]);
 					
 					// Each endpoint is pushed to z 0 or z 20 by its side of the object's depth, so
 					// the ray crosses the whole depth range.
-					if (a1.z < height)
+					if (lineStart.z < height)
 					{
-						a1.z = 0;
+						lineStart.z = 0;
 					}
 					else
 					{
-						a1.z = 20;
+						lineStart.z = 20;
 					}
 					
-					if (a2.z < height)
+					if (lineEnd.z < height)
 					{
-						a2.z = 0;
+						lineEnd.z = 0;
 					}
 					else
 					{
-						a2.z = 20;
+						lineEnd.z = 20;
 					}
 					
-					globalLines[i] = new Vector3[]{a1, a2};
+					globalLines[i] = new Vector3[]{lineStart, lineEnd};
 				}
 				
 				for(int i = 0 ; i < globalLines.Length ; i ++)
@@ -192,13 +190,13 @@ public class ItemHelper
 	{
 		var all = GameObjectTools.getDirectGameObjects(item.gameObject);
 		
-		var holder = new Dictionary<GameObject, Vector3>();
-		var holder2 = new Dictionary<GameObject, Quaternion>();
+		var savedPositions = new Dictionary<GameObject, Vector3>();
+		var savedRotations = new Dictionary<GameObject, Quaternion>();
 		
 		foreach(var a in all)
 		{
-			holder[a] = a.transform.position;
-			holder2[a] = a.transform.rotation;
+			savedPositions[a] = a.transform.position;
+			savedRotations[a] = a.transform.rotation;
 		}
 		Quaternion q = item.transform.rotation;
 		
@@ -215,8 +213,8 @@ public class ItemHelper
 		
 		foreach(var a in all)
 		{
-			a.transform.position = holder[a];
-			a.transform.rotation = holder2[a];
+			a.transform.position = savedPositions[a];
+			a.transform.rotation = savedRotations[a];
 			
 			if (a.GetComponent("Item") != null)
 			{
@@ -232,13 +230,13 @@ public class ItemHelper
 	
 	public Vector3 getRoofPosition(Vector3 inPos)
 	{
-		var v = Physics.RaycastAll(new Ray(inPos, Vector3.up), 5);
-		List<RaycastHit> list = new List<RaycastHit>();
-		foreach(RaycastHit h in v)
+		var hits = Physics.RaycastAll(new Ray(inPos, Vector3.up), 5);
+		List<RaycastHit> sortedHits = new List<RaycastHit>();
+		foreach(RaycastHit h in hits)
 		{
-			list.Add(h);
+			sortedHits.Add(h);
 		}
-		list.Sort(
+		sortedHits.Sort(
 			
 			delegate(RaycastHit ra, RaycastHit rb)
 			{
@@ -247,7 +245,7 @@ public class ItemHelper
 			
 			);
 		
-		foreach (RaycastHit h in list)
+		foreach (RaycastHit h in sortedHits)
 		{
 			if (h.collider.gameObject.GetComponent("Block") != null)
 			{

@@ -132,39 +132,39 @@ public class ItemProperties
         new ItemPropertiesGeneratorLevel().generate(); // 生成关卡属性
         new ItemPropertiesGeneratorTools().generate(); // 生成工具属性
 
-        ItemProperties temp;
+        ItemProperties backCopy;
         // Values are snapshotted first because adding the "_back" entries to the dictionary while
         // enumerating it would throw.
-        var list = new List<ItemProperties>(); // 创建临时列表
+        var snapshot = new List<ItemProperties>(); // 创建临时列表
         foreach (var p in ItemProperties.defaults.Values)
         {
-            list.Add(p); // 将所有属性添加到列表中
+            snapshot.Add(p); // 将所有属性添加到列表中
         }
 
         Tools.clearDebugFile( "items" ); // 清除调试文件
         
-        foreach (var p in list)
+        foreach (var p in snapshot)
         {
             Tools.writeStringToDebugFile( p.name + "\n" , "items" ); // 写入物品名称到调试文件
             // MemberwiseClone is shallow, so the "_back" copy shares the same properties list and
             // variations array as the original.
-            temp = p.clone(); // 克隆属性
-            temp.createInBackground = true; // 设置在背景中创建
+            backCopy = p.clone(); // 克隆属性
+            backCopy.createInBackground = true; // 设置在背景中创建
             // With no override, the back variant loads the original item's model, not a "_back"
             // model.
-            temp.modelOverride = (temp.modelOverride!=string.Empty?temp.modelOverride:temp.name); // 设置模型覆盖
-            temp.name = temp.name + "_back"; // 添加"_back"后缀
-            ItemProperties.defaults[p.name + "_back"] = temp; // 添加到默认属性集合
+            backCopy.modelOverride = (backCopy.modelOverride!=string.Empty?backCopy.modelOverride:backCopy.name); // 设置模型覆盖
+            backCopy.name = backCopy.name + "_back"; // 添加"_back"后缀
+            ItemProperties.defaults[p.name + "_back"] = backCopy; // 添加到默认属性集合
         }
         // A second snapshot is taken so that the clamping and material pass also covers the new
         // "_back" entries.
-        list = new List<ItemProperties>(); // 重置临时列表
+        snapshot = new List<ItemProperties>(); // 重置临时列表
         foreach (var p in ItemProperties.defaults.Values)
         {
-            list.Add(p); // 再次将所有属性添加到列表中
+            snapshot.Add(p); // 再次将所有属性添加到列表中
         }
 
-        foreach (var p in list)
+        foreach (var p in snapshot)
         {
             var min = 0.5f;
             if (Tools.Vector3MinSize(p.collisionScale) < min) // 如果碰撞比例小于最小值
@@ -172,11 +172,11 @@ public class ItemProperties
             }
 
             // Each axis is clamped to at least 0.5. For example, (0.2, 1, 3) becomes (0.5, 1, 3).
-            var xx = p.collisionScale;
-            if (xx.x < min) { xx.x = min; }
-            if (xx.y < min) { xx.y = min; }
-            if (xx.z < min) { xx.z = min; }
-            p.collisionScale = xx;
+            var scale = p.collisionScale;
+            if (scale.x < min) { scale.x = min; }
+            if (scale.y < min) { scale.y = min; }
+            if (scale.z < min) { scale.z = min; }
+            p.collisionScale = scale;
 
             if (p.displayName == string.Empty) // 如果显示名称为空
             {
@@ -280,7 +280,7 @@ public class ItemProperties
             return ip.collisionMethod; // 返回碰撞方式
         }
         // Unknown names fall back to collisionMethodBox (0).
-        return 0;
+        return ItemProperties.collisionMethodBox;
     }
 
     public static void reApplyProperties(Item i)
@@ -299,7 +299,7 @@ public class ItemProperties
 
             foreach (var p in ip.properties)
             {
-                var pp = p.clone(); // 克隆属性
+                var propertyCopy = p.clone(); // 克隆属性
 
                 // Matching is by type name, so a default replaces any existing property of the
                 // same type instead of adding a second one.
@@ -307,7 +307,7 @@ public class ItemProperties
                 {
                     i.removeProperty(i.getProperty(p.getTypeName())); // 移除现有属性
                 }
-                i.addProperty(pp); // 添加克隆的属性
+                i.addProperty(propertyCopy); // 添加克隆的属性
             }
         }
     }
@@ -348,11 +348,11 @@ public class ItemProperties
 
             foreach (var p in ip.properties)
             {
-                foreach (var p2 in ip.properties)
+                foreach (var otherProperty in ip.properties)
                 {
 
                     // Every pair is visited in both orders, so each duplicate is logged twice.
-                    if ((!object.ReferenceEquals(p, p2)) && (p.GetType().Name == p2.GetType().Name) && (!p.allowPropertyStacking())) // 检查属性是否重复且不允许堆叠
+                    if ((!object.ReferenceEquals(p, otherProperty)) && (p.GetType().Name == otherProperty.GetType().Name) && (!p.allowPropertyStacking())) // 检查属性是否重复且不允许堆叠
                     {
                         Debug.Log("错误:堆叠属性：" + p.getTypeName() + "开启" + i.definition.name); // 输出堆叠错误信息
                     }
@@ -361,13 +361,13 @@ public class ItemProperties
 
             foreach (var p in ip.properties)
             {
-                var pp = p.clone(); // 克隆属性
+                var propertyCopy = p.clone(); // 克隆属性
 
                 if (i.hasProperty(p.getTypeName()))
                 {
                     i.removeProperty(i.getProperty(p.getTypeName())); // 移除现有属性
                 }
-                i.addProperty(pp); // 添加克隆的属性
+                i.addProperty(propertyCopy); // 添加克隆的属性
             }
 
             if (!ip.colliderEnabled)

@@ -48,8 +48,7 @@ public class ItemPropertiesGenerator
 			{
 				itemProperties.addProperty(new ItemPropertySharp());
 			}
-			ItemPropertyDefaultMaterial itemPropertyDefaultMaterial = new ItemPropertyDefaultMaterial();
-			itemProperties.addProperty(itemPropertyDefaultMaterial);
+			itemProperties.addProperty(new ItemPropertyDefaultMaterial());
 			itemProperties.variations = stickTypes;
 			itemProperties.creationCountLow = 1;
 			itemProperties.creationCountHigh = 2;
@@ -215,15 +214,15 @@ public class ItemPropertiesGenerator
 		// The crop fields keep only the most recent crop; a later call replaces them.
 		this.cropProperty = itemProperties;
 		this.cropChildrenProperties = new List<ItemProperties>();
-		foreach (string name2 in children)
+		foreach (string childName in children)
 		{
-			itemProperties = this.create(name2);
+			itemProperties = this.create(childName);
 			itemProperties.displayName = childDisplayName;
 			itemProperties.addProperty(new ItemPropertyGrow());
 			this.cropChildrenProperties.Add(itemProperties);
 			itemProperties.addProperty(new ItemPropertyEdible());
 			// The capitalised id replaces childDisplayName set just above.
-			itemProperties.displayName = StringTools.capitalize(name2);
+			itemProperties.displayName = StringTools.capitalize(childName);
 			itemProperties.displayDescription = "Edible";
 		}
 	}

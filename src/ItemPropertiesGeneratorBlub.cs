@@ -49,7 +49,7 @@ public class ItemPropertiesGeneratorBlub : ItemPropertiesGenerator
 		}
 		
 		ip = create("stone_boulder");
-		ip.collisionMethod = 1;
+		ip.collisionMethod = collisionMethodSphere;
 		ItemPropertyWeight wtprop = new ItemPropertyWeight();
 		wtprop.weight = 5;
 		ip.addProperty(wtprop);
@@ -89,7 +89,7 @@ public class ItemPropertiesGeneratorBlub : ItemPropertiesGenerator
 		
 		//椰子
 		ip = create("coconut");//椰子
-		ip.collisionMethod = 1;
+		ip.collisionMethod = collisionMethodSphere;
 		ItemPropertyThrowable throwableProperty;
 		ItemPropertyEdible edible;
 		throwableProperty = new ItemPropertyThrowable();
@@ -194,7 +194,7 @@ public class ItemPropertiesGeneratorBlub : ItemPropertiesGenerator
 		ip = create("rope");
 		ip.addProperty(new ItemPropertyRope());
 		ip.mass = 1;
-		ip.collisionMethod = 1;
+		ip.collisionMethod = collisionMethodSphere;
 		ip.collisionSize = 2.5f;
 		ip.windModifier = 0.50f;
 		ip.ignoreMouse = true;
@@ -565,8 +565,7 @@ public class ItemPropertiesGeneratorBlub : ItemPropertiesGenerator
 			// used is that name.
 			p.modelOverride = p.name;
 			ip.addProperty(new ItemPropertyPoisoned());
-			ItemPropertyThrowable mushroomThrowable = new ItemPropertyThrowable();
-			ip.addProperty(mushroomThrowable);
+			ip.addProperty(new ItemPropertyThrowable());
 			edible = new ItemPropertyEdible();
 			ip.addProperty(edible);
 		}
@@ -618,8 +617,7 @@ public class ItemPropertiesGeneratorBlub : ItemPropertiesGenerator
 		ip = create("steam");
 		ip.kinematic = true;
 		ip.ignoreMouse = true;
-		ItemPropertyDrift drift = new ItemPropertyDrift();
-		ip.addProperty(drift);
+		ip.addProperty(new ItemPropertyDrift());
 		ItemPropertyKillTimer timer = new ItemPropertyKillTimer();
 		timer.time = 300;
 		ip.addProperty(timer);

@@ -9,14 +9,14 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
     {
         // This first instance is never added; each loop iteration replaces it with a fresh one.
         ItemPropertySwingable first = new ItemPropertySwingable();
-        string[] array = new string[2]
+        string[] toolIds = new string[2]
         {
             "pick",
             "crude_pick"
         };
-        foreach (string text in array)
+        foreach (string pickId in toolIds)
         {
-            ip = create(text);
+            ip = create(pickId);
             first = new ItemPropertySwingable();
             first.impactSound = "pick_impact_**";
             ip.addProperty(first);
@@ -29,7 +29,7 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
             ip.glow = 1;
             ip.carryMode = ItemDefinition.carryModeRightHand;
             // Crude pick: 2 to 5 damage; metal pick: 5 to 8.
-            if (text.Contains("crude"))
+            if (pickId.Contains("crude"))
             {
                 setupDamage(ip, 2, 5);
             }
@@ -37,7 +37,7 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
             {
                 setupDamage(ip, 5, 8);
             }
-            if (text.Contains("crude"))
+            if (pickId.Contains("crude"))
             {
                 ip.displayName = "粗糙的鹤嘴锄";
             }
@@ -49,23 +49,23 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
             ip.repeatUse = true;
             // Exact id matches select the materials; an id matching neither branch gets no default
             // material.
-            if (text == "pick")
+            if (pickId == "pick")
             {
                 mats(ip, "metal", "wood");
             }
-            else if (text == "crude_pick")
+            else if (pickId == "crude_pick")
             {
                 mats(ip, "stone", "wood");
             }
         }
-        array = new string[2]
+        toolIds = new string[2]
         {
             "斧子",
             "crude_axe"
         };
-        foreach (string text2 in array)
+        foreach (string axeId in toolIds)
         {
-            ip = create(text2);
+            ip = create(axeId);
             ip.useAnimation = "strike_axe";
             ip.glow = 1;
             ip.useLength = 20;
@@ -75,7 +75,7 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
             first = new ItemPropertySwingable();
             first.impactSound = "hammer_impact_**";
             ip.addProperty(first);
-            if (text2.Contains("crude"))
+            if (axeId.Contains("crude"))
             {
                 ip.displayName = "粗糙的斧头";
             }
@@ -84,7 +84,7 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
                 ip.displayName = "斧子";
             }
             ip.displayDescription = "工具，武器";
-            if (text2.Contains("crude"))
+            if (axeId.Contains("crude"))
             {
                 setupDamage(ip, 5, 8);
             }
@@ -94,23 +94,23 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
             }
             // The axe adds ItemPropertyDefaultMaterial.create directly, which gives the same
             // result as mats().
-            if (text2 == "斧子")
+            if (axeId == "斧子")
             {
                 ip.addProperty(ItemPropertyDefaultMaterial.create("metal", "wood"));
             }
-            else if (text2 == "crude_axe")
+            else if (axeId == "crude_axe")
             {
                 ip.addProperty(ItemPropertyDefaultMaterial.create("stone", "wood"));
             }
         }
-        array = new string[2]
+        toolIds = new string[2]
         {
             "knife",
             "crude_knife"
         };
-        foreach (string text3 in array)
+        foreach (string knifeId in toolIds)
         {
-            ip = create(text3);
+            ip = create(knifeId);
             ip.useAnimation = "strike_axe";
             ip.glow = 1;
             ip.useLength = 20;
@@ -118,7 +118,7 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
             ip.carryMode = ItemDefinition.carryModeRightHand;
             ip.addProperty(new ItemPropertyKnife());
             ip.repeatUse = true;
-            if (text3.Contains("crude"))
+            if (knifeId.Contains("crude"))
             {
                 ip.displayName = "粗糙的小刀";
             }
@@ -127,7 +127,7 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
                 ip.displayName = "小刀";
             }
             // Both knives have a low of 0; the high is 4 for crude and 10 for metal.
-            if (text3.Contains("crude"))
+            if (knifeId.Contains("crude"))
             {
                 setupDamage(ip, 0, 4);
             }
@@ -141,30 +141,30 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
             ip.addProperty(first);
             first.impactSound = "hammer_impact_**";
             ip.displayDescription = "工具，武器";
-            if (text3 == "knife")
+            if (knifeId == "knife")
             {
                 mats(ip, "metal", "wood");
             }
-            else if (text3 == "crude_knife")
+            else if (knifeId == "crude_knife")
             {
                 mats(ip, "stone", "wood");
             }
         }
-        array = new string[2]
+        toolIds = new string[2]
         {
             "锤子",
             "crude_hammer"
         };
-        foreach (string text4 in array)
+        foreach (string hammerId in toolIds)
         {
-            ip = create(text4);
+            ip = create(hammerId);
             ip.useAnimation = "strike_axe";
             ip.glow = 1;
             ip.useLength = 20;
             ip.faceMouse = true;
             ip.carryMode = ItemDefinition.carryModeRightHand;
             ip.repeatUse = true;
-            if (text4.Contains("crude"))
+            if (hammerId.Contains("crude"))
             {
                 setupDamage(ip, 2, 4);
             }
@@ -175,7 +175,7 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
             first = new ItemPropertySwingable();
             first.impactSound = "hammer_impact_**";
             ip.addProperty(first);
-            if (text4.Contains("crude"))
+            if (hammerId.Contains("crude"))
             {
                 ip.displayName = "粗糙的锤子";
             }
@@ -185,7 +185,7 @@ public class ItemPropertiesGeneratorTools : ItemPropertiesGenerator
             }
             ip.displayDescription = "工具，武器";
             // Any id other than this exact string falls to stone and wood.
-            if (text4 == "锤子")
+            if (hammerId == "锤子")
             {
                 mats(ip, "metal", "wood");
             }

@@ -34,9 +34,9 @@ public class ItemPropertyBreakable : ItemProperty {
 	/// </summary>
 	public override void added(){
 		if (MainMenu.gameContext == "random" && item.name.Contains("crate")){
-			int num = Random.Range(0, 2);
+			int randomItemCount = Random.Range(0, 2);
 			List<string> spawned = new List<string>();
-			for (var i = 0; i < num; i++){
+			for (var i = 0; i < randomItemCount; i++){
 				spawned.Add( objectPossibilities[Random.Range(0, objectPossibilities.Count)] );
 			}
 
@@ -142,8 +142,8 @@ public class ItemPropertyBreakable : ItemProperty {
 
 		// Each spawned item lands within one unit of the crate on x and y and ignores the player's
 		// collider, so it does not knock the player.
-		foreach (string go in objects){
-			Item item = Item.CreateItem(go, this.item.transform.position.x + Random.Range(-1.0f, 1.0f), this.item.transform.position.y + Random.Range(-1.0f, 1.0f));
+		foreach (string objectName in objects){
+			Item item = Item.CreateItem(objectName, this.item.transform.position.x + Random.Range(-1.0f, 1.0f), this.item.transform.position.y + Random.Range(-1.0f, 1.0f));
 			item.gameObject.collider.IgnoreCollisionNotStupid(Player.current.collider);
 			CachedAccess.reset(item.gameObject);
 			item.rigidbody.AddForce( Tools.randomBetweenVectors(-Vector3.one, Vector3.one) * 15.0f, ForceMode.Impulse);

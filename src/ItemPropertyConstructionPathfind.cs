@@ -118,19 +118,18 @@ public class ItemPropertyConstructionPathfind : ItemProperty
     public void resetCollidingItems()
     {
         collidingItems = new List<Item>();
-        List<GameObject> itemsInCollider = item.helper.collidingObjectsRecursive(true);
-        collidingGameObjects = itemsInCollider;
+        collidingGameObjects = item.helper.collidingObjectsRecursive(true);
     }
 
     public void updateCollidingItems()
     {
-        foreach(GameObject obj2 in collidingGameObjects) {
-            if(obj2.GetComponent("Item") != null) {
-                Item i2 = obj2.GetComponent("Item") as Item;
-                collidingItems.Add(i2);
-                if(i2.hasProperty("ConstructionPathfind")) {
-                    ItemPropertyConstructionPathfind p2 = i2.getProperty("ConstructionPathfind") as ItemPropertyConstructionPathfind;
-                    p2.collidingItems.Add(item);
+        foreach(GameObject collidingObject in collidingGameObjects) {
+            if(collidingObject.GetComponent("Item") != null) {
+                Item collidingItem = collidingObject.GetComponent("Item") as Item;
+                collidingItems.Add(collidingItem);
+                if(collidingItem.hasProperty("ConstructionPathfind")) {
+                    ItemPropertyConstructionPathfind otherPathfind = collidingItem.getProperty("ConstructionPathfind") as ItemPropertyConstructionPathfind;
+                    otherPathfind.collidingItems.Add(item);
                 }
             }
         }

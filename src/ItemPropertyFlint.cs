@@ -10,19 +10,17 @@ public class ItemPropertyFlint : ItemProperty {
 
 	public override string simpleEditorCombines(Item i){
 		
-		Item i2 = i as Item;
-
 		// A fuse that is not yet lit takes priority over starting a fire; 0.2 is the heat tested
 		// with canCatchFire.
-		if (i2.hasProperty("Fuse")){
-			ItemPropertyFuse fuseProp = i2.getProperty("Fuse") as ItemPropertyFuse;
+		if (i.hasProperty("Fuse")){
+			ItemPropertyFuse fuseProp = i.getProperty("Fuse") as ItemPropertyFuse;
 			if (! fuseProp.lit){
 				return "灯用保险丝";
 			}
 		}
 
-		if (i2.hasProperty("Flammable")){
-			ItemPropertyFlammable flammableProp = i2.getProperty("Flammable") as ItemPropertyFlammable;
+		if (i.hasProperty("Flammable")){
+			ItemPropertyFlammable flammableProp = i.getProperty("Flammable") as ItemPropertyFlammable;
 			if (flammableProp.canCatchFire(0.2f) == true){
 				return "生火";
 			}
@@ -34,8 +32,6 @@ public class ItemPropertyFlint : ItemProperty {
 
 	public override void simpleEditorCombine(Item i){
 
-		Item i2 = i as Item;
-
 		Audio.playSound( "flint_**", item.gameObject );
 
 		PlayerState.miscMilestone("flint");
@@ -45,8 +41,8 @@ public class ItemPropertyFlint : ItemProperty {
 
 		// Striking at a fuse only lights it and returns, so a flammable fuse is never set on fire
 		// as well.
-		if (i2.hasProperty("Fuse")){
-			ItemPropertyFuse fuseProp = i2.getProperty("Fuse") as ItemPropertyFuse;
+		if (i.hasProperty("Fuse")){
+			ItemPropertyFuse fuseProp = i.getProperty("Fuse") as ItemPropertyFuse;
 			if (! fuseProp.lit){
 				fuseProp.light();
 			}

@@ -44,8 +44,7 @@ public class ItemPropertyHanging : ItemProperty
 		
 		// Maps progress -1..1 to 0..1 along the segment: -1 is the lower end, 0 the middle, 1 the
 		// upper end.
-		Vector3 c = Vector3.Lerp(a, b, (p + 1.0f) / 2.0f);
-		return c;
+		return Vector3.Lerp(a, b, (p + 1.0f) / 2.0f);
 	}
 	
 	/// <summary>
@@ -58,21 +57,21 @@ public class ItemPropertyHanging : ItemProperty
 			return true;
 		}
 		if (!setPos) {
-			float a = 0.0f;
-			float d = 9999.0f;
+			float closestProgress = 0.0f;
+			float closestDistance = 9999.0f;
 			// Samples about 200 points at steps of 0.01 and keeps the nearest one; setPos makes
 			// this run once per property.
 			for (float i = -1.0f; i < 1.0f; i += 0.01f) {
 				Vector3 position = positionForPos(i);
 				float distance = Vector3.Distance(position, Player.current.transform.position);
-				if (distance < d) {
-					d = distance;
-					a = i;
+				if (distance < closestDistance) {
+					closestDistance = distance;
+					closestProgress = i;
 				}
 			}
 			setPos = true;
-			climbProgress = a;
-			if (d > 1.0f) {
+			climbProgress = closestProgress;
+			if (closestDistance > 1.0f) {
 				return false;
 			}
 		}
@@ -105,7 +104,7 @@ public class ItemPropertyHanging : ItemProperty
 
 		// Used further down as the hand position to offset against, so the hanging item lines up
 		// with it rather than with the body origin.
-		GameObject item_ = GameObject.Find("climbingnode");
+		GameObject climbingNode = GameObject.Find("climbingnode");
 		if (hangingItem == null) {
 			return;
 		}
@@ -127,31 +126,31 @@ public class ItemPropertyHanging : ItemProperty
 			}
 		}
 		if (GameConfig.rightToExitClimb) {
-			bool keyDown_ = MappedInput.GetKeyDown(KeyCode.A);
-			bool keyDown_2 = MappedInput.GetKeyDown(KeyCode.D);
-			bool key_ = MappedInput.GetKey(KeyCode.A);
-			bool key_2 = MappedInput.GetKey(KeyCode.D);
+			bool leftPressed = MappedInput.GetKeyDown(KeyCode.A);
+			bool rightPressed = MappedInput.GetKeyDown(KeyCode.D);
+			bool leftHeld = MappedInput.GetKey(KeyCode.A);
+			bool rightHeld = MappedInput.GetKey(KeyCode.D);
 
-			if (!key_ && !key_2) {
+			if (!leftHeld && !rightHeld) {
 				jumpOffDelay = 0;
-			} else if (jumpOffDelay > 0 || keyDown_ || keyDown_2) {
+			} else if (jumpOffDelay > 0 || leftPressed || rightPressed) {
 				jumpOffDelay++;
 			}
 
 			// After more than 10 frames of holding, a held key counts as a press, so holding A or
 			// D also lets go.
 			if (jumpOffDelay > 10) {
-				keyDown_ = key_;
-				keyDown_2 = key_2;
+				leftPressed = leftHeld;
+				rightPressed = rightHeld;
 			}
 
-			if (keyDown_ || keyDown_2) {
+			if (leftPressed || rightPressed) {
 				// Pressing away from the facing direction lets go; ladders let go on either key.
 				// Otherwise the key only turns the player round.
-				bool isRightDirection_ = keyDown_ == (Player.current.direction == -1);
-				isRightDirection_ |= hangingItem.hasProperty("Ladder");
+				bool isRightDirection = leftPressed == (Player.current.direction == -1);
+				isRightDirection |= hangingItem.hasProperty("Ladder");
 
-				if (isRightDirection_) {
+				if (isRightDirection) {
 					Player.current.playerMovement.hangingJumped = false;
 					release();
 
@@ -161,7 +160,7 @@ public class ItemPropertyHanging : ItemProperty
 					}
 					return;
 				} else {
-					Player.current.playerMovement.direction = (keyDown_) ? -1 : 1;
+					Player.current.playerMovement.direction = (leftPressed) ? -1 : 1;
 				}
 			}
 		} else {
@@ -185,12 +184,12 @@ public class ItemPropertyHanging : ItemProperty
 		// target spot, then put back before easing.
 		Vector3 cachedPos = item.transform.position;
 		item.transform.position = position;
-		Vector3 position_ = position + (position - item_.transform.position);
+		Vector3 alignedPosition = position + (position - climbingNode.transform.position);
 		item.transform.position = cachedPos;
 		// The offset ramps in over the first 10 ticks, and the item moves 20% of the way each
 		// frame.
-		Vector3 position_2 = Interpolation.linearClamp(position, position_, ticks / 10.0f);
-		item.transform.position = Interpolation.linear(item.transform.position, position_2, 0.2f);
+		Vector3 rampedPosition = Interpolation.linearClamp(position, alignedPosition, ticks / 10.0f);
+		item.transform.position = Interpolation.linear(item.transform.position, rampedPosition, 0.2f);
 
 		if (Player.current.gameObject == item.gameObject) {
 			updatePlayerMovement();
@@ -220,10 +219,10 @@ public class ItemPropertyHanging : ItemProperty
 	
 	public void updatePlayerMovement()
 	{
-		float num = 0.08f;
+		float climbSpeed = 0.08f;
 		if (hangingItem.hasProperty("Ladder")) {
 			// Ladders climb at a third of the rope speed, about 0.027 per frame.
-			num /= 3.0f;
+			climbSpeed /= 3.0f;
 		}
 		Player.current.state = Player.stateHanging;
 		_atEnd = false;
@@ -240,7 +239,7 @@ public class ItemPropertyHanging : ItemProperty
 		
 		if (upDown()) {
 			Player.current.playerAnimation.climbRopeSpeed = 1.0f;
-			climbProgress += num;
+			climbProgress += climbSpeed;
 			// Passing an end moves onto the neighbouring item at its middle (0) or clamps at the
 			// last item.
 			if (climbProgress > 1.0f) {
@@ -253,7 +252,7 @@ public class ItemPropertyHanging : ItemProperty
 			}
 		} else {
 			if (downDown()) {
-				climbProgress -= num;
+				climbProgress -= climbSpeed;
 				Player.current.playerAnimation.climbRopeSpeed = -1.0f;
 				if (climbProgress < -1.0f) {
 					if (nextHangingItem(hangingItem) != null) {

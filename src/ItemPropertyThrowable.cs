@@ -17,8 +17,7 @@ public class ItemPropertyThrowable : ItemProperty
 		}
 		if (this.throwing)
 		{
-			string text = "impact_" + Misc.getMaterial(base.item.gameObject) + "on" + Misc.getMaterial(other.gameObject) + "_**";
-			Audio.playSound(text, base.item.gameObject);
+			Audio.playSound("impact_" + Misc.getMaterial(base.item.gameObject) + "on" + Misc.getMaterial(other.gameObject) + "_**", base.item.gameObject);
 		}
 		// A spear hit on a fish kills it, removes its rigidbody and pins it to the spear;
 		// handledHit limits this to one fish per throw.
@@ -105,10 +104,10 @@ public class ItemPropertyThrowable : ItemProperty
 		}
 		for (int i = 0; i < base.item.transform.childCount; i++)
 		{
-			GameObject gameObject = base.item.transform.GetChild(i).gameObject;
+			GameObject child = base.item.transform.GetChild(i).gameObject;
 			// Carried children, such as speared fish, must not collide with the spear that holds
 			// them.
-			GameObjectTools.IgnoreCollisionNotStupid(CachedAccess.getCollider(gameObject), CachedAccess.getCollider(base.item.gameObject));
+			GameObjectTools.IgnoreCollisionNotStupid(CachedAccess.getCollider(child), CachedAccess.getCollider(base.item.gameObject));
 		}
 		if (base.item.collisions.Count > 0 && this.throwing)
 		{
@@ -118,11 +117,11 @@ public class ItemPropertyThrowable : ItemProperty
 				// the throw.
 				if (collision != null && collision.collider != null && collision.collider.gameObject.transform.parent != base.item.gameObject)
 				{
-					GameObject gameObject2 = collision.collider.gameObject;
-					if (gameObject2.GetComponent("Item") != null)
+					GameObject hitObject = collision.collider.gameObject;
+					if (hitObject.GetComponent("Item") != null)
 					{
-						Item item = gameObject2.GetComponent("Item") as Item;
-						if (!item.isPlayer() && !gameObject2.name.Contains("firecracker"))
+						Item item = hitObject.GetComponent("Item") as Item;
+						if (!item.isPlayer() && !hitObject.name.Contains("firecracker"))
 						{
 							this.throwing = false;
 							this.handleLanded();
@@ -152,9 +151,9 @@ public class ItemPropertyThrowable : ItemProperty
 		}
 		foreach (Item item in base.item.getChildren())
 		{
-			foreach (ItemProperty itemProperty2 in Tools.clone<ItemProperty>(item.properties))
+			foreach (ItemProperty childProperty in Tools.clone<ItemProperty>(item.properties))
 			{
-				itemProperty2.landed();
+				childProperty.landed();
 			}
 		}
 	}

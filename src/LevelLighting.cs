@@ -54,132 +54,131 @@ public class LevelLighting
 		// and afternoonWeather.
 		if (Level.current.morningWeather != null)
 		{
-			float time2 = time;
-			Level.current.nightWeather.amount = LevelLighting.getNightWeather(time2);
-			Level.current.morningWeather.amount = LevelLighting.getMorningWeather(time2);
-			Level.current.afternoonWeather.amount = LevelLighting.getAfternoonWeather(time2);
+			Level.current.nightWeather.amount = LevelLighting.getNightWeather(time);
+			Level.current.morningWeather.amount = LevelLighting.getMorningWeather(time);
+			Level.current.afternoonWeather.amount = LevelLighting.getAfternoonWeather(time);
 		}
-		// The order here matters: night is always array[0] when the day weathers exist, and the
-		// skybox blend below reads array[0].
-		List<LevelWeather> list = new List<LevelWeather>();
+		// The order here matters: night is always weathers[0] when the day weathers exist, and the
+		// skybox blend below reads weathers[0].
+		List<LevelWeather> weatherList = new List<LevelWeather>();
 		if (Level.current.morningWeather != null)
 		{
-			list.Add(Level.current.nightWeather);
-			list.Add(Level.current.morningWeather);
-			list.Add(Level.current.afternoonWeather);
+			weatherList.Add(Level.current.nightWeather);
+			weatherList.Add(Level.current.morningWeather);
+			weatherList.Add(Level.current.afternoonWeather);
 		}
 		if (Level.current.caveWeather != null)
 		{
 			Level.current.caveWeather.amount = 1f;
-			list.Add(Level.current.caveWeather);
+			weatherList.Add(Level.current.caveWeather);
 		}
 		if (Level.additionalWeather != null)
 		{
-			list.Add(Level.additionalWeather);
+			weatherList.Add(Level.additionalWeather);
 		}
-		LevelWeather[] array = list.ToArray();
+		LevelWeather[] weathers = weatherList.ToArray();
 		LevelLighting.fogColor = new Color(0f, 0f, 0f, 1f);
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		float num5 = 0f;
-		float num6 = 0f;
-		float num7 = 0f;
-		float num8 = 0f;
-		float num9 = 0f;
-		float num10 = 0f;
-		float num11 = 0f;
-		float num12 = 0f;
-		float num13 = 0f;
-		float num14 = 0f;
-		bool flag = false;
-		float num16 = 0f;
-		Color black = Color.black;
+		float frontlightIntensity = 0f;
+		float backlightIntensity = 0f;
+		float backlightY = 0f;
+		float fogNear = 0f;
+		float fogFar = 0f;
+		float godRayAlpha = 0f;
+		float tintR = 0f;
+		float tintG = 0f;
+		float bloomSpread = 0f;
+		float bloomIntensity = 0f;
+		float tintB = 0f;
+		float playerLightIntensity = 0f;
+		float windSpeed = 0f;
+		float caveLight = 0f;
+		bool lightningEnabled = false;
+		float lightningIntensity = 0f;
+		Color skyboxTint = Color.black;
 		LevelLighting.waterColor = new Color(0f, 0f, 0f, 1f);
 		// The phase functions never return less than 0.01, so with the day weathers present the
 		// total stays above zero. With none of the weathers present the array is empty and
-		// array[0] below throws.
-		float num17 = 0f;
-		for (int i = 0; i < array.Length; i++)
+		// weathers[0] below throws.
+		float totalAmount = 0f;
+		for (int i = 0; i < weathers.Length; i++)
 		{
-			num17 += array[i].getAmount();
+			totalAmount += weathers[i].getAmount();
 		}
 		LevelLighting.bookLightIntensity = 0f;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < weathers.Length; i++)
 		{
-			array[i].update();
+			weathers[i].update();
 			// Normalised weight, e.g. night 1, morning 0.01, afternoon 0.01 and cave 1 give a
 			// total of 2.02, so night and cave weigh about 0.495 each.
-			float num18 = array[i].getAmount() / num17;
-			LevelWeather levelWeather = array[i];
-			LevelLighting.fogColor += array[i].finalFog() * num18;
-			LevelLighting.waterColor += array[i].finalWaterColor() * num18;
-			black += array[i].skyboxColor() * num18;
-			num += array[i].finalFrontlightIntensity() * num18;
-			num2 += array[i].finalBacklightIntensity() * num18;
-			num3 += array[i].finalBacklightY() * num18;
-			LevelLighting.bookLightIntensity += array[i].bookLightIntensity() * num18;
-			num4 += array[i].finalFogNear() * num18;
-			num5 += array[i].finalFogFar() * num18;
-			num6 += array[i].godRayAlpha() * num18;
-			num9 += levelWeather.finalBloomSpread() * num18;
-			num10 += levelWeather.finalBloomIntensity() * num18;
-			num12 += levelWeather.playerLightIntensity() * num18;
-			num13 += levelWeather.windSpeed() * num18;
-			num7 += levelWeather.finalTintr() * num18;
-			num8 += levelWeather.finalTintg() * num18;
-			num11 += levelWeather.finalTintb() * num18;
-			num14 += array[i].caveLightIntensity() * num18;
+			float weight = weathers[i].getAmount() / totalAmount;
+			LevelWeather levelWeather = weathers[i];
+			LevelLighting.fogColor += weathers[i].finalFog() * weight;
+			LevelLighting.waterColor += weathers[i].finalWaterColor() * weight;
+			skyboxTint += weathers[i].skyboxColor() * weight;
+			frontlightIntensity += weathers[i].finalFrontlightIntensity() * weight;
+			backlightIntensity += weathers[i].finalBacklightIntensity() * weight;
+			backlightY += weathers[i].finalBacklightY() * weight;
+			LevelLighting.bookLightIntensity += weathers[i].bookLightIntensity() * weight;
+			fogNear += weathers[i].finalFogNear() * weight;
+			fogFar += weathers[i].finalFogFar() * weight;
+			godRayAlpha += weathers[i].godRayAlpha() * weight;
+			bloomSpread += levelWeather.finalBloomSpread() * weight;
+			bloomIntensity += levelWeather.finalBloomIntensity() * weight;
+			playerLightIntensity += levelWeather.playerLightIntensity() * weight;
+			windSpeed += levelWeather.windSpeed() * weight;
+			tintR += levelWeather.finalTintr() * weight;
+			tintG += levelWeather.finalTintg() * weight;
+			tintB += levelWeather.finalTintb() * weight;
+			caveLight += weathers[i].caveLightIntensity() * weight;
 			// If several weathers have lightning, the last one in the list sets the intensity, and
 			// it is not scaled by its weight.
-			if (array[i].lightningEnabled())
+			if (weathers[i].lightningEnabled())
 			{
-				flag = true;
-				num16 = array[i].lightningIntensity();
+				lightningEnabled = true;
+				lightningIntensity = weathers[i].lightningIntensity();
 			}
 		}
 		if (RenderSettings.skybox != null)
 		{
 			Material skybox = RenderSettings.skybox;
-			skybox.SetColor("_Tint", black);
-			// Squaring array[0]'s amount gives, e.g., 0.5 -> 0.25, so the skybox only moves fully
+			skybox.SetColor("_Tint", skyboxTint);
+			// Squaring weathers[0]'s amount gives, e.g., 0.5 -> 0.25, so the skybox only moves fully
 			// to its second texture near full night (or whichever weather is first).
-			skybox.SetFloat("_Blend", array[0].amount * array[0].amount);
+			skybox.SetFloat("_Blend", weathers[0].amount * weathers[0].amount);
 			RenderSettings.skybox = skybox;
 		}
 		// Cave fog distances replace the blended values outright, so entering a cave does not fade
 		// the fog range.
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < weathers.Length; i++)
 		{
-			if (array[i] is LevelWeatherCave)
+			if (weathers[i] is LevelWeatherCave)
 			{
-				num4 = array[i].finalFogNear();
-				num5 = array[i].finalFogFar();
+				fogNear = weathers[i].finalFogNear();
+				fogFar = weathers[i].finalFogFar();
 			}
 		}
-		GameObject gameObject = GameObjectTools.Find("BackingLight");
-		GameObject gameObject2 = GameObjectTools.Find("ForwardLight");
+		GameObject backingLight = GameObjectTools.Find("BackingLight");
+		GameObject forwardLight = GameObjectTools.Find("ForwardLight");
 		// Without both directional lights nothing after this point is applied: not fog, wind,
 		// bloom, water or rain.
-		if (gameObject == null || gameObject2 == null)
+		if (backingLight == null || forwardLight == null)
 		{
 			return;
 		}
-		gameObject.light.intensity = num2;
-		gameObject2.light.intensity = num;
+		backingLight.light.intensity = backlightIntensity;
+		forwardLight.light.intensity = frontlightIntensity;
 		// Lights below 0.05 are switched off rather than left at a near-zero intensity.
-		gameObject.light.enabled = ((num2 > 0.05f) ? true : false);
-		gameObject2.light.enabled = ((num > 0.05f) ? true : false);
-		Vector3 position = gameObject2.light.transform.position;
-		position.y = num3;
-		gameObject2.light.transform.position = position;
+		backingLight.light.enabled = ((backlightIntensity > 0.05f) ? true : false);
+		forwardLight.light.enabled = ((frontlightIntensity > 0.05f) ? true : false);
+		Vector3 position = forwardLight.light.transform.position;
+		position.y = backlightY;
+		forwardLight.light.transform.position = position;
 		RenderSettings.fogColor = LevelLighting.fogColor;
 		RenderSettings.ambientLight = LevelLighting.fogColor;
-		RenderSettings.fogStartDistance = num4;
-		RenderSettings.fogEndDistance = num5;
-		Player.current.lightLevel = num12;
-		Level.current.windSpeed = num13;
+		RenderSettings.fogStartDistance = fogNear;
+		RenderSettings.fogEndDistance = fogFar;
+		Player.current.lightLevel = playerLightIntensity;
+		Level.current.windSpeed = windSpeed;
 		if (RandomIsland.current != null)
 		{
 			// On random islands the blended wind is scaled by the island's weather property. This
@@ -187,34 +186,34 @@ public class LevelLighting
 			Level.current.windSpeed *= (RandomIsland.current.getProperty("Weather") as IslandPropertyWeather).wind;
 		}
 		BloomAndLensFlares bloomAndLensFlares = CachedAccess.inventoryCamera.GetComponent("BloomAndLensFlares") as BloomAndLensFlares;
-		GameObject.Find("LightningLight").light.enabled = flag;
-		GameObject.Find("LightningLight").light.intensity = num16;
+		GameObject.Find("LightningLight").light.enabled = lightningEnabled;
+		GameObject.Find("LightningLight").light.intensity = lightningIntensity;
 		if (bloomAndLensFlares != null)
 		{
-			bloomAndLensFlares.bloomIntensity = num10 + CameraControl.current.extraBloomIntensity();
-			bloomAndLensFlares.sepBlurSpread = num9;
+			bloomAndLensFlares.bloomIntensity = bloomIntensity + CameraControl.current.extraBloomIntensity();
+			bloomAndLensFlares.sepBlurSpread = bloomSpread;
 		}
-		foreach (GameObject current in Level.current.godRays)
+		foreach (GameObject godRay in Level.current.godRays)
 		{
-			Color color = current.renderer.material.GetColor("_TintColor");
+			Color color = godRay.renderer.material.GetColor("_TintColor");
 			// God ray tint is grey, with the blended alpha scaled by 0.1764706 into r, g and b.
-			color.r = num6 * 0.1764706f;
+			color.r = godRayAlpha * 0.1764706f;
 			color.g = color.r;
 			color.b = color.g;
-			current.renderer.material.SetColor("_TintColor", color);
+			godRay.renderer.material.SetColor("_TintColor", color);
 		}
-		ColorCorrection.current.setTint(num7, num8, num11);
+		ColorCorrection.current.setTint(tintR, tintG, tintB);
 		for (int i = 1; i <= 3; i++)
 		{
-			GameObject gameObject3 = GameObjectTools.Find("OceanClose-water" + i + "/oceanclosewater");
-			if (!(gameObject3 == null))
+			GameObject oceanWater = GameObjectTools.Find("OceanClose-water" + i + "/oceanclosewater");
+			if (!(oceanWater == null))
 			{
-				Color color2 = LevelLighting.waterColor;
+				Color oceanColor = LevelLighting.waterColor;
 				if (Player.current.underWater() && GameConfig.reducedDetail)
 				{
-					color2.a = 0.8f;
+					oceanColor.a = 0.8f;
 				}
-				gameObject3.renderer.sharedMaterial.color = color2;
+				oceanWater.renderer.sharedMaterial.color = oceanColor;
 			}
 		}
 		if (Level.additionalWeather != null)
@@ -328,8 +327,8 @@ public class LevelLighting
 		}
 		if (time > 0.6666666f)
 		{
-			float num = 1f - time;
-			return 1f - num * 3f;
+			float distanceFromOffset = 1f - time;
+			return 1f - distanceFromOffset * 3f;
 		}
 		return 0f;
 	}

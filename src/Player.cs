@@ -276,9 +276,9 @@ public class Player : MonoBehaviour
             type = 2;
         }
 
-        Vector2 v = QuickSlotInterface.getInventorySize(type);
-        inventoryInterface.openWidth = v.x;
-        inventoryInterface.openHeight = v.y;
+        Vector2 inventorySize = QuickSlotInterface.getInventorySize(type);
+        inventoryInterface.openWidth = inventorySize.x;
+        inventoryInterface.openHeight = inventorySize.y;
 
         // The bar is reattached to whichever side of the inventory it is on, so that it follows
         // the new panel height.
@@ -1045,21 +1045,21 @@ public class Player : MonoBehaviour
         SwitchToLevel(MainMenu.gameContext + "-050-005");
         GameDebug.ghettoStackPop();
         
-        List<string> l = new List<string>();
-        l.Add("forge1");
-        l.Add("forge2");
-        l.Add("stone_boulder");
-        l.Add("stone_boulder");
-        l.Add("stone_boulder");
-        l.Add("stone_boulder");
-        l.Add("stone_boulder");
-        l.Add("constructionbench2");
-        l.Add("tinbox");
-        l.Add("fireplace");
-        l.Add("workbench1");
-        l.Add("workbench2");
+        List<string> itemNames = new List<string>();
+        itemNames.Add("forge1");
+        itemNames.Add("forge2");
+        itemNames.Add("stone_boulder");
+        itemNames.Add("stone_boulder");
+        itemNames.Add("stone_boulder");
+        itemNames.Add("stone_boulder");
+        itemNames.Add("stone_boulder");
+        itemNames.Add("constructionbench2");
+        itemNames.Add("tinbox");
+        itemNames.Add("fireplace");
+        itemNames.Add("workbench1");
+        itemNames.Add("workbench2");
 
-        createItems(l, 79);
+        createItems(itemNames, 79);
     }
 
     public void showRandomIntro()
@@ -1126,20 +1126,20 @@ public class Player : MonoBehaviour
         GameDebug.ghettoStackPop();
         transform.position = new Vector3(75.4665f, 63.44729f, 10);
 
-        List<string> l = new List<string>();
-        l.Add("forge1");
-        l.Add("forge2");
-        l.Add("blackpowder");
-        l.Add("blackpowder");
-        l.Add("blackpowdershot");
-        l.Add("blackpowdershot");
-        l.Add("blunderbuss");
-        l.Add("blunderpistol");
-        l.Add("ammo");
-        l.Add("rifle");
-        l.Add("sword");
+        List<string> itemNames = new List<string>();
+        itemNames.Add("forge1");
+        itemNames.Add("forge2");
+        itemNames.Add("blackpowder");
+        itemNames.Add("blackpowder");
+        itemNames.Add("blackpowdershot");
+        itemNames.Add("blackpowdershot");
+        itemNames.Add("blunderbuss");
+        itemNames.Add("blunderpistol");
+        itemNames.Add("ammo");
+        itemNames.Add("rifle");
+        itemNames.Add("sword");
 
-        createItems(l);
+        createItems(itemNames);
 
         Item staticRope = Item.CreateItem("rope", 70, 78);
         ItemConstructorRope.setup(staticRope, null, 20);
@@ -1187,9 +1187,9 @@ public class Player : MonoBehaviour
         if (!GameConfig.shootingVideo && !playedIntroMusic)
         {
             playedIntroMusic = true;
-            var v = Audio.playSound("intro", AudioListenerUpdator.current.gameObject);
-            v.source.minDistance = 10;
-            v.ignoreGameVolume = true;
+            var introChannel = Audio.playSound("intro", AudioListenerUpdator.current.gameObject);
+            introChannel.source.minDistance = 10;
+            introChannel.ignoreGameVolume = true;
 
             // Game volume is muted while the intro music plays, and the intro volume fade starts
             // at 1.
@@ -1376,9 +1376,9 @@ public class Player : MonoBehaviour
 
         if (KeyboardTools.GetDeveloperKeyDown(KeyCode.N))
         {
-            string ss = GameDebug.getGameDebugText();
-            ss = ss.Replace("~n", "|");
-            string[] lines = ss.Split("|".ToCharArray());
+            string debugText = GameDebug.getGameDebugText();
+            debugText = debugText.Replace("~n", "|");
+            string[] lines = debugText.Split("|".ToCharArray());
             foreach (string l in lines)
             {
                 Debug.Log(l);
@@ -1507,23 +1507,23 @@ public class Player : MonoBehaviour
         updateControls();
         updateAnimations();
 
-        GameObject obj = transform.Find("RunParticles").gameObject;
-        GameObject obj2 = transform.Find("RunUnderwaterParticles").gameObject;
-        ParticleEmitter pe = transform.Find("RunParticles").GetComponent("ParticleEmitter") as ParticleEmitter;
-        ParticleEmitter pe2 = transform.Find("RunUnderwaterParticles").GetComponent("ParticleEmitter") as ParticleEmitter;
+        GameObject runParticles = transform.Find("RunParticles").gameObject;
+        GameObject underwaterRunParticles = transform.Find("RunUnderwaterParticles").gameObject;
+        ParticleEmitter runEmitter = transform.Find("RunParticles").GetComponent("ParticleEmitter") as ParticleEmitter;
+        ParticleEmitter underwaterRunEmitter = transform.Find("RunUnderwaterParticles").GetComponent("ParticleEmitter") as ParticleEmitter;
 
-        GameObjectTools.setParticleColor(obj, LevelLighting.fogColor);
-        GameObjectTools.setParticleColor(obj2, LevelLighting.fogColor);
+        GameObjectTools.setParticleColor(runParticles, LevelLighting.fogColor);
+        GameObjectTools.setParticleColor(underwaterRunParticles, LevelLighting.fogColor);
 
-        pe.emit = playerMovement.walking && playerMovement.standingOnGround();
-        pe2.emit = playerMovement.walking && playerMovement.standingOnGround();
+        runEmitter.emit = playerMovement.walking && playerMovement.standingOnGround();
+        underwaterRunEmitter.emit = playerMovement.walking && playerMovement.standingOnGround();
 
         if (transform.position.y > Level.current.waterLevel)
         {
-            pe2.emit = false;
+            underwaterRunEmitter.emit = false;
         } else
         {
-            pe.emit = false;
+            runEmitter.emit = false;
         }
 
         deadPrompt.update();
@@ -1691,23 +1691,23 @@ public class Player : MonoBehaviour
                 transform.position += Vector3.up * (fromBelowWaterHeight - relativeToWaterLevel());
             }
 
-            Vector3 v = transform.position;
+            Vector3 position = transform.position;
 
             if (like != null)
             {
                 // The player is kept within the entry edge's vertical span, inset 1 unit at each
                 // end. For an edge at y 10 with height 6, the player's y is clamped to 11..15.
-                if (v.y > like.y + like.height - 1)
+                if (position.y > like.y + like.height - 1)
                 {
-                    v.y = like.y + like.height - 1;
+                    position.y = like.y + like.height - 1;
                 }
 
-                if (v.y < like.y + 1)
+                if (position.y < like.y + 1)
                 {
-                    v.y = like.y + 1;
+                    position.y = like.y + 1;
                 }
 
-                transform.position = v;
+                transform.position = position;
             }
         }
     }
@@ -1839,9 +1839,9 @@ public class Player : MonoBehaviour
     {
         Camera camera = Camera.allCameras[0];
 
-        Vector3 v = new Vector3(transform.position.x - 1.2f, transform.position.y - 2f, camera.transform.position.z);
+        Vector3 cameraPosition = new Vector3(transform.position.x - 1.2f, transform.position.y - 2f, camera.transform.position.z);
 
-        camera.transform.position = v;
+        camera.transform.position = cameraPosition;
 
         updateCamera();
     }
@@ -2124,11 +2124,11 @@ public class Player : MonoBehaviour
 
 
         Level.current.waterController.update();
-        GameObject b1 = GameObject.Find("bellybone");
-        GameObject b2 = GameObject.Find("chestbone");
+        GameObject bellyBone = GameObject.Find("bellybone");
+        GameObject chestBone = GameObject.Find("chestbone");
 
-        b1.renderer.enabled = false;
-        b2.renderer.enabled = false;
+        bellyBone.renderer.enabled = false;
+        chestBone.renderer.enabled = false;
 
         Vector3 firstBone = new Vector3(3.4f, 2.66f, 2.66f);
         Vector3 secondBone = Vector3.one * 1.35f;
@@ -2150,8 +2150,8 @@ public class Player : MonoBehaviour
         firstBone *= min1 + weight * scale1;
         secondBone *= min2 + weight * scale2;
 
-        b1.transform.localScale = firstBone;
-        b2.transform.localScale = secondBone;
+        bellyBone.transform.localScale = firstBone;
+        chestBone.transform.localScale = secondBone;
 
 
 
@@ -2168,11 +2168,11 @@ public class Player : MonoBehaviour
         }
 
         Camera camera = Camera.allCameras[0];
-        Vector3 v2 = Input.mousePosition;
+        Vector3 mouseScreenPosition = Input.mousePosition;
 
-        v2.z = -camera.transform.position.z + 10;
+        mouseScreenPosition.z = -camera.transform.position.z + 10;
 
-        Vector3 w = camera.ScreenToWorldPoint(v2);
+        Vector3 w = camera.ScreenToWorldPoint(mouseScreenPosition);
 
         w -= this.transform.position;
         w -= Vector3.up * 1.8f; //the center of the input circle
@@ -2185,7 +2185,7 @@ public class Player : MonoBehaviour
         // This is the aim angle in degrees, with 0 meaning horizontal. Looking straight up gives
         // 90, which is then clamped to 45. The x value was mirrored for left-facing, so the angle
         // does not depend on facing.
-        float angle = Mathf.Atan2(Mathf.Abs(w.x), w.y) * 180 / 3.1415927f - 90;
+        float angle = Mathf.Atan2(Mathf.Abs(w.x), w.y) * 180 / Mathf.PI - 90;
 
         angle = Mathf.Clamp(angle, -45, 45);
 
@@ -2207,17 +2207,17 @@ public class Player : MonoBehaviour
             aimingVector.y = -aimingVector.y;
         }
 
-        GameObject g1 = GameObject.Find("C:Jnt_Spine1");
-        GameObject g2 = GameObject.Find("C:Jnt_Spine2");
-        GameObject g3 = GameObject.Find("C:Jnt_Spine3");
+        GameObject spine1 = GameObject.Find("C:Jnt_Spine1");
+        GameObject spine2 = GameObject.Find("C:Jnt_Spine2");
+        GameObject spine3 = GameObject.Find("C:Jnt_Spine3");
 
         // The aim is spread across three spine joints, each turning by a third. This runs in
         // LateUpdate so that it applies on top of the animation pose.
-        g1.transform.Rotate(new Vector3(angle / 3, 0, 0));
-        g2.transform.Rotate(new Vector3(angle / 3, 0, 0));
-        g3.transform.Rotate(new Vector3(angle / 3, 0, 0));
+        spine1.transform.Rotate(new Vector3(angle / 3, 0, 0));
+        spine2.transform.Rotate(new Vector3(angle / 3, 0, 0));
+        spine3.transform.Rotate(new Vector3(angle / 3, 0, 0));
 
-        oldRotation = g1.transform.rotation;
+        oldRotation = spine1.transform.rotation;
 
         foreach (FlexibleInventory fi in FlexibleInventory.allInventories())
         {

@@ -119,7 +119,7 @@ public class PlayerAnimation
 	public void update()
 	{
 		init();
-		bool a = false;
+		bool faceMouse = false;
 		stateTicks++;
 		string anim = "idle";
 		if (state == stateIdle || state == statePointing) {
@@ -159,7 +159,7 @@ public class PlayerAnimation
 		}
 		
 		if (state == statePointing) {
-			a = true;
+			faceMouse = true;
 			if (!itemPickedUp()) {
 				changeState(stateIdle);
 			}
@@ -202,21 +202,21 @@ public class PlayerAnimation
 			
 			// Frames the impact lasts: 5 for small, 20 otherwise; the large one ends early after
 			// half its clip.
-			int num4 = 20;
+			int impactFrames = 20;
 			if (stateFlag == 0) {
-				num4 = 5;
+				impactFrames = 5;
 			}
 			
 			if (stateFlag == 2) {
-				num4 = 20;
+				impactFrames = 20;
 				player.playerMovement.doMovement();
 			}
 
 			if (stateFlag == 2 && stateTicks > 5 && player.playerMesh.animation["impact_large"].time > 0.5f) {
-				num4 = 0;
+				impactFrames = 0;
 			}
 			
-			if (stateTicks > num4) {
+			if (stateTicks > impactFrames) {
 				changeState(stateIdle);
 			}
 		}
@@ -235,18 +235,18 @@ public class PlayerAnimation
 		doHardOverride(stateCrawling, Player.current.state == Player.stateCrawling);
 		doHardOverride(stateClimbing, Player.current.state == Player.stateClimbing);
 		doHardOverride(stateThrowing, Player.current.state == Player.stateThrowingItem || Player.current.overrideThrowing());
-		bool b = Player.current.state == Player.stateDead;
+		bool dead = Player.current.state == Player.stateDead;
 		// A death in water plays the swim animation instead of dead.
-		bool treadWater = b && Player.current.underWaterAmount() > 0.1f;
-		doHardOverride(stateDead, b && !treadWater);
-		bool b2 = Player.current.state == Player.stateTreadWater && !Player.current.playerMovement.walking;
+		bool treadWater = dead && Player.current.underWaterAmount() > 0.1f;
+		doHardOverride(stateDead, dead && !treadWater);
+		bool treadingInPlace = Player.current.state == Player.stateTreadWater && !Player.current.playerMovement.walking;
 		
-		bool b4 = (Player.current.state == Player.stateSwimming || Player.current.state == Player.stateTreadWater) && !b2;
-		b4 |= Player.current.state == Player.stateFadeLevelIn && Player.current.underWater();
-		b4 |= treadWater;
+		bool swimming = (Player.current.state == Player.stateSwimming || Player.current.state == Player.stateTreadWater) && !treadingInPlace;
+		swimming |= Player.current.state == Player.stateFadeLevelIn && Player.current.underWater();
+		swimming |= treadWater;
 
-		doHardOverride(stateSwimming, b4);
-		doHardOverride(stateTreadWater, b2);
+		doHardOverride(stateSwimming, swimming);
+		doHardOverride(stateTreadWater, treadingInPlace);
 		doHardOverrideSwing();
 		
 		updateHanging();
@@ -348,10 +348,10 @@ public class PlayerAnimation
 					anim = item.definition.idleAnimation;
 				}
 			}
-			a = item.definition.mouseLook || item.definition.faceMouse || item.hasProperty("Throwable");
+			faceMouse = item.definition.mouseLook || item.definition.faceMouse || item.hasProperty("Throwable");
 		}
 		
-		player.playerMovement.faceMouse = a;
+		player.playerMovement.faceMouse = faceMouse;
 
 		player.animator.setAnimation(anim);
 		currentAnim = anim;

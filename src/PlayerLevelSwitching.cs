@@ -49,21 +49,21 @@ public class PlayerLevelSwitching
 		if (RandomIsland.current == null) {
 			return;
 		}
-		int num = 0;
+		int switchDirection = 0;
 		RandomScreen currentScreen = RandomIsland.current.getCurrentScreen();
-		bool flag = false;
+		bool pastEdge = false;
 		
 		if (Player.current.transform.position.x > Level.current.levelMaxX - 1) {
-			num = 1;
+			switchDirection = 1;
 			if (Player.current.transform.position.x > Level.current.levelMaxX + 1) {
-				flag = true;
+				pastEdge = true;
 			}
 		}
 		
 		if (Player.current.transform.position.x < Level.current.levelMinX + 1) {
-			num = -1;
+			switchDirection = -1;
 			if (Player.current.transform.position.x < Level.current.levelMinX - 1) {
-				flag = true;
+				pastEdge = true;
 			}
 		}
 	}
@@ -90,17 +90,17 @@ public class PlayerLevelSwitching
 		player.fromBelowWater = Player.current.underWater();
 		player.fromBelowWaterHeight = Player.current.transform.position.y - WaterController.current.levelFor(Player.current.transform.position.x);
 		Player.targetLevelSide = ((sx != -1) ? "L" : "R");
-		RandomIsland current = RandomIsland.current;
-		int num = current.getCurrentScreen().getX() + sx;
-		int num2 = current.getCurrentScreen().getY() + sy;
+		RandomIsland island = RandomIsland.current;
+		int targetX = island.getCurrentScreen().getX() + sx;
+		int targetY = island.getCurrentScreen().getY() + sy;
 		// X wraps around within lowx..highx-1; y is not wrapped.
-		if (num >= current.highx) {
-			num = current.lowx;
+		if (targetX >= island.highx) {
+			targetX = island.lowx;
 		}
-		if (num < current.lowx) {
-			num = current.highx - 1;
+		if (targetX < island.lowx) {
+			targetX = island.highx - 1;
 		}
-		Player.targetLevel = current.getScreen(num, num2).name;
+		Player.targetLevel = island.getScreen(targetX, targetY).name;
 	}
 
 	public string levelSwitchPosition(LevelObject sw)
@@ -119,24 +119,24 @@ public class PlayerLevelSwitching
 
 	public string levelSwitchPosition()
 	{
-		List<LevelObject> list = new List<LevelObject>();
+		List<LevelObject> sameSideSwitches = new List<LevelObject>();
 		foreach (LevelObject lobj in Level.current.objectMap["levelswitch"]) {
 			if (lobj.x < Level.current.levelMiddleX == Player.current.transform.position.x < Level.current.levelMiddleX) {
-				list.Add(lobj);
+				sameSideSwitches.Add(lobj);
 			}
 		}
 		// With one or no switch on the player's side the position is the middle.
-		if (list.Count <= 1) {
+		if (sameSideSwitches.Count <= 1) {
 			return "M";
 		}
-		LevelObject levelObject = null;
-		LevelObject levelObject2 = null;
-		if (list[0].y < list[1].y) {
-			list.Reverse();
+		LevelObject topSwitch = null;
+		LevelObject bottomSwitch = null;
+		if (sameSideSwitches[0].y < sameSideSwitches[1].y) {
+			sameSideSwitches.Reverse();
 		}
-		levelObject = list[0];
-		levelObject2 = list[1];
-		if (distToSwitch(levelObject) < distToSwitch(levelObject2)) {
+		topSwitch = sameSideSwitches[0];
+		bottomSwitch = sameSideSwitches[1];
+		if (distToSwitch(topSwitch) < distToSwitch(bottomSwitch)) {
 			return "T";
 		}
 		return "B";
@@ -146,8 +146,8 @@ public class PlayerLevelSwitching
 	{
 		float y = Player.current.transform.position.y;
 		// Distance to the nearer of the switch's two vertical edges.
-		float x = Mathf.Abs(lo.y - y);
-		float y2 = Mathf.Abs(lo.y + lo.height - y);
-		return Mathf.Min(x, y2);
+		float distToBottom = Mathf.Abs(lo.y - y);
+		float distToTop = Mathf.Abs(lo.y + lo.height - y);
+		return Mathf.Min(distToBottom, distToTop);
 	}
 }

@@ -122,13 +122,13 @@ public static class Tools {
 		}
 		// If not cached, test every number until one breaks.
 		for (int a = 1; a < 999; a++) {
-			string num = a.ToString();
-			while (num.Length < 3) {
-				num = "0"+num;
+			string paddedNumber = a.ToString();
+			while (paddedNumber.Length < 3) {
+				paddedNumber = "0"+paddedNumber;
 			}
 			// The first number that fails to load sets the count to the one before it. If "001" is
 			// missing, 0 is cached. The recursive call then returns from the cache.
-			if (Resources.Load(name.Replace("***",num)) == null) {
+			if (Resources.Load(name.Replace("***",paddedNumber)) == null) {
 				resourceNumbers[name] = a-1;
 				return resourceNumber(name);
 			}
@@ -141,20 +141,20 @@ public static class Tools {
 		// Picks a number from 1 to the count inclusive. With a count of 0 this is Range(1,1),
 		// which returns 1, so a name that does not exist still comes back.
 		int value = UnityEngine.Random.Range(1, resourceNumber(name)+1);
-		string num = value.ToString();
-		while (num.Length < 3) {
-			num = "0"+num;
+		string paddedNumber = value.ToString();
+		while (paddedNumber.Length < 3) {
+			paddedNumber = "0"+paddedNumber;
 		}
-		return name.Replace("***",num);
+		return name.Replace("***",paddedNumber);
 	}
 	public static T[] reverse<T>(T[] objects) {
 		// Not a complicated function, but used a lot.
-		T[] array = new T[objects.Length];
+		T[] reversed = new T[objects.Length];
 		// Returns a new array, and the input is left as it was.
 		for (int a = 0; a < objects.Length; a++) {
-			array[array.Length-1-a] = objects[a];
+			reversed[reversed.Length-1-a] = objects[a];
 		}
-		return array;
+		return reversed;
 	}
 	/// <summary>
 	/// Converts an array to a list.
@@ -352,8 +352,7 @@ public static class Tools {
 
 	public static string getUniqueIdentifier() {
 		currentUUID ++;
-		string UUID = "UUUID_"+instanceIdentifier+"_"+currentUUID;
-		return UUID;
+		return "UUUID_"+instanceIdentifier+"_"+currentUUID;
 	}
 	public static Vector3 randomBetweenVectors(Vector3 va, Vector3 vb) {
 		Vector3 vc = va;
