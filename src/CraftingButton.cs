@@ -172,9 +172,7 @@ public class CraftingButton : Button
 		
 		if (mOver())
 		{
-			Recipe r = recipe;
-			
-			foreach(Item i in r.appliedItems)
+			foreach(Item i in recipe.appliedItems)
 			{
 				if (i != null && i.hasProperty("Wetness"))
 				{

@@ -95,9 +95,9 @@ public class FlexibleInventory
 
 	public static List<FlexibleInventory> allInventoriesReversed()
 	{
-		List<FlexibleInventory> list = Tools.clone<FlexibleInventory>(FlexibleInventory._allInventories);
-		list.Reverse();
-		return list;
+		List<FlexibleInventory> reversed = Tools.clone<FlexibleInventory>(FlexibleInventory._allInventories);
+		reversed.Reverse();
+		return reversed;
 	}
 
 	public void bringToFront()
@@ -364,7 +364,7 @@ public class FlexibleInventory
 			this.currentItem = null;
 			FlexibleInventory.globalCurrentItem = null;
 		}
-		bool flag = false;
+		bool selectionClaimed = false;
 		// Iterates a copy because removeInventoryItem changes allItems. Each frame
 		// setShadowCollider resets the collider's idle counter, so a collider stays alive while
 		// its item is here.
@@ -383,7 +383,7 @@ public class FlexibleInventory
 				flexibleInventoryItem.updatePositioning();
 				if (this.canSelect() && this.shouldSelect(flexibleInventoryItem))
 				{
-					flag = true;
+					selectionClaimed = true;
 					// Selecting the item that is already selected deselects it.
 					if (this.currentItem == flexibleInventoryItem.i)
 					{
@@ -398,7 +398,7 @@ public class FlexibleInventory
 			}
 		}
 		// Pressing the selection key when no item claimed it clears the selection.
-		if (Input.GetKeyDown(this.selectionKey) && !flag)
+		if (Input.GetKeyDown(this.selectionKey) && !selectionClaimed)
 		{
 			this.setCurrentItem(null);
 		}
@@ -443,19 +443,18 @@ public class FlexibleInventory
 
 	public bool collidingInInventory(Item i)
 	{
-		List<GameObject> list = i.helper.collidingObjectsRecursive(false);
-		foreach (GameObject gameObject in list)
+		foreach (GameObject hit in i.helper.collidingObjectsRecursive(false))
 		{
-			GameObject gameObject2 = ShadowCollider.resolveCollider(gameObject);
+			GameObject root = ShadowCollider.resolveCollider(hit);
 			// Each hit, with shadow colliders resolved to their source, is climbed to its root,
 			// then to the item's ultimate parent, before the containment check.
-			while (gameObject2.transform.parent != null)
+			while (root.transform.parent != null)
 			{
-				gameObject2 = gameObject2.transform.parent.gameObject;
+				root = root.transform.parent.gameObject;
 			}
-			if (!(gameObject2.GetComponent("Item") == null))
+			if (!(root.GetComponent("Item") == null))
 			{
-				Item item = gameObject2.GetComponent("Item") as Item;
+				Item item = root.GetComponent("Item") as Item;
 				item = item.getUltimateParent(true);
 				if (!(item == i))
 				{
@@ -514,10 +513,10 @@ public class FlexibleInventory
 		// Checks front-most inventories first. The first one that is not 0 wins.
 		foreach (FlexibleInventory flexibleInventory in FlexibleInventory.allInventoriesReversed())
 		{
-			int num = flexibleInventory.speculativelyPlace(i);
-			if (num > 0)
+			int placement = flexibleInventory.speculativelyPlace(i);
+			if (placement > 0)
 			{
-				return num;
+				return placement;
 			}
 		}
 		return 0;
@@ -614,12 +613,12 @@ public class FlexibleInventory
 
 	public List<FlexibleInventoryItem> serialize()
 	{
-		List<FlexibleInventoryItem> list = new List<FlexibleInventoryItem>();
+		List<FlexibleInventoryItem> serialized = new List<FlexibleInventoryItem>();
 		foreach (FlexibleInventoryItem flexibleInventoryItem in this.allItems)
 		{
-			list.Add(flexibleInventoryItem.serialize());
+			serialized.Add(flexibleInventoryItem.serialize());
 		}
-		return list;
+		return serialized;
 	}
 
 	public void deserialize(List<FlexibleInventoryItem> items)
@@ -631,13 +630,13 @@ public class FlexibleInventory
 				// Entries that fail to deserialize, or that have no item, are silently skipped.
 				try
 				{
-					FlexibleInventoryItem flexibleInventoryItem2 = flexibleInventoryItem.deserialize();
-					if (flexibleInventoryItem2.i != null)
+					FlexibleInventoryItem deserialized = flexibleInventoryItem.deserialize();
+					if (deserialized.i != null)
 					{
-						flexibleInventoryItem2.fi = this;
-						flexibleInventoryItem2.i.flexibleInventory = this;
-						this.addRenderGameObjects(flexibleInventoryItem2.i);
-						this.allItems.Add(flexibleInventoryItem2);
+						deserialized.fi = this;
+						deserialized.i.flexibleInventory = this;
+						this.addRenderGameObjects(deserialized.i);
+						this.allItems.Add(deserialized);
 					}
 				}
 				catch (Exception)

@@ -47,10 +47,10 @@ public class JournalInterface : ExtensibleInterface
 
 	public override List<ToolTipLine> getBaseToolTips()
 	{
-		string text = "日志";
+		string title = "日志";
 		string desc = "在此查看日志、菜单和食谱！";
 		string tip = "单击打开！";
-		return ToolTipLine.fromValues(text, desc, tip);
+		return ToolTipLine.fromValues(title, desc, tip);
 	}
 
 	public override bool hasInventory()
@@ -60,13 +60,13 @@ public class JournalInterface : ExtensibleInterface
 
 	public override void showContent()
 	{
-		GUIHelper gUIHelper = new GUIHelper();
+		GUIHelper helper = new GUIHelper();
 		this.tabs = new List<UI>();
 		// tabs must be created before the layout call, since createTab adds to this list.
 		this.tabMenu = this.createTab("Menu");
 		this.tabLog = this.createTab("Log");
 		this.tabRecipes = this.createTab("Recipes");
-		gUIHelper.attachLayout(gUIHelper.vert(new object[]
+		helper.attachLayout(helper.vert(new object[]
 		{
 			this.tabLog,
 			this.tabRecipes,
@@ -74,24 +74,24 @@ public class JournalInterface : ExtensibleInterface
 		}, 0f), this.x - 2.75f - this.tabLog.width / 2f, this.y, this);
 		// Page buttons are 0.6 units wide and are pushed outward by the leftover 0.4 beyond the
 		// page-turn offsets.
-		float num = 0.6f;
-		this.nextPage = gUIHelper.modelDisplay("gui/nextpage", false);
+		float buttonSize = 0.6f;
+		this.nextPage = helper.modelDisplay("gui/nextpage", false);
 		this.nextPage.dampen = JournalInterface.buttonDampen;
-		this.nextPage.x = this.x + this.newPageTurnX + (1f - num);
-		this.nextPage.y = this.y - this.newPageTurnY - (1f - num);
-		this.nextPage.width = num;
-		this.nextPage.height = num;
+		this.nextPage.x = this.x + this.newPageTurnX + (1f - buttonSize);
+		this.nextPage.y = this.y - this.newPageTurnY - (1f - buttonSize);
+		this.nextPage.width = buttonSize;
+		this.nextPage.height = buttonSize;
 		this.nextPage.displayObject.name = "下一页";
 		this.nextPage.setParent(this);
 		this.nextPage.visible = false;
 		this.nextPage.updateLocation(true);
 		this.nextPage.useApproximateMouseOver = true;
-		this.previousPage = gUIHelper.modelDisplay("gui/previouspage", false);
+		this.previousPage = helper.modelDisplay("gui/previouspage", false);
 		this.previousPage.dampen = JournalInterface.buttonDampen;
-		this.previousPage.x = this.x - this.newPageTurnX - (1f - num);
-		this.previousPage.y = this.y - this.newPageTurnY - (1f - num);
-		this.previousPage.width = num;
-		this.previousPage.height = num;
+		this.previousPage.x = this.x - this.newPageTurnX - (1f - buttonSize);
+		this.previousPage.y = this.y - this.newPageTurnY - (1f - buttonSize);
+		this.previousPage.width = buttonSize;
+		this.previousPage.height = buttonSize;
 		this.previousPage.displayObject.name = "上一页";
 		this.previousPage.setParent(this);
 		this.previousPage.visible = false;
@@ -115,9 +115,9 @@ public class JournalInterface : ExtensibleInterface
 	{
 		if (this.tabs != null)
 		{
-			foreach (UI current in this.tabs)
+			foreach (UI tab in this.tabs)
 			{
-				current.destroy();
+				tab.destroy();
 			}
 		}
 		this.tabs = null;
@@ -142,23 +142,23 @@ public class JournalInterface : ExtensibleInterface
 
 	public UI createTab(string name)
 	{
-		GUIHelper gUIHelper = new GUIHelper();
-		gUIHelper.defaultFont = "Handwriting";
-		UIModelDisplay uIModelDisplay = gUIHelper.modelDisplay("gui/booktab-" + name.ToLower(), false);
-		uIModelDisplay.dampen = JournalInterface.buttonDampen;
-		uIModelDisplay.displayObject.name = "Tab";
-		uIModelDisplay.width = 2.5f;
-		uIModelDisplay.height = 0.5f;
-		uIModelDisplay.placeInWorld = true;
-		UI uI = gUIHelper.text(name, 0.8f, 20);
-		uI.x = uIModelDisplay.x + 0.1f;
-		uI.baseColor = Color.black;
-		uI.handleX = 1f;
-		uI.y = uIModelDisplay.y;
-		uI.setParent(uIModelDisplay);
-		uI.dampen *= 0.25f;
-		this.tabs.Add(uIModelDisplay);
-		return uIModelDisplay;
+		GUIHelper helper = new GUIHelper();
+		helper.defaultFont = "Handwriting";
+		UIModelDisplay tab = helper.modelDisplay("gui/booktab-" + name.ToLower(), false);
+		tab.dampen = JournalInterface.buttonDampen;
+		tab.displayObject.name = "Tab";
+		tab.width = 2.5f;
+		tab.height = 0.5f;
+		tab.placeInWorld = true;
+		UI label = helper.text(name, 0.8f, 20);
+		label.x = tab.x + 0.1f;
+		label.baseColor = Color.black;
+		label.handleX = 1f;
+		label.y = tab.y;
+		label.setParent(tab);
+		label.dampen *= 0.25f;
+		this.tabs.Add(tab);
+		return tab;
 	}
 
 	/// <summary>
@@ -236,25 +236,25 @@ public class JournalInterface : ExtensibleInterface
 				// hit.
 				this.previousPage.visible = this.currentTab.canTurn(-1);
 				this.nextPage.visible = this.currentTab.canTurn(1);
-				bool flag = false;
+				bool pageTurned = false;
 				if (this.previousPage.mHit())
 				{
-					flag = true;
+					pageTurned = true;
 					this.currentTab.turn(-1);
 				}
 				if (this.nextPage.mHit())
 				{
-					flag = true;
+					pageTurned = true;
 					this.currentTab.turn(1);
 				}
-				if (flag)
+				if (pageTurned)
 				{
 					Audio.playSound("pageturn_**", Player.current.gameObject);
 				}
 				this.currentTab.update();
-				foreach (UI current in this.tabs)
+				foreach (UI tab in this.tabs)
 				{
-					current.y = UI.screenHeight * 0.5f - 3.65f;
+					tab.y = UI.screenHeight * 0.5f - 3.65f;
 				}
 			}
 			else if (this.previousPage != null)
@@ -286,41 +286,41 @@ public class JournalInterface : ExtensibleInterface
 		}
 		if (this.tabs != null)
 		{
-			foreach (UIModelDisplay uIModelDisplay in this.tabs)
+			foreach (UIModelDisplay tab in this.tabs)
 			{
-				if (uIModelDisplay == null)
+				if (tab == null)
 				{
 					continue;
 				}
-				if (!(uIModelDisplay.model == null))
+				if (!(tab.model == null))
 				{
 					// The tab's first child is its label text, added in createTab.
-					UI ui = uIModelDisplay.children[0];
-					if (this.currentTabButton == uIModelDisplay)
+					UI label = tab.children[0];
+					if (this.currentTabButton == tab)
 					{
-						uIModelDisplay.model.animation.Blend("selected");
-						uIModelDisplay.model.animation["selected"].normalizedSpeed = 5f;
-						GameObjectTools.setColor(uIModelDisplay.model, Color.white);
-						ui.setAlpha(1f);
+						tab.model.animation.Blend("selected");
+						tab.model.animation["selected"].normalizedSpeed = 5f;
+						GameObjectTools.setColor(tab.model, Color.white);
+						label.setAlpha(1f);
 					}
-					else if (uIModelDisplay.mOver())
+					else if (tab.mOver())
 					{
-						uIModelDisplay.model.animation.Blend("mover");
-						uIModelDisplay.model.animation["mover"].normalizedSpeed = 5f;
-						GameObjectTools.setColor(uIModelDisplay.model, new Color(0.7f, 0.7f, 0.7f, 1f));
-						ui.setAlpha(0.75f);
+						tab.model.animation.Blend("mover");
+						tab.model.animation["mover"].normalizedSpeed = 5f;
+						GameObjectTools.setColor(tab.model, new Color(0.7f, 0.7f, 0.7f, 1f));
+						label.setAlpha(0.75f);
 					}
 					else
 					{
-						uIModelDisplay.model.animation.Blend("mover");
-						uIModelDisplay.model.animation["mover"].normalizedSpeed = -5f;
-						GameObjectTools.setColor(uIModelDisplay.model, new Color(0.5f, 0.5f, 0.5f, 1f));
-						ui.setAlpha(0.5f);
+						tab.model.animation.Blend("mover");
+						tab.model.animation["mover"].normalizedSpeed = -5f;
+						GameObjectTools.setColor(tab.model, new Color(0.5f, 0.5f, 0.5f, 1f));
+						label.setAlpha(0.5f);
 					}
 					// Animation times are clamped because normalizedSpeed keeps running. The
 					// selected pose is held in its second half.
-					uIModelDisplay.model.animation["mover"].normalizedTime = Mathf.Clamp01(uIModelDisplay.model.animation["mover"].normalizedTime);
-					uIModelDisplay.model.animation["selected"].normalizedTime = Mathf.Clamp(uIModelDisplay.model.animation["selected"].normalizedTime, 0.5f, 1f);
+					tab.model.animation["mover"].normalizedTime = Mathf.Clamp01(tab.model.animation["mover"].normalizedTime);
+					tab.model.animation["selected"].normalizedTime = Mathf.Clamp(tab.model.animation["selected"].normalizedTime, 0.5f, 1f);
 				}
 			}
 		}
@@ -347,9 +347,9 @@ public class JournalInterface : ExtensibleInterface
 		{
 			if (this.tabs != null)
 			{
-				foreach (UI ui2 in this.tabs)
+				foreach (UI tab in this.tabs)
 				{
-					ui2.updateLocation(true);
+					tab.updateLocation(true);
 				}
 			}
 		}

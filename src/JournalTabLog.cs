@@ -56,18 +56,18 @@ public class JournalTabLog : JournalTab
 		// dropped after tick 550.
 		foreach (UI ui in Tools.clone<UI>(JournalTabLog.logDisplay))
 		{
-			float num = 1f;
-			float num2 = 500f;
+			float alpha = 1f;
+			float fadeOutStart = 500f;
 			if ((float)ui.ticks < 20f)
 			{
-				num = (float)ui.ticks / 20f;
+				alpha = (float)ui.ticks / 20f;
 			}
-			if ((float)ui.ticks > num2)
+			if ((float)ui.ticks > fadeOutStart)
 			{
-				num = 1f - ((float)ui.ticks - num2) / 20f;
+				alpha = 1f - ((float)ui.ticks - fadeOutStart) / 20f;
 			}
-			ui.baseAlpha = num;
-			if ((float)ui.ticks > num2 + 50f)
+			ui.baseAlpha = alpha;
+			if ((float)ui.ticks > fadeOutStart + 50f)
 			{
 				JournalTabLog.logDisplay.Remove(ui);
 			}
@@ -89,8 +89,8 @@ public class JournalTabLog : JournalTab
 	public void createPage(int page, float x, float y)
 	{
 		this.text = new List<UI>();
-		GUIHelper guihelper = new GUIHelper();
-		List<object> list = new List<object>();
+		GUIHelper helper = new GUIHelper();
+		List<object> rows = new List<object>();
 		if (page < 0 || page >= JournalTabLog.pages.Count)
 		{
 			return;
@@ -99,24 +99,23 @@ public class JournalTabLog : JournalTab
 		UI.defaultFont = "Handwriting";
 		for (int i = 0; i < JournalTabLog.pages[page].lines.Count; i++)
 		{
-			string text = JournalTabLog.pages[page].lines[i];
-			if (text.StartsWith("天"))
+			string line = JournalTabLog.pages[page].lines[i];
+			if (line.StartsWith("天"))
 			{
-				text = "        " + text;
+				line = "        " + line;
 			}
-			UI ui = guihelper.text(text, 0.8f, 100);
+			UI ui = helper.text(line, 0.8f, 100);
 			ui.baseColor = new Color(0.08235294f, 0.07058824f, 0.03137255f, 1f);
 			ui.handleX = -1f;
 			ui.anchor = true;
-			list.Add(guihelper.pad(ui, 1f, 0.18f));
+			rows.Add(helper.pad(ui, 1f, 0.18f));
 			this.cleanUp.Add(ui);
 			this.text.Add(ui);
 		}
 		UI.defaultFont = string.Empty;
-		LayoutVert layout = guihelper.vert(list.ToArray(), 0.08f);
-		LayoutPad layoutPad = guihelper.pad(layout, 8f, 5f);
+		LayoutPad layoutPad = helper.pad(helper.vert(rows.ToArray(), 0.08f), 8f, 5f);
 		layoutPad.alignY = 1;
-		guihelper.attachLayout(layoutPad, x, y, Player.current.journalInterface);
+		helper.attachLayout(layoutPad, x, y, Player.current.journalInterface);
 	}
 
 	public override void create()
@@ -140,13 +139,13 @@ public class JournalTabLog : JournalTab
 		this.cleanUp = new List<UI>();
 		float x = Player.current.journalInterface.x;
 		float y = Player.current.journalInterface.y;
-		float num = 1.6f;
-		float num2 = 1.3f;
-		float num3 = -0.4f;
+		float pageOffsetX = 1.6f;
+		float shiftX = 1.3f;
+		float offsetY = -0.4f;
 		// Spread p shows page 2p on the left and 2p+1 on the right, each offset from the journal
 		// centre.
-		this.createPage(page * 2, x - num - num2, y + num3);
-		this.createPage(page * 2 + 1, x + num - num2, y + num3);
+		this.createPage(page * 2, x - pageOffsetX - shiftX, y + offsetY);
+		this.createPage(page * 2 + 1, x + pageOffsetX - shiftX, y + offsetY);
 	}
 
 	public static void newPage()
@@ -166,9 +165,9 @@ public class JournalTabLog : JournalTab
 			JournalTabLog.newPage();
 			JournalTabLog.addText("第一天");
 		}
-		foreach (string text2 in JournalTabLog.logSplit(text, 18))
+		foreach (string line in JournalTabLog.logSplit(text, 18))
 		{
-			JournalTabLog.currentPage.lines.Add(text2);
+			JournalTabLog.currentPage.lines.Add(line);
 			if (JournalTabLog.currentPage.finished())
 			{
 				JournalTabLog.newPage();
@@ -219,16 +218,16 @@ public class JournalTabLog : JournalTab
 		{
 			return;
 		}
-		string[] array = JournalTabLog.logSplit(allTxt, 70);
+		string[] lines = JournalTabLog.logSplit(allTxt, 70);
 		// Lines are added last-first, and each new one is placed 0.28 higher than the one before.
-		for (int i = array.Length - 1; i >= 0; i--)
+		for (int i = lines.Length - 1; i >= 0; i--)
 		{
-			string text = array[i];
-			GUIHelper guihelper = new GUIHelper();
-			guihelper.layerOverride = null;
-			guihelper.addToLayer = false;
+			string line = lines[i];
+			GUIHelper helper = new GUIHelper();
+			helper.layerOverride = null;
+			helper.addToLayer = false;
 			UI.defaultFont = "Handwriting";
-			UI ui = guihelper.text(text, 1f, 100);
+			UI ui = helper.text(line, 1f, 100);
 			ui.x = 0.25f;
 			ui.y = 1.2f + (float)JournalTabLog.logDisplay.Count * 0.28f;
 			ui.handleX = -1f;

@@ -50,10 +50,9 @@ public class JournalTabMenu : JournalTab
 		}, 0.1f);
 		// Flattening with true collects the layout containers as well as the leaf widgets, so all
 		// of them end up in cleanUp.
-		List<UI> list = layout.flatten(0f, 0f, true);
-		foreach (UI item in list)
+		foreach (UI widget in layout.flatten(0f, 0f, true))
 		{
-			this.cleanUp.Add(item);
+			this.cleanUp.Add(widget);
 		}
 		JournalInterface journalInterface = Player.current.journalInterface;
 		guiHelper.attachLayout(layout, journalInterface.x + 1.6f, journalInterface.y, journalInterface);
@@ -75,20 +74,20 @@ public class JournalTabMenu : JournalTab
 		base.update();
 		// Sum of both volumes before binding, compared after binding to detect a slider move
 		// without keeping two separate old values.
-		float num = Audio.gameMasterVolume + Audio.musicMasterVolume;
+		float volumeBefore = Audio.gameMasterVolume + Audio.musicMasterVolume;
 		// The tickbox-versus-config differences must be read before the bind calls below, because
 		// binding copies the tickbox state into the config and would hide the change.
-		bool flag = this.showLog.enabled != Config.getConfig().visibleLogs;
-		flag |= (this.authentic.enabled != Config.getConfig().authenticMode);
-		flag |= (this.fullScreenMap.enabled != Config.getConfig().fullScreenMap);
+		bool tickboxChanged = this.showLog.enabled != Config.getConfig().visibleLogs;
+		tickboxChanged |= (this.authentic.enabled != Config.getConfig().authenticMode);
+		tickboxChanged |= (this.fullScreenMap.enabled != Config.getConfig().fullScreenMap);
 		Audio.gameMasterVolume = this.soundSlider.bind(Audio.gameMasterVolume);
 		Audio.musicMasterVolume = this.musicSlider.bind(Audio.musicMasterVolume);
 		Config.getConfig().visibleLogs = this.showLog.bind(Config.getConfig().visibleLogs);
 		Config.getConfig().authenticMode = this.authentic.bind(Config.getConfig().authenticMode);
 		Config.getConfig().fullScreenMap = this.fullScreenMap.bind(Config.getConfig().fullScreenMap);
-		float num2 = Audio.gameMasterVolume + Audio.musicMasterVolume;
+		float volumeAfter = Audio.gameMasterVolume + Audio.musicMasterVolume;
 		// Config is written only when something changed, not on every frame.
-		if (num != num2 || flag)
+		if (volumeBefore != volumeAfter || tickboxChanged)
 		{
 			Config.getConfig().soundVolume = Audio.gameMasterVolume;
 			Config.getConfig().musicVolume = Audio.musicMasterVolume;

@@ -78,31 +78,30 @@ public class JournalTabRecipes : JournalTab
     public override void update()
     {
         base.update();
-        foreach (Layout item in recipes)
+        foreach (Layout recipe in recipes)
         {
-            List<UI> list = item.flatten(0f, 0f, false);
-            foreach (UI item2 in list)
+            foreach (UI widget in recipe.flatten(0f, 0f, false))
             {
-                if (item2 is UIModelDisplay)
+                if (widget is UIModelDisplay)
                 {
-                    UIModelDisplay uIModelDisplay = (UIModelDisplay)item2;
-                    uIModelDisplay.useApproximateMouseOver = true;
-                    if (uIModelDisplay.i != null && uIModelDisplay.mOver())
+                    UIModelDisplay modelDisplay = (UIModelDisplay)widget;
+                    modelDisplay.useApproximateMouseOver = true;
+                    if (modelDisplay.i != null && modelDisplay.mOver())
                     {
-                        List<ToolTipLine> toolTip = uIModelDisplay.i.getToolTip();
-                        foreach (ToolTipLine item3 in toolTip)
+                        List<ToolTipLine> lines = modelDisplay.i.getToolTip();
+                        foreach (ToolTipLine line in lines)
                         {
                             // Tooltip lines ordered at or after orderPreUse are moved to order -1,
                             // changing where they sort in the recipe tooltip.
-                            if (item3.order >= ToolTipLine.orderPreUse)
+                            if (line.order >= ToolTipLine.orderPreUse)
                             {
-                                item3.order = -1;
+                                line.order = -1;
                             }
                         }
-                        ToolTip toolTip2 = ToolTip.createToolTip(uIModelDisplay.displayObject, toolTip, true);
-                        if (toolTip2 != null)
+                        ToolTip toolTip = ToolTip.createToolTip(modelDisplay.displayObject, lines, true);
+                        if (toolTip != null)
                         {
-                            toolTip2.mainAlpha = 1f;
+                            toolTip.mainAlpha = 1f;
                         }
                     }
                 }
@@ -116,12 +115,11 @@ public class JournalTabRecipes : JournalTab
     /// </summary>
     public void clearRecipes()
     {
-        foreach (Layout item in recipes)
+        foreach (Layout recipe in recipes)
         {
-            List<UI> list = item.flatten(0f, 0f, true);
-            foreach (UI item2 in list)
+            foreach (UI widget in recipe.flatten(0f, 0f, true))
             {
-                item2.destroy();
+                widget.destroy();
             }
         }
         recipes = new List<Layout>();

@@ -40,13 +40,13 @@ public class LayerGUIInterface : ExtensibleInterface
 
 	public override List<ToolTipLine> getBaseToolTips()
 	{
-		string line = "建造图层";
-		string line2 = "将物品移到不同的图层上";
-		string line3 = "单击打开！";
+		string title = "建造图层";
+		string description = "将物品移到不同的图层上";
+		string verb = "单击打开！";
 		return ToolTipLine.fromValues(
-			line,
-			line2,
-			line3
+			title,
+			description,
+			verb
 		);
 	}
 
@@ -57,37 +57,37 @@ public class LayerGUIInterface : ExtensibleInterface
 		this.layerVisibility = new UI[5];
 		this.layers = new UI[5];
 		this.layerVisible = new bool[5];
-		GUIHelper gUIHelper = new GUIHelper();
-		gUIHelper.defaultFont = "Handwriting";
-		gUIHelper.textColor = UnityEngine.Color.black;
-		for (int num = 4; num >= 0; num--)
+		GUIHelper helper = new GUIHelper();
+		helper.defaultFont = "Handwriting";
+		helper.textColor = UnityEngine.Color.black;
+		for (int layerIndex = 4; layerIndex >= 0; layerIndex--)
 		{
-			this.layerVisibility[num] = gUIHelper.button("layervisible", string.Empty);
-			this.layerVisibility[num].x = this.x + (float)num * LayerGUIInterface.horizontalOffset - 0.1f + this.layoutOffsetX;
-			this.layerVisibility[num].y = this.y + ((float)num - 2.5f) * this.separationY / 2.1f + this.layoutOffsetY - 0.1f;
-			this.layerVisibility[num].width = 0.5f;
-			this.layerVisibility[num].height = 0.5f;
-			this.layerVisibility[num].displayObject.name = "Visible";
-			this.layerVisibility[num].setParent(this);
-			this.layers[num] = gUIHelper.button("layerbacking", this.layerText[num]);
-			this.layers[num].x = this.x - 0.48f + (float)num * LayerGUIInterface.horizontalOffset - 0.15f + this.layoutOffsetX - (this.layerButtonWidth - 0.75f) / 2f;
-			this.layers[num].y = this.layerVisibility[num].y - 0.09f;
-			this.layers[num].displayObject.name = "可选择的小工具";
-			this.layers[num].setTile(0, num, 2, 5);
-			this.layers[num].width = this.layerButtonWidth;
-			this.layers[num].height = this.layerButtonHeight;
-			this.layers[num].setParent(this);
-			UI uI = gUIHelper.image("fbuttons");
+			this.layerVisibility[layerIndex] = helper.button("layervisible", string.Empty);
+			this.layerVisibility[layerIndex].x = this.x + (float)layerIndex * LayerGUIInterface.horizontalOffset - 0.1f + this.layoutOffsetX;
+			this.layerVisibility[layerIndex].y = this.y + ((float)layerIndex - 2.5f) * this.separationY / 2.1f + this.layoutOffsetY - 0.1f;
+			this.layerVisibility[layerIndex].width = 0.5f;
+			this.layerVisibility[layerIndex].height = 0.5f;
+			this.layerVisibility[layerIndex].displayObject.name = "Visible";
+			this.layerVisibility[layerIndex].setParent(this);
+			this.layers[layerIndex] = helper.button("layerbacking", this.layerText[layerIndex]);
+			this.layers[layerIndex].x = this.x - 0.48f + (float)layerIndex * LayerGUIInterface.horizontalOffset - 0.15f + this.layoutOffsetX - (this.layerButtonWidth - 0.75f) / 2f;
+			this.layers[layerIndex].y = this.layerVisibility[layerIndex].y - 0.09f;
+			this.layers[layerIndex].displayObject.name = "可选择的小工具";
+			this.layers[layerIndex].setTile(0, layerIndex, 2, 5);
+			this.layers[layerIndex].width = this.layerButtonWidth;
+			this.layers[layerIndex].height = this.layerButtonHeight;
+			this.layers[layerIndex].setParent(this);
+			UI icon = helper.image("fbuttons");
 			// The icon tile runs opposite to the index, so index 0 uses tile 4.
-			uI.setTile(4 - num, 0, 12, 1);
-			uI.width = 0.4f;
-			uI.height = 0.4f;
-			uI.x = this.layers[num].x + this.layers[num].width / 2f - uI.width / 2f;
-			uI.y = this.layers[num].y + this.layers[num].height / 2f - uI.height / 2f;
-			uI.setParent(this.layers[num]);
-			uI.link = this.layers[num];
+			icon.setTile(4 - layerIndex, 0, 12, 1);
+			icon.width = 0.4f;
+			icon.height = 0.4f;
+			icon.x = this.layers[layerIndex].x + this.layers[layerIndex].width / 2f - icon.width / 2f;
+			icon.y = this.layers[layerIndex].y + this.layers[layerIndex].height / 2f - icon.height / 2f;
+			icon.setParent(this.layers[layerIndex]);
+			icon.link = this.layers[layerIndex];
 			// All layers start visible each time the content is shown.
-			this.layerVisible[num] = true;
+			this.layerVisible[layerIndex] = true;
 		}
 		this.selectionWidget = UI.create();
 		this.selectionWidget.setTexture("gui/layerselectwidget");
@@ -102,10 +102,10 @@ public class LayerGUIInterface : ExtensibleInterface
 		// was never shown.
 		if (this.layerVisible != null)
 		{
-			for (int num = 0; num <= 4; num++)
+			for (int layerIndex = 0; layerIndex <= 4; layerIndex++)
 			{
-				this.layerVisibility[num].destroy();
-				this.layers[num].destroy();
+				this.layerVisibility[layerIndex].destroy();
+				this.layers[layerIndex].destroy();
 				this.selectionWidget.destroy();
 			}
 			this.layerVisibility = null;
@@ -182,8 +182,7 @@ public class LayerGUIInterface : ExtensibleInterface
 
 	public static bool visible()
 	{
-		LayerGUIInterface layerGUIInterface = LayerGUIInterface.currentLayerGUI();
-		return !(layerGUIInterface == null);
+		return !(LayerGUIInterface.currentLayerGUI() == null);
 	}
 
 	/// <summary>
@@ -208,11 +207,11 @@ public class LayerGUIInterface : ExtensibleInterface
 
 	public bool anyConstructionScreens()
 	{
-		foreach (Item current in Item.allItems)
+		foreach (Item item in Item.allItems)
 		{
-			if (current.hasProperty("ConstructionBench"))
+			if (item.hasProperty("ConstructionBench"))
 			{
-				ItemPropertyConstructionBench itemPropertyConstructionBench = current.getProperty("ConstructionBench") as ItemPropertyConstructionBench;
+				ItemPropertyConstructionBench itemPropertyConstructionBench = item.getProperty("ConstructionBench") as ItemPropertyConstructionBench;
 				if (itemPropertyConstructionBench.activated() && itemPropertyConstructionBench.level >= 2)
 				{
 					return true;

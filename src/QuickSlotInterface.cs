@@ -95,7 +95,7 @@ public class QuickSlotInterface : ExtensibleInterface {
 			// The item goes into the first empty zone; if every zone is full it is left where it
 			// is.
 			if (inv.fi.allItems.Count == 0) {
-				Vector3 v3 = new Vector3((float)(inv.inventoryZone.x),(float)(inv.inventoryZone.y),0);
+				Vector3 v3 = new Vector3(inv.inventoryZone.x,inv.inventoryZone.y,0);
 				i.transform.position = ScreenTools.fixedUIToWorldPosition(v3,10,inv.inventoryZone.camera);
 				inv.fi.addItem(i);
 				break;

@@ -32,16 +32,16 @@ public class RecipeDisplay : UI
     public override void setup()
     {
         base.setup();
-        GUIHelper gUIHelper = new GUIHelper();
-        this.leftButton = gUIHelper.button("gui/arrow", string.Empty);
+        GUIHelper helper = new GUIHelper();
+        this.leftButton = helper.button("gui/arrow", string.Empty);
         this.leftButton.setTile(0, 0, 2, 1);
         this.leftButton.width = 0.8f;
         this.leftButton.height = 0.8f;
-        this.rightButton = gUIHelper.button("gui/arrow", string.Empty);
+        this.rightButton = helper.button("gui/arrow", string.Empty);
         this.rightButton.setTile(1, 0, 2, 1);
         this.rightButton.width = 0.8f;
         this.rightButton.height = 0.8f;
-        this.textDisplay = gUIHelper.text("Recipes", 1f, 20);
+        this.textDisplay = helper.text("Recipes", 1f, 20);
         this.textDisplay.rotation = 90f;
     }
 
@@ -68,10 +68,10 @@ public class RecipeDisplay : UI
         }
         Recipe.init();
         this.onScreenProgress = Mathf.Clamp(this.onScreenProgress, 0f, this.onScreenTime);
-        // num is 1 when fully hidden and 0 when fully shown, so the panel sits 18.5 or 13 units
+        // hiddenFraction is 1 when fully hidden and 0 when fully shown, so the panel sits 18.5 or 13 units
         // left of the right screen edge.
-        float num = (this.onScreenTime - this.onScreenProgress) / this.onScreenTime;
-        this.x = UI.screenWidth - (13f + 5.5f * Interpolation.squareSquareInterpolateLock(0f, 1f, num));
+        float hiddenFraction = (this.onScreenTime - this.onScreenProgress) / this.onScreenTime;
+        this.x = UI.screenWidth - (13f + 5.5f * Interpolation.squareSquareInterpolateLock(0f, 1f, hiddenFraction));
         base.update();
         this.y = UI.screenHeight / 2f;
         this.width = 6f;
@@ -84,16 +84,16 @@ public class RecipeDisplay : UI
         this.textDisplay.y = this.y;
         // The first tick forces a build of the recipe shown, so the panel is not empty before any
         // arrow is pressed.
-        bool flag = this.ticks == 1;
+        bool needsRebuild = this.ticks == 1;
         if (this.leftButton.mHit())
         {
             this.currentRecipe--;
-            flag = true;
+            needsRebuild = true;
         }
         if (this.rightButton.mHit())
         {
             this.currentRecipe++;
-            flag = true;
+            needsRebuild = true;
         }
         // Arrows wrap around at both ends of the recipe list.
         if (this.currentRecipe < 0)
@@ -104,7 +104,7 @@ public class RecipeDisplay : UI
         {
             this.currentRecipe = 0;
         }
-        if (flag)
+        if (needsRebuild)
         {
             this.resetDisplay(Recipe.allRecipies[this.currentRecipe]);
         }
@@ -116,31 +116,30 @@ public class RecipeDisplay : UI
     /// </summary>
     public void resetDisplay(Recipe r)
     {
-        GUIHelper gUIHelper = new GUIHelper();
+        GUIHelper helper = new GUIHelper();
         if (this.displayObjects != null)
         {
-            foreach (UI current in this.displayObjects)
+            foreach (UI widget in this.displayObjects)
             {
-                current.destroy();
+                widget.destroy();
             }
         }
         Layout recipeDisplayObjects = RecipeDisplay.getRecipeDisplayObjects(r);
         this.displayObjects = recipeDisplayObjects.flatten(0f, 0f, true);
-        gUIHelper.attachLayout(recipeDisplayObjects, this.x, this.y, this);
+        helper.attachLayout(recipeDisplayObjects, this.x, this.y, this);
     }
 
     public static Layout getRecipeDisplayObjects(Recipe r)
     {
-        GUIHelper gUIHelper = new GUIHelper();
-        gUIHelper.defaultFont = "Handwriting";
-        gUIHelper.textColor = new Color(0.08235294f, 0.07058824f, 0.03137255f, 1f);
-        UI uI = gUIHelper.modelDisplay(r.getTypeModel(), false);
-        uI.toolTip = r.getTypeModelToolTip();
-        uI.toolTipForce = true;
-        uI.width = 0.7f;
-        uI.height = 0.7f;
-        string displayName = r.displayName;
-        UI nameText = gUIHelper.text(displayName, 0.75f, 100);
+        GUIHelper helper = new GUIHelper();
+        helper.defaultFont = "Handwriting";
+        helper.textColor = new Color(0.08235294f, 0.07058824f, 0.03137255f, 1f);
+        UI typeModel = helper.modelDisplay(r.getTypeModel(), false);
+        typeModel.toolTip = r.getTypeModelToolTip();
+        typeModel.toolTipForce = true;
+        typeModel.width = 0.7f;
+        typeModel.height = 0.7f;
+        UI nameText = helper.text(r.displayName, 0.75f, 100);
         // The tickbox only shows the crafted state; freeze stops the player from changing it.
         bool crafted = PlayerState.playerState.hasBeenCrafted(r.name);
         string craftedText = "尚未制作";
@@ -148,20 +147,20 @@ public class RecipeDisplay : UI
         {
             craftedText = "已经制作";
         }
-        Tickbox craftedTickbox = gUIHelper.tickbox(craftedText);
+        Tickbox craftedTickbox = helper.tickbox(craftedText);
         if (crafted)
         {
             craftedTickbox.enabled = true;
         }
         craftedTickbox.freeze = true;
-        LayoutVert titleLayout = gUIHelper.vert(new object[]
+        LayoutVert titleLayout = helper.vert(new object[]
         {
             nameText,
             craftedTickbox
         }, 0f);
-        Layout headerLayout = gUIHelper.horiz(new object[]
+        Layout headerLayout = helper.horiz(new object[]
         {
-            uI,
+            typeModel,
             titleLayout
         }, 0.1f);
         List<object> ingredientObjects = new List<object>();
@@ -171,37 +170,34 @@ public class RecipeDisplay : UI
         for (int i = 0; i < ingredients.Count; i++)
         {
             RecipeIngredient ingredient = ingredients[i];
-            UI plusText = gUIHelper.text("+", 1f, 20);
+            UI plusText = helper.text("+", 1f, 20);
             if (i == 0)
             {
                 plusText.baseAlpha = 0f;
             }
-            ingredientObjects.Add(gUIHelper.pad(plusText, 0.05f, 0.05f));
+            ingredientObjects.Add(helper.pad(plusText, 0.05f, 0.05f));
             ingredientObjects.Add(RecipeDisplay.getWrappedModel(ingredient, 0.75f));
         }
         Layout ingredientLayout = RecipeDisplay.buildDisplay(ingredientObjects);
         List<object> resultObjects = new List<object>();
         // Results start with "=" and are separated by "+", with none after the last result.
-        resultObjects.Add(gUIHelper.pad(gUIHelper.text("=", 1f, 20), 0.05f, 0.05f));
+        resultObjects.Add(helper.pad(helper.text("=", 1f, 20), 0.05f, 0.05f));
         List<RecipeResult> results = r.results;
         for (int j = 0; j < results.Count; j++)
         {
-            object wrappedModel = RecipeDisplay.getWrappedModel(results[j], 0.75f);
-            resultObjects.Add(wrappedModel);
+            resultObjects.Add(RecipeDisplay.getWrappedModel(results[j], 0.75f));
             if (j != results.Count - 1)
             {
-                UI plusText2 = gUIHelper.text("+", 1f, 20);
-                resultObjects.Add(gUIHelper.pad(plusText2, 0.05f, 0.05f));
+                resultObjects.Add(helper.pad(helper.text("+", 1f, 20), 0.05f, 0.05f));
             }
         }
         Layout resultLayout = RecipeDisplay.buildDisplay(resultObjects);
-        Layout layout = gUIHelper.vert(new object[]
+        return helper.vert(new object[]
         {
             headerLayout,
             ingredientLayout,
             resultLayout
         }, 0.1f);
-        return layout;
     }
 
     /// <summary>
@@ -212,12 +208,12 @@ public class RecipeDisplay : UI
     public static Layout buildDisplay(List<object> objs)
     {
         float spacing = -0.05f;
-        GUIHelper gUIHelper = new GUIHelper();
+        GUIHelper helper = new GUIHelper();
         if (objs.Count <= 6)
         {
-            LayoutVert layoutVert = gUIHelper.vert(new object[]
+            LayoutVert layoutVert = helper.vert(new object[]
             {
-                gUIHelper.horiz(objs.ToArray(), spacing)
+                helper.horiz(objs.ToArray(), spacing)
             }, 0f);
             layoutVert.align = -1;
             layoutVert.compute();
@@ -231,14 +227,14 @@ public class RecipeDisplay : UI
             objs.RemoveAt(0);
         }
         secondRow = objs;
-        LayoutVert layoutVert2 = gUIHelper.vert(new object[]
+        LayoutVert twoRowLayout = helper.vert(new object[]
         {
-            gUIHelper.horiz(firstRow.ToArray(), spacing),
-            gUIHelper.horiz(secondRow.ToArray(), spacing)
+            helper.horiz(firstRow.ToArray(), spacing),
+            helper.horiz(secondRow.ToArray(), spacing)
         }, 0f);
-        layoutVert2.align = -1;
-        layoutVert2.compute();
-        return layoutVert2;
+        twoRowLayout.align = -1;
+        twoRowLayout.compute();
+        return twoRowLayout;
     }
 
     /// <summary>
@@ -263,35 +259,35 @@ public class RecipeDisplay : UI
             display = "empty";
         }
         string displayName = RecipeDisplay.getDisplayName(ro.getDisplayName());
-        GUIHelper gUIHelper = new GUIHelper();
-        gUIHelper.defaultFont = "Handwriting";
-        gUIHelper.textColor = new Color(0.08235294f, 0.07058824f, 0.03137255f, 1f);
-        UI backing = gUIHelper.image("recipeoutputbackingbook");
+        GUIHelper helper = new GUIHelper();
+        helper.defaultFont = "Handwriting";
+        helper.textColor = new Color(0.08235294f, 0.07058824f, 0.03137255f, 1f);
+        UI backing = helper.image("recipeoutputbackingbook");
         backing.width = 0.9f;
         backing.height = 0.9f;
-        UIModelDisplay uIModelDisplay = gUIHelper.modelDisplay(display, true);
-        if (uIModelDisplay.i == null)
+        UIModelDisplay modelDisplay = helper.modelDisplay(display, true);
+        if (modelDisplay.i == null)
         {
             Debug.Log("problem " + ro.display);
         }
         else
         {
-            ro.postProcessModel(uIModelDisplay.i);
+            ro.postProcessModel(modelDisplay.i);
         }
-        uIModelDisplay.width = sizeMult;
-        uIModelDisplay.height = sizeMult;
-        backing.setParent(uIModelDisplay);
+        modelDisplay.width = sizeMult;
+        modelDisplay.height = sizeMult;
+        backing.setParent(modelDisplay);
         // The shown label comes from the model's nameText when a model loaded, replacing the name
         // looked up above.
-        if (uIModelDisplay.i != null)
+        if (modelDisplay.i != null)
         {
-            displayName = uIModelDisplay.i.nameText();
+            displayName = modelDisplay.i.nameText();
         }
-        UI nameText = gUIHelper.text(displayName, 0.5f, 20);
-        object paddedName = gUIHelper.pad(nameText, 1f, 0.1f);
-        return gUIHelper.vert(new object[]
+        UI nameText = helper.text(displayName, 0.5f, 20);
+        object paddedName = helper.pad(nameText, 1f, 0.1f);
+        return helper.vert(new object[]
         {
-            uIModelDisplay,
+            modelDisplay,
             paddedName
         }, 0f);
     }
@@ -304,9 +300,9 @@ public class RecipeDisplay : UI
         this.rightButton.destroy();
         if (this.displayObjects != null)
         {
-            foreach (UI current in this.displayObjects)
+            foreach (UI widget in this.displayObjects)
             {
-                current.destroy();
+                widget.destroy();
             }
         }
     }

@@ -12,7 +12,7 @@ public class UI
 	//Camera parameters
 	public  static float screenWidth=16;
 	public static  float screenHeight=10;
-	public static Vector2 screenSize=new Vector2(16,10);
+	public static Vector2 screenSize=new Vector2(screenWidth,screenHeight);
 	
 	public  Vector3 lastPosition;
 	public Vector3 lastCameraPosition;
@@ -136,7 +136,7 @@ public class UI
 	/// </summary>
 	public static UI create(){
 	
-	   screenHeight=16F*(float)UnityEngine.Screen.height/(float)UnityEngine.Screen.width;
+	   screenHeight=screenWidth*(float)UnityEngine.Screen.height/(float)UnityEngine.Screen.width;
 	   screenSize=new Vector2(screenWidth,screenHeight);
 	   UI res=new UI();
 	   res.setup();
@@ -182,7 +182,7 @@ public class UI
 		  displayObject.name="UI对手";
 		  displayObject.renderer.material.shader=Shader.Find("Unlit/UnlitAlphaWithFade");
 		  setTexture("empty");
-		  displayObject.layer=26;
+		  displayObject.layer=GameConfig.layerSpecialUI;
 		   advanceCurrentOffset();
 			if (addToLayer){
 				layer = GUILayer.getCurrentLayer ();
@@ -323,7 +323,7 @@ public class UI
 		UnityEngine.Object.Destroy (displayObject);
 		displayObject = (UnityEngine.Object.Instantiate(GameObjectTools.Find ("TextBase" + font)) as GameObject);
 		displayObject.transform.position = (camera.transform.position+Vector3.forward*baseDistance);
-		displayObject.layer=26;
+		displayObject.layer=GameConfig.layerSpecialUI;
 		   TextMesh t = (displayObject.GetComponent ("TextMesh") as TextMesh);
 		t.text=formatText(txt);
 		float s = size;
@@ -643,7 +643,7 @@ public class UI
 	//Follow Objects
 	public	 static float getXForObject(Vector3 obj){
 		Camera camera = Camera.allCameras[0];
-		return camera.WorldToViewportPoint(obj).x*16.0F;	
+		return camera.WorldToViewportPoint(obj).x*screenWidth;	
 	}
 	
 	public	 static float getXForObject(GameObject gobj){
@@ -666,7 +666,7 @@ public class UI
 	public Vector3 mouseRelativePositionUnscaled(){
 		Camera camera = CachedAccess.mainCamera;
 		Vector3 mp = camera.ScreenToViewportPoint(Input.mousePosition);
-		mp.x *= 16;
+		mp.x *= screenWidth;
 		if (GameConfig.sixteenByNine()){
 			mp.y *=9;
 		}else{
@@ -680,7 +680,7 @@ public class UI
 	public Vector3 mouseRelativePosition (){
 		Camera camera = CachedAccess.mainCamera;
 		Vector3 mp = camera.ScreenToViewportPoint(Input.mousePosition);
-		mp.x *= 16;
+		mp.x *= screenWidth;
 		if (GameConfig.sixteenByNine()){
 			mp.y *=9;
 		}else{

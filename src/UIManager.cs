@@ -33,36 +33,36 @@ public class UIManager
 		}
 		if (toAdd.Count > 0)
 		{
-			foreach (UI ui2 in toAdd)
+			foreach (UI ui in toAdd)
 			{
-				allUI.Add(ui2);
+				allUI.Add(ui);
 			}
 			toAdd = new List<UI>();
 		}
 		if (toBringToFront.Count > 0)
 		{
-			foreach (UI ui3 in toBringToFront)
+			foreach (UI ui in toBringToFront)
 			{
 				// Bringing a UI to the front moves it to the end of allUI, which makes it update
 				// last.
-				if (allUI.Contains(ui3))
+				if (allUI.Contains(ui))
 				{
-					allUI.Remove(ui3);
-					allUI.Add(ui3);
+					allUI.Remove(ui);
+					allUI.Add(ui);
 				}
 			}
 			toBringToFront = new List<UI>();
 		}
-		foreach (UI ui4 in allUI)
+		foreach (UI ui in allUI)
 		{
-			if (!ui4.destroyed)
+			if (!ui.destroyed)
 			{
-				ui4.update();
+				ui.update();
 			}
 			else
 			{
 				// Destroyed UIs are only queued here and leave allUI on the next update().
-				toRemove.Add(ui4);
+				toRemove.Add(ui);
 			}
 		}
 	}
