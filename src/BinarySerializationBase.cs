@@ -102,8 +102,7 @@ public class BinarySerializationBase
 		char[] outStr = new char[ inLength/2 ];
 		Buffer.BlockCopy( buffer, offset, outStr, 0, inLength );
 		offset += inLength;
-		string str = new string( outStr );
-		return str;
+		return new string( outStr );
 	}
 
 	public static void writeString( byte[] buffer, ref int offset, string s ) 
@@ -117,7 +116,7 @@ public class BinarySerializationBase
 	public static int readInt( byte[] buffer, ref int offset ) 
 	{
 		// Big-endian; writeInt uses the same byte order.
-		int v = (int)( buffer[ offset]<<24 | buffer[offset+1]<<16 | buffer[offset+2]<<8 | buffer[offset+3] );
+		int v = ( buffer[ offset]<<24 | buffer[offset+1]<<16 | buffer[offset+2]<<8 | buffer[offset+3] );
 		offset +=4;
 		return v;
 	} 

@@ -26,34 +26,34 @@ public class GUILayerTransitionFloat : GUILayerTransition
     public override void applyTransition(float t)
     {
         this.floatTicks += 0.1f;
-        foreach (UI current in this.layer.entities)
+        foreach (UI entity in this.layer.entities)
         {
-            if (current.shouldFloat)
+            if (entity.shouldFloat)
             {
-                float delay = (current.x + current.y) / 10f - 0.25f;
+                float delay = (entity.x + entity.y) / 10f - 0.25f;
                 // A quarter of the alpha stagger, so slides start closer together; e.g. x=5, y=2.5
                 // gives 0.125.
                 delay /= 4f;
                 // On first sight of an entity, its random entrance offset is replaced by a 4-unit
                 // vector pointing away from the origin.
-                if (!this.floatInformation.ContainsKey(current))
+                if (!this.floatInformation.ContainsKey(entity))
                 {
-                    this.floatInformation[current] = new FloatInformation();
-                    float dx = current.x - this.pointx;
-                    float dy = current.y - this.pointy;
+                    this.floatInformation[entity] = new FloatInformation();
+                    float dx = entity.x - this.pointx;
+                    float dy = entity.y - this.pointy;
                     float distance = Mathf.Sqrt(dx * dx + dy * dy);
                     dx /= distance;
                     dy /= distance;
-                    this.floatInformation[current].transitionOffsetX = dx * 4f;
-                    this.floatInformation[current].transitionOffsetY = dy * 4f;
+                    this.floatInformation[entity].transitionOffsetX = dx * 4f;
+                    this.floatInformation[entity].transitionOffsetY = dy * 4f;
                 }
-                FloatInformation floatInformation = this.floatInformation[current];
+                FloatInformation floatInformation = this.floatInformation[entity];
                 // Reduced detail and anchored entities skip drift and spring; only the slide
                 // offset applies.
-                if (GameConfig.reducedDetail || current.anchor)
+                if (GameConfig.reducedDetail || entity.anchor)
                 {
-                    current.renderoffx = 0f;
-                    current.renderoffy = 0f;
+                    entity.renderoffx = 0f;
+                    entity.renderoffy = 0f;
                     if (this.doTransitionOffset)
                     {
                         if (this.layer.fadeDirection > 0f)
@@ -61,16 +61,16 @@ public class GUILayerTransitionFloat : GUILayerTransition
                             // When fading in, the offset shrinks from full to zero as (t -
                             // delay)/2 runs from 0 to 1, so the slide spans two units of t.
                             float progress = Interpolation.dampenInterpolateLock(0f, 1f, (t - delay) / 2f);
-                            current.renderoffx += Interpolation.linear(floatInformation.transitionOffsetX, 0f, progress);
-                            current.renderoffy += Interpolation.linear(floatInformation.transitionOffsetY, 0f, progress);
+                            entity.renderoffx += Interpolation.linear(floatInformation.transitionOffsetX, 0f, progress);
+                            entity.renderoffy += Interpolation.linear(floatInformation.transitionOffsetY, 0f, progress);
                         }
                         else
                         {
                             // When fading out, the progress runs in reverse and pushes the entity
                             // back out along its offset.
                             float progress = Interpolation.squareSquareInterpolateLock(0f, 1f, 1f - (t - delay) / 2f);
-                            current.renderoffx += Interpolation.linear(0f, floatInformation.transitionOffsetX, progress);
-                            current.renderoffy += Interpolation.linear(0f, floatInformation.transitionOffsetY, progress);
+                            entity.renderoffx += Interpolation.linear(0f, floatInformation.transitionOffsetX, progress);
+                            entity.renderoffy += Interpolation.linear(0f, floatInformation.transitionOffsetY, progress);
                         }
                     }
                 }
@@ -78,13 +78,13 @@ public class GUILayerTransitionFloat : GUILayerTransition
                 {
                     // While the mouse is within one unit, mouse motion feeds the spring for the
                     // first 19 frames only; moving away resets the count.
-                    if (current.mouseRelativePosition().magnitude < 1f)
+                    if (entity.mouseRelativePosition().magnitude < 1f)
                     {
                         floatInformation.bounceFrameLimit++;
                         if (floatInformation.bounceFrameLimit < 20)
                         {
                             Vector3 mouseDelta = MouseTools.UIMousePosition() - this.lastMousePosition;
-                            float scale = 0.01f * current.dampen / (current.width + current.height);
+                            float scale = 0.01f * entity.dampen / (entity.width + entity.height);
                             // The square root softens fast moves but keeps their direction, and
                             // larger elements get a smaller push; e.g. delta 4 at scale 0.001
                             // gives 0.002.
@@ -99,43 +99,43 @@ public class GUILayerTransitionFloat : GUILayerTransition
                     }
                     floatInformation.springPhysics.update();
                     // cumx sums the sine each tick, so the drift is the running total of the wave.
-                    floatInformation.cumx += Mathf.Sin((this.floatTicks - floatInformation.offa) * floatInformation.speed) * floatInformation.magx * current.dampen;
-                    floatInformation.cumy += Mathf.Sin((this.floatTicks - floatInformation.offb) * floatInformation.speed) * floatInformation.magy * current.dampen;
+                    floatInformation.cumx += Mathf.Sin((this.floatTicks - floatInformation.offa) * floatInformation.speed) * floatInformation.magx * entity.dampen;
+                    floatInformation.cumy += Mathf.Sin((this.floatTicks - floatInformation.offb) * floatInformation.speed) * floatInformation.magy * entity.dampen;
                     // A linked entity shows its link's drift, slide and spring, while its own
                     // spring and drift still advance above.
-                    if (current.link != null && this.floatInformation.ContainsKey(current.link))
+                    if (entity.link != null && this.floatInformation.ContainsKey(entity.link))
                     {
-                        floatInformation = this.floatInformation[current.link];
+                        floatInformation = this.floatInformation[entity.link];
                     }
-                    current.renderoffx = floatInformation.cumx;
-                    current.renderoffy = floatInformation.cumy;
+                    entity.renderoffx = floatInformation.cumx;
+                    entity.renderoffy = floatInformation.cumy;
                     if (this.doTransitionOffset)
                     {
                         if (this.layer.fadeDirection > 0f)
                         {
                             float progress = Interpolation.dampenInterpolateLock(0f, 1f, (t - delay) / 2f);
-                            current.renderoffx += Interpolation.linear(floatInformation.transitionOffsetX, 0f, progress);
-                            current.renderoffy += Interpolation.linear(floatInformation.transitionOffsetY, 0f, progress);
+                            entity.renderoffx += Interpolation.linear(floatInformation.transitionOffsetX, 0f, progress);
+                            entity.renderoffy += Interpolation.linear(floatInformation.transitionOffsetY, 0f, progress);
                         }
                         else
                         {
                             float progress = Interpolation.squareSquareInterpolateLock(0f, 1f, 1f - (t - delay) / 2f);
-                            current.renderoffx += Interpolation.linear(0f, floatInformation.transitionOffsetX, progress);
-                            current.renderoffy += Interpolation.linear(0f, floatInformation.transitionOffsetY, progress);
+                            entity.renderoffx += Interpolation.linear(0f, floatInformation.transitionOffsetX, progress);
+                            entity.renderoffy += Interpolation.linear(0f, floatInformation.transitionOffsetY, progress);
                         }
                     }
-                    current.renderoffx += floatInformation.springPhysics.pos.x;
-                    current.renderoffy += floatInformation.springPhysics.pos.y;
+                    entity.renderoffx += floatInformation.springPhysics.pos.x;
+                    entity.renderoffy += floatInformation.springPhysics.pos.y;
                     // A model display is tilted by its offset unless setRotation is true: z
                     // follows the x offset, and y follows the y offset.
-                    if (current is UIModelDisplay)
+                    if (entity is UIModelDisplay)
                     {
-                        UIModelDisplay modelDisplay = current as UIModelDisplay;
+                        UIModelDisplay modelDisplay = entity as UIModelDisplay;
                         if (modelDisplay.model != null && !modelDisplay.setRotation)
                         {
                             Vector3 eulerAngles = modelDisplay.model.transform.eulerAngles;
-                            eulerAngles.z = current.renderoffx * 250f * modelDisplay.dampen;
-                            eulerAngles.y = current.renderoffy * 120 * modelDisplay.dampen;
+                            eulerAngles.z = entity.renderoffx * 250f * modelDisplay.dampen;
+                            eulerAngles.y = entity.renderoffy * 120 * modelDisplay.dampen;
                             modelDisplay.model.transform.eulerAngles = eulerAngles;
                         }
                     }

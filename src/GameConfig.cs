@@ -532,8 +532,7 @@ public class AudioChannel
         string original = name;
         if (!name.Contains("*"))
         {
-            AudioClip clip = (AudioClip)ResourcesTools.Load(name);
-            return clip;
+            return (AudioClip)ResourcesTools.Load(name);
         }
         if (!cachedClips.ContainsKey(original))
         {
@@ -592,10 +591,9 @@ public class AudioChannel
                         break;
                 }
             }
-            AudioClip[] clipArray = clips.ToArray();
             // The result is cached under the wildcard name even when empty, so a series that finds
             // no clips is not scanned again and later calls return null.
-            cachedClips[original] = clipArray;
+            cachedClips[original] = clips.ToArray();
         }
         AudioClip[] clipA = cachedClips[original];
         if (clipA.Length == 0) return null;

@@ -152,13 +152,13 @@ public class GameInterface : MonoBehaviour
     {
         var coordinate = int.Parse(str); // 解析坐标值
         coordinate += amount; // 增加或减少坐标值
-        var str1 = coordinate.ToString(); // 转换回字符串
+        var coordinateText = coordinate.ToString(); // 转换回字符串
         // The number is padded with leading zeros to 3 characters. For example, "007" plus 1 gives
         // "008", and "099" plus 1 gives "100".
-        for (; str1.Length < 3; str1 = "0" + str1) // 确保字符串长度至少为3位
+        for (; coordinateText.Length < 3; coordinateText = "0" + coordinateText) // 确保字符串长度至少为3位
         {
         }
 
-        return str1; // 返回修改后的坐标字符串
+        return coordinateText; // 返回修改后的坐标字符串
     }
 }

@@ -502,9 +502,9 @@ public class IslandMap : UI
         scale *= modifyScale;
         modifyScale = 1;
         lastOffset = offset;
-        Vector2 id = this.positionForGameX(Player.current.transform.position.x);
-        playerIcon.parentOffsetX = id.x;
-        playerIcon.parentOffsetY = id.y;
+        Vector2 iconPosition = this.positionForGameX(Player.current.transform.position.x);
+        playerIcon.parentOffsetX = iconPosition.x;
+        playerIcon.parentOffsetY = iconPosition.y;
         playerIcon.show(true);
         playerIcon.updateLocation(true);
         // No facing is set while the level is swapping. A pending gaze override then stays until
@@ -545,16 +545,16 @@ public class IslandMap : UI
         }
         IslandMapPointDefinition start = path.definition.startPoint;
         IslandMapPointDefinition end = path.definition.endPoint;
-        Vector2 start2 = definitionToRealPosition(start.position);
-        Vector2 end2 = definitionToRealPosition(end.position);
+        Vector2 realStart = definitionToRealPosition(start.position);
+        Vector2 realEnd = definitionToRealPosition(end.position);
         // Maps gameX onto the path as a fraction from levelMinX to levelMaxX. For example, with
         // min 0, max 100 and gameX 25 the fraction is 0.25, a quarter of the way from start to
         // end.
         float fromTo = Interpolation.fromTo(Level.current.levelMinX, Level.current.levelMaxX, gameX);
         if (clamp)
             fromTo = Mathf.Clamp01(fromTo);
-        Vector2 avg = start2 * (1 - fromTo) + end2 * (fromTo);
-        Vector2 norm = end2 - start2;
+        Vector2 avg = realStart * (1 - fromTo) + realEnd * (fromTo);
+        Vector2 norm = realEnd - realStart;
         Vector2 normalv = new Vector2(-norm.y, norm.x).normalized;
         // Pushes the point sideways along the unit normal so the marker follows the curved drawing
         // of the path rather than the straight chord.

@@ -267,8 +267,8 @@ return;
 if(draggingTicks==MouseTools.clickLength){
 if(item.transform.parent!=null){
 if(!Item.blockParentAssign() || forceParentAssign()){
-Item i = item.transform.parent.gameObject.GetComponent("Item") as Item;
-i.draggingHelper.startDrag();
+Item parentItem = item.transform.parent.gameObject.GetComponent("Item") as Item;
+parentItem.draggingHelper.startDrag();
 }else{
 startDrag();
 }
@@ -308,8 +308,7 @@ diff = Tools.capVector(diff, item.definition.dragPhysicsMax);
 
 // Acceleration grows with distance: a 0.5 unit gap with dragPhysicsForce 1 gives 200 units per
 // second squared.
-Vector3 force = diff * 400.0f * item.definition.dragPhysicsForce;
-item._rigidbody.AddForce(force, ForceMode.Acceleration);
+item._rigidbody.AddForce(diff * 400.0f * item.definition.dragPhysicsForce, ForceMode.Acceleration);
 
 }else{
 
@@ -356,13 +355,13 @@ return Vector3.zero;
 }
 
 public static int draggingCount(){
-int v = 0;
+int count = 0;
 foreach(Item i in Item.allItems){
 if(i.isReallyDragging()){
-v++;
+count++;
 }
 }
-return v;
+return count;
 }
 
 
@@ -521,10 +520,10 @@ public void finishDrag(){
 
 Item.currentDragging=null;
 if(item._rigidbody!=null&&!item._rigidbody.isKinematic){
-Vector3 v = item._rigidbody.velocity;
+Vector3 velocity = item._rigidbody.velocity;
 // Cuts release speed to a quarter, e.g. 8 becomes 2.
-v/=4.0f;
-GameObjectTools.setVelocity(item._rigidbody, v);
+velocity/=4.0f;
+GameObjectTools.setVelocity(item._rigidbody, velocity);
 }
 
 

@@ -222,40 +222,40 @@ public class ItemPropertyAnimal : ItemProperty {
 	public void damagePlayerIfClose(float low, float high){
 		if (dead) return;
 		
-		float v = UnityEngine.Random.Range(low,high);
+		float damageAmount = UnityEngine.Random.Range(low,high);
 		Vector3 dif = item.transform.position - Player.current.transform.position;
 		// Vertical distance is halved, so the reach is 1 sideways but 2 vertically; hits come at
 		// most once per 50 ticks.
 		dif.y = dif.y/2;
 		if (dif.magnitude<1 && ticks-lastDamaged>50){
-			Player.current.item.damage(new ItemPropertyDamageBleeding(), v);
+			Player.current.item.damage(new ItemPropertyDamageBleeding(), damageAmount);
 			lastDamaged = ticks;
 		}
 	}
 	
 	public ItemPropertyDamage getDamageFromContact(ContactPoint cp, Vector3 velocity){
-		ItemPropertyDamageBreak i = new ItemPropertyDamageBreak();
+		ItemPropertyDamageBreak breakDamage = new ItemPropertyDamageBreak();
 		// Only falling speed counts: a vertical speed of 30 or more gives severity 15 and above,
 		// anything slower does no harm.
-		i.severity = Mathf.Abs(item.lastVelocity.y)/2;
+		breakDamage.severity = Mathf.Abs(item.lastVelocity.y)/2;
 		
-		if (i.severity < 15) return null;
+		if (breakDamage.severity < 15) return null;
 		
 		
 		Vector3 delta = cp.point - item.transform.position;
 		// The hit height relative to the pivot picks the body part: under 1 is foot, over 2 is
 		// head, more than 1 sideways is hand, the rest is chest.
 		if (delta.y < 1){
-			i.location = locationFoot;
+			breakDamage.location = locationFoot;
 		}else if (delta.y > 2){
-			i.location = locationHead;
+			breakDamage.location = locationHead;
 		}else if (delta.x<-1 || delta.x>1){
-			i.location = locationHand;
+			breakDamage.location = locationHand;
 		}else{
-			i.location = locationChest;
+			breakDamage.location = locationChest;
 		}
 		
-		return i;
+		return breakDamage;
 	}
 	
 	public override ToolTipLine tooltipLine(){

@@ -146,15 +146,15 @@ public class ItemPropertyConstruction : ItemProperty {
         j = new ItemPropertyConstructionJoint();
         item.addProperty(j);
       }
-      bool k = shouldMakeKinematic();
-      attached = k;
-      Item loadContainer = collisionItem;
+      bool makeKinematic = shouldMakeKinematic();
+      attached = makeKinematic;
+      Item jointPartner = collisionItem;
       // The piece is only jointed to the touched item if that item can take joints; otherwise it
       // is jointed with no partner.
-      if (loadContainer != null && !loadContainer.hasProperty("ConstructionJoint")) {
-        loadContainer = null;
+      if (jointPartner != null && !jointPartner.hasProperty("ConstructionJoint")) {
+        jointPartner = null;
       }
-      j.setAttachedTo(loadContainer, k, null);
+      j.setAttachedTo(jointPartner, makeKinematic, null);
 
     } else {
       item.definition.kinematic = shouldMakeKinematic();
@@ -381,8 +381,7 @@ public class ItemPropertyConstruction : ItemProperty {
   }
 
   public bool validCollision(Collision c) {
-    GameObject obj = c.collider.gameObject;
-    return validGameObject(obj);
+    return validGameObject(c.collider.gameObject);
   }
 
   public float zDistance(Vector3 a, Vector3 b) {
@@ -413,17 +412,17 @@ public class ItemPropertyConstruction : ItemProperty {
 
     collisionObject = obj;
     if (obj.GetComponent("Item") != null) {
-      Item f = obj.GetComponent("Item") as Item;
-      collisionItem = f;
+      Item otherItem = obj.GetComponent("Item") as Item;
+      collisionItem = otherItem;
 
-      if (f.inInventory()) {
+      if (otherItem.inInventory()) {
         collisionItem = null;
         collisionObject = null;
         return false;
       }
 
-      if (f.hasProperty("Construction")) {
-        ItemPropertyConstruction c = f.getProperty("Construction") as ItemPropertyConstruction;
+      if (otherItem.hasProperty("Construction")) {
+        ItemPropertyConstruction c = otherItem.getProperty("Construction") as ItemPropertyConstruction;
         if (c.attached) {
           return true;
         }
@@ -463,8 +462,8 @@ public class ItemPropertyConstruction : ItemProperty {
        
         Item.staticMouseOverChild.gameObject.reset(true);
 
-        Vector3 random = (Item.staticMouseOverChild.transform.position - item.transform.position).normalized;
-        Item.staticMouseOverChild.transform.position += random;
+        Vector3 pushDirection = (Item.staticMouseOverChild.transform.position - item.transform.position).normalized;
+        Item.staticMouseOverChild.transform.position += pushDirection;
 
         Particles.spawnOnce("ImpactParticles", Item.staticMouseOverChild.gameObject);
 

@@ -84,8 +84,8 @@ public class ItemPropertyLevelSwitch:ItemProperty{
 			}
 		}else{
 			item.definition.colliderEnabled = false;
-			List<UnityEngine.GameObject> go = GameObjectTools.getAllGameObjects(item.gameObject);
-			foreach(UnityEngine.GameObject g in go){
+			List<UnityEngine.GameObject> allObjects = GameObjectTools.getAllGameObjects(item.gameObject);
+			foreach(UnityEngine.GameObject g in allObjects){
 				if(g.renderer!=null){
 					g.renderer.enabled = false;
 				}
@@ -113,8 +113,8 @@ public class ItemPropertyLevelSwitch:ItemProperty{
 	/// overrideName contains "cave".
 	/// </summary>
 	public void updateDisplays(){
-		List<UnityEngine.GameObject> go = GameObjectTools.getAllGameObjects(item.gameObject);
-		foreach(UnityEngine.GameObject g in go){
+		List<UnityEngine.GameObject> allObjects = GameObjectTools.getAllGameObjects(item.gameObject);
+		foreach(UnityEngine.GameObject g in allObjects){
 			if(g == null){
 				continue;
 			}

@@ -73,9 +73,9 @@ public class KeyboardTools {
 		// must be set up by update first or this throws.
 		if(aliases.ContainsKey(kc))
 		{
-			foreach(KeyCode kc2 in aliases[kc])
+			foreach(KeyCode aliasKey in aliases[kc])
 			{
-				if(buttonHitting(kc2))return true;
+				if(buttonHitting(aliasKey))return true;
 			}
 		}
 		int ind = getButtonForKeycode(kc);
@@ -95,9 +95,9 @@ public class KeyboardTools {
 	{
 		if(aliases.ContainsKey(kc))
 		{
-			foreach(KeyCode kc2 in aliases[kc])
+			foreach(KeyCode aliasKey in aliases[kc])
 			{
-				if(buttonDown(kc2))return true;
+				if(buttonDown(aliasKey))return true;
 			}
 		}
 		int ind = getButtonForKeycode(kc);

@@ -214,10 +214,10 @@ public class PlayerMovement
             if (standingOnGameObject.GetComponent("Item") != null)
             {
                 Item item = standingOnGameObject.GetComponent("Item") as Item;
-                ItemPropertyLevel levelICheese = item.getProperty("Level") as ItemPropertyLevel;
-                if (levelICheese != null)
+                ItemPropertyLevel levelProperty = item.getProperty("Level") as ItemPropertyLevel;
+                if (levelProperty != null)
                 {
-                    IslandMapPathDefinition ipd = GameEditor.editor.imd.paths[levelICheese.level];
+                    IslandMapPathDefinition ipd = GameEditor.editor.imd.paths[levelProperty.level];
                     Vector3 start = ipd.startPoint.position;
                     Vector3 end = ipd.endPoint.position;
                     
@@ -425,8 +425,7 @@ public class PlayerMovement
     public void updateMovement () {
         if (GameConfig.depthRunning)
         {
-            Vector3 direction = depthMovementDirection();
-            vectorDirection = direction;
+            vectorDirection = depthMovementDirection();
 
             walking = vectorDirection.magnitude > 0.1f;
 

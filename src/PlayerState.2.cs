@@ -457,13 +457,13 @@ public class ItemPropertyStorage : ItemProperty
 	
 	public virtual ExtensibleInterface createInterface()
 	{
-		var ei2 = ExtensibleInterface.createExtensibleInterface(getModel());
-		ei2.closedRotation = closedRotation;
-		ei2.openRotation = openRotation;
-		ei2.scaleManually = true;
-		ei2.openWidth = openWidth;
-		ei2.openHeight = openHeight;
-		return ei2;
+		var newInterface = ExtensibleInterface.createExtensibleInterface(getModel());
+		newInterface.closedRotation = closedRotation;
+		newInterface.openRotation = openRotation;
+		newInterface.scaleManually = true;
+		newInterface.openWidth = openWidth;
+		newInterface.openHeight = openHeight;
+		return newInterface;
 	}
 }
 
@@ -557,9 +557,7 @@ public class ItemPropertyOnFire : ItemProperty
 		
 		//create a tmp light so that we don't get any issues when the tintedLight verifies itself and deletes the light we're pointing to
 		UnityEngine.GameObject oldLight = UnityEngine.GameObject.Find("FireLight");
-		UnityEngine.GameObject newLight = UnityEngine.Object.Instantiate(oldLight) as UnityEngine.GameObject;
-		
-		light = newLight;
+		light = UnityEngine.Object.Instantiate(oldLight) as UnityEngine.GameObject;
 		
 		CachedAccess.reset(item.gameObject);
 		

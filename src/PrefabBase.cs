@@ -53,10 +53,10 @@ public class PrefabBase {
 
         int exactPlanks = (int)(len + 0.5f);
 
-        int fiveLength = exactPlanks / 4;
+        int fullPlanks = exactPlanks / 4;
         int remainder = exactPlanks % 4;
 
-        int planks = (remainder == 0 ? fiveLength : fiveLength + 1);
+        int planks = (remainder == 0 ? fullPlanks : fullPlanks + 1);
         int[] plankLength = new int[planks];
 
         for(int i = 0; i < plankLength.Length; i++) {
@@ -171,8 +171,8 @@ public class PrefabBase {
 
         int d = 0;
 
-        Item foo = null;
-        Item boo = null;
+        Item previousAnchor = null;
+        Item previousPlank = null;
 
         ItemPropertyMaterial pmat = new ItemPropertyMaterial();
         pmat.setMaterialType(MaterialTypes.getTreeWood().name);
@@ -239,12 +239,12 @@ public class PrefabBase {
                 p.getConstructionJoint().setAttachedTo(o, true, cjd);
             }
 
-            if (boo != null) {
-                p.getConstructionJoint().setAttachedTo(boo, true, cjd);
+            if (previousPlank != null) {
+                p.getConstructionJoint().setAttachedTo(previousPlank, true, cjd);
             }
 
-            foo = p;
-            boo = o;
+            previousAnchor = p;
+            previousPlank = o;
             if (i < plankLength.Length) {
                 d += plankLength[i];
             }

@@ -39,8 +39,7 @@ public class RecipeResult : RecipeObject
 	}
 	public virtual Item create( List<Item> appliedItems ) 
 	{
-		Item ret = Item.CreateItem( name, 0, 0 );
-		return ret;
+		return Item.CreateItem( name, 0, 0 );
 	}
 }
 
@@ -66,8 +65,7 @@ public class RecipeObject
 			name = ss.Replace("*","");
 			display = ss.Replace("*","1");
 		} else {
-			ItemProperty ip = param as ItemProperty;
-			propertyMatch = ip;
+			propertyMatch = param as ItemProperty;
 		}
 	}
 	public virtual void postProcessModel( Item i ) 
@@ -179,17 +177,17 @@ public class RecipeResultChildSplit : RecipeResult
 	{
 		List<Item> ret = new List<Item>();
 		foreach( Item i in appliedItems ) {
-			Item i2 = LevelHibernate.cloneItem( i );
-			ret.Add( i2 );
+			Item clonedItem = LevelHibernate.cloneItem( i );
+			ret.Add( clonedItem );
 		
-			List<Item> k = RecipeIngredientHasChild.getValidPullObjects( i2 );
+			List<Item> pulledItems = RecipeIngredientHasChild.getValidPullObjects( clonedItem );
 			// Caches are reset after the child list is taken but before the children are detached,
 			// so the clone's caches stop reflecting them.
-			CachedAccess.reset( i2.gameObject, true );
-			foreach( Item kk in k ) {
-				kk.transform.parent = null;
-				kk.transform.eulerAngles = Vector3.zero; 
-				ret.Add( kk );
+			CachedAccess.reset( clonedItem.gameObject, true );
+			foreach( Item pulledItem in pulledItems ) {
+				pulledItem.transform.parent = null;
+				pulledItem.transform.eulerAngles = Vector3.zero; 
+				ret.Add( pulledItem );
 			}
 		}
 		return ret;
@@ -234,17 +232,17 @@ public class RecipeResultCarcassSplit : RecipeResult
 			{
 				// The carcass prefab is only a container: its child items are detached and
 				// returned, then the container is destroyed.
-				Item i2 = Item.CreateItem( ip.carcass, 0, 0 );
-				List<GameObject>ao = GameObjectTools.getAllGameObjects( i2.gameObject );
-				CachedAccess.reset( i2.gameObject, true );
+				Item carcassItem = Item.CreateItem( ip.carcass, 0, 0 );
+				List<GameObject>ao = GameObjectTools.getAllGameObjects( carcassItem.gameObject );
+				CachedAccess.reset( carcassItem.gameObject, true );
 				foreach( GameObject o in ao ) {
-					Item k = o.GetComponent("Item") as Item;
-					if( k != null && k != i2 ) {
-						k.transform.parent = null;
-						ret.Add( k );
+					Item childItem = o.GetComponent("Item") as Item;
+					if( childItem != null && childItem != carcassItem ) {
+						childItem.transform.parent = null;
+						ret.Add( childItem );
 					}
 				}
-				i2.destroy();
+				carcassItem.destroy();
 			}
 		}
 		return ret;
@@ -301,8 +299,7 @@ public class RecipeResultSpikeTrap : RecipeResult
 				i.addProperty( new ItemPropertyChildLock() );
 				foreach( ItemProperty ip in i.properties ) {
 					if( ip is ItemPropertyStatWeaponDamage ) {
-						ItemPropertyStatWeaponDamage adadad = ip as ItemPropertyStatWeaponDamage; 
-						iwd.Add( adadad ); 
+						iwd.Add( ip as ItemPropertyStatWeaponDamage ); 
 					}
 				}
 				// The placeholder is unparented before DestroyImmediate and caches are reset, so
@@ -314,9 +311,9 @@ public class RecipeResultSpikeTrap : RecipeResult
 			}
 		}
 		// The trap's damage is the damage properties of all placed items stacked into one.
-		ItemPropertyStatWeaponDamage asdasd = ItemPropertyStatWeaponDamage.stackProperties( iwd );
-		Debug.Log( asdasd.low + "," + asdasd.high );
-		ret.addProperty( asdasd );
+		ItemPropertyStatWeaponDamage stackedDamage = ItemPropertyStatWeaponDamage.stackProperties( iwd );
+		Debug.Log( stackedDamage.low + "," + stackedDamage.high );
+		ret.addProperty( stackedDamage );
 		CachedAccess.reset( ret.gameObject, true );
 
 		// Stops the trap's own parts from colliding with each other.

@@ -816,8 +816,7 @@ public class Recipe
         // Length - 1.
         int choose = UnityEngine.Random.Range(0, possibilities.Length);
 
-        string chosen = possibilities[choose];
-        return chosen;
+        return possibilities[choose];
     }
 
     /// <summary>

@@ -191,12 +191,11 @@ public class UITools : MonoBehaviour {
 		Camera cam = Camera.allCameras[0];
 
 		pos.z = camz;
-		Vector3 gamePos1 = cam.ViewportToWorldPoint(pos);
-		Vector3 gameVec = gamePos1-cam.transform.position;
+		Vector3 worldPoint = cam.ViewportToWorldPoint(pos);
+		Vector3 gameVec = worldPoint-cam.transform.position;
 		// Rescales the viewport ray so its z offset from the camera equals camz, e.g. a vector
 		// with z 5 and camz 10 is doubled.
-		Vector3 gamePos = cam.transform.position+ gameVec*(camz/gameVec.z);
-		return gamePos;
+		return cam.transform.position+ gameVec*(camz/gameVec.z);
 	}
 	
 	void Update () {

@@ -85,8 +85,6 @@ public abstract class NamedAttribute : System.Attribute
     {
         // Scans every type of every loaded assembly, including inherited attributes, and keeps the
         // first match per type. GetTypes throws if an assembly cannot load all its types.
-        System.Collections.Generic.KeyValuePair<T, System.Type>[] availableAttributes = System.AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes(), (a, t) => new { a, t }).Select(a => new { a, attributes = a.t.GetCustomAttributes(typeof(T), true) }).Where(a => a.attributes != null && a.attributes.Length > 0).Select(a => new System.Collections.Generic.KeyValuePair<T, System.Type>(a.attributes.Cast<T>().FirstOrDefault(), a.a.t)).ToArray();
-
-        return availableAttributes;
+        return System.AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes(), (a, t) => new { a, t }).Select(a => new { a, attributes = a.t.GetCustomAttributes(typeof(T), true) }).Where(a => a.attributes != null && a.attributes.Length > 0).Select(a => new System.Collections.Generic.KeyValuePair<T, System.Type>(a.attributes.Cast<T>().FirstOrDefault(), a.a.t)).ToArray();
     }
 }
