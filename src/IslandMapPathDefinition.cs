@@ -1,65 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class CameraScissor : MonoBehaviour
-{
-	public Rect scissorRect = new Rect (0f, 0f, 1f, 1f);
-
-	/// <summary>
-	/// Clamps the rectangle to the unit viewport, then sets the viewport and rescales the
-	/// full-screen projection so the scene is cut off at the rectangle rather than squeezed into
-	/// it.
-	/// </summary>
-	public static void SetScissorRect (Camera cam, Rect r)
-	{
-		if (r.x < 0) {
-			r.width += r.x;
-			r.x = 0;
-		}
-		if (r.y < 0) {
-			r.height += r.y;
-			r.y = 0;
-		}
-		r.width = Mathf.Min (1 - r.x, r.width);
-		r.height = Mathf.Min (1 - r.y, r.height);
-		// The viewport is reset to full screen before reading the projection so m1 is the
-		// unclipped matrix.
-		cam.rect = new Rect (0f, 0f, 1f, 1f); // Raycasting messes if I set after calculations, not before.  So whatever.
-		cam.ResetProjectionMatrix ();
-		Matrix4x4 m1 = cam.projectionMatrix;
-		cam.rect = r;
-		Matrix4x4 m2 = Matrix4x4.TRS (
-			               new Vector3 (r.x, r.y, 0),
-			                 Quaternion.identity,
-			               new Vector3 (r.width, r.height, 1f)
-		               );
-		// Scales by 1 / width and 1 / height, so a zero width or height after clamping yields
-		// infinite values.
-		Matrix4x4 m3 = Matrix4x4.TRS (
-			               new Vector3 (1 / r.width - 1f, 1 / r.height - 1, 0),
-            Quaternion.identity,
-            new Vector3 (1 / r.width, 1 / r.height, 1)
-        );
-		Matrix4x4 m4 = Matrix4x4.TRS (
-			               new Vector3 (-r.x * 2 / r.width, -r.y * 2 / r.height, 0),
-            Quaternion.identity,
-            Vector3.one
-        );
-		cam.projectionMatrix = m4 * m3 * m1;
-	}
-
-	/// <summary>
-	/// Lets the map interface update scissorRect each frame before it is applied.
-	/// </summary>
-	void OnPreRender ()
-	{
-		if (MapInterface.current != null) {
-			MapInterface.current.setScissorRect ();
-		}
-		SetScissorRect (camera, scissorRect);
-	}
-}
-
 public class IslandMapPathDefinition
 {
 	public string level;
@@ -159,43 +100,5 @@ public class IslandMapPathDefinition
 		Vector2 offsetvector = new Vector2 (-rotationvector.y, rotationvector.x).normalized;
 		standardVector += offsetvector * offset (cfromstart) * curveAmount;
 		mp.position = standardVector;
-	}
-}
-
-public class BackgroundDecorationDefinition
-{
-	public int numLow = 1;
-	public int numHigh = 1;
-	public float scaleLow = 1f;
-	public float scaleHigh = 1f;
-	public string seed;
-	public List<string> models;
-	public bool modelFromScene = false;
-	public Vector3 positionLow;
-	public Vector3 positionHigh;
-	public float rotationLow;
-	public float rotationHigh;
-	public string themeMultiplier = string.Empty;
-	public string mergeClass = string.Empty;
-	public bool orientToStart = false;
-	public bool removeFromStory = false;
-	public string placeOn = string.Empty;
-	public Vector3 finalScale = Vector3.one;
-	public float scaleFalloff = 10f;
-	public float scaleFalloffConstant = 0.3f;
-	public bool tiles = false;
-	public float tileScaleYLow = 0.1f;
-	public float tileScaleYHigh = 1f;
-	public int variation = 0;
-	public int terrainType = 0;
-	public bool allowUnderwater = true;
-	public string themeHeightMultiplier = string.Empty;
-	public bool consumeNode = false;
-	public bool setColor = true;
-	public bool colorLikeTerrain = false;
-	public int placePosition = 0;
-
-	public BackgroundDecorationDefinition ()
-	{
 	}
 }
