@@ -25,7 +25,7 @@ public class ControlMessage {
 	}
 
 	public static ControlMessage deserialize(string str) {
-		return LitJson.JsonMapper.ToNamedObject(str) as ControlMessage;
+		return LitJson.JsonMapper.ToObject<ControlMessage>(str);
 	}
 }
 

@@ -26,7 +26,7 @@ public class SyncObject {
 	}
 
 	public static SyncObject deserialize(string str) {
-		SyncObject so =  LitJson.JsonMapper.ToNamedObject(str) as SyncObject;
+		SyncObject so =  LitJson.JsonMapper.ToObject<SyncObject>(str);
 		return so;
 	}
 
