@@ -698,9 +698,8 @@ public static class Tools {
 
 	
 	// Fix string for URL /
-	// Keeps only the symbols that are possible in an URL, then appends "~n" and the allowed symbols.
+	// Keeps only the symbols that are possible in an URL.
 	public static string fixStringForURL(string ins) {
-		// The text "end" is part of the allowed characters and is appended along with the rest.
 		var all = "ABCDEFGHIJKLMNOPQRSTUVWXYZ abcdefghijklmnopqrstuvwxyz0123456789-._~:/?[]@!$'()*+,end";
 		var result = string.Empty;
 		for(var i = 0; i < ins.Length; i++) {
@@ -708,7 +707,7 @@ public static class Tools {
 			if (all.Contains(thisChar))
 				result += thisChar;
 		}
-		return result+"~n"+all;
+		return result;
 	}
 	// Rotate Vector3 /
 	// Gives a new Vector3 that rotates a previous one.

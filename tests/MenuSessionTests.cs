@@ -64,6 +64,23 @@ public class MenuSessionTests
 		}
 	}
 
+	// The first exception of a game (a fireplace base spawned beside the player throws) reaches the
+	// server as the error event: its length, then the text, and nothing after it.
+	[Fact]
+	public void AnErrorIsReportedToTheServer()
+	{
+		using (WebServer server = new WebServer("8.00", "Alpha 8"))
+		{
+			new GameRun().Play("5 key LeftShift down\n6 tap F9\n8 key LeftShift up\n30 clicktext OK\n61 clicktext 开始\n100 click 715 181\n"
+				+ Spawn(300, 600, 160, "fireplacebase"), 330, server.proxy);
+			string error = server.Requests().Split('\n').Single(l => l.StartsWith("telemetry error: "));
+			string text = error.Substring(error.IndexOf("&error=") + 7, error.IndexOf("&session=") - error.IndexOf("&error=") - 7);
+			Assert.Contains("NullReferenceException", text);
+			Assert.Equal(text.Length - text.IndexOf("~n") - 2, int.Parse(text.Substring(0, text.IndexOf("~n"))));
+			Assert.DoesNotContain("ABCDEFGHIJKLMNOPQRSTUVWXYZ abcdefghijklmnopqrstuvwxyz", text);
+		}
+	}
+
 	// The sliders moved with the mouse are saved in config.txt and shown again at the next start.
 	[Fact]
 	public void VolumesAreSavedAndReadBackAtTheNextStart()
