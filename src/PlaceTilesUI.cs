@@ -31,7 +31,8 @@ public class PlaceTilesUI : UI
 		
 		if(root != null)
 		{
-			// The panel is pushed off screen by setting y to 1000 rather than hidden.
+			// The model buttons were attached while root stood at y 1000, where every UI starts, so y 1000
+			// shows them and y 0 pushes them off screen, rather than hiding them.
 			if(GameEditor.editor.selected != GameEditor.editor.placeButton || GameEditor.editor.running)
 			{
 				root.y = 0.0f;
