@@ -190,7 +190,7 @@ public class IslandMapDefinition
 				tile.filled = !sortOf(pixel,Color.white);
 				
 				
-				if(sortOf(pixel,new Color32(0, 148, 255, 255)))
+				if(sortOf(pixel,new Color32(0, 148, 255, 255)) && !markedAlready(allInterestPoints,"midpoint",x,y))
 				{
 					InterestPoint ip = new InterestPoint();
 					// Marker positions are in tile units; pixel 40 gives 2.5.
@@ -201,7 +201,7 @@ public class IslandMapDefinition
 					allInterestPoints.Add(ip);
 				}
 				
-				if(sortOf(pixel,new Color32(255, 216, 0, 255)))
+				if(sortOf(pixel,new Color32(255, 216, 0, 255)) && !markedAlready(allInterestPoints,"midpath",x,y))
 				{
 					InterestPoint ip = new InterestPoint();
 					ip.x = x/(float)16;
@@ -211,7 +211,7 @@ public class IslandMapDefinition
 					allInterestPoints.Add(ip);
 				}
 				
-				if(sortOf(pixel,new Color32(15, 2, 255, 255)))
+				if(sortOf(pixel,new Color32(15, 2, 255, 255)) && !markedAlready(allInterestPoints,"point",x,y))
 				{
 					InterestPoint ip = new InterestPoint();
 					ip.x = x/(float)16;
@@ -221,7 +221,7 @@ public class IslandMapDefinition
 					allInterestPoints.Add(ip);
 				}
 				
-				if(sortOf(pixel,new Color32(0, 255, 0, 255)))
+				if(sortOf(pixel,new Color32(0, 255, 0, 255)) && !markedAlready(allInterestPoints,"midpathmid",x,y))
 				{
 					InterestPoint ip = new InterestPoint();
 					ip.x = x/(float)16;
@@ -506,6 +506,22 @@ public class IslandMapDefinition
 		return new IslandMapPointDefinition[2]{curpointa,curpointb};
 	}
 	
+	
+	/// <summary>
+	/// A marker drawn over several pixels, or whose anti-aliased edge also passes sortOf, is one
+	/// point: a pixel of its kind within half a tile of one already found adds nothing.
+	/// </summary>
+	public bool markedAlready(List<InterestPoint> found, string def, int x, int y)
+	{
+		foreach(InterestPoint ip in found)
+		{
+			if(ip.def == def && Mathf.Abs(ip.x - x/(float)16) < 0.5f && Mathf.Abs(ip.y - y/(float)16) < 0.5f)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
 	
 	public void addPoint(float x, float y, bool midpoint = false)
 	{
