@@ -44,7 +44,7 @@ public class ItemPropertyConstructionBench : ItemProperty{
 				zoneDisplay.setTexture("constructionbacking");
 				if(level >= 2){
 					// A level 2 or higher bench also creates a layer panel at the screen corner.
-					// It is destroyed only in removed(), not when the zone closes.
+					// The panel destroys itself once no level 2 or higher bench is active.
 					lgi = LayerGUIInterface.createLayerGUIInterface();
 					lgi.swapOpenState(false);
 					lgi.setPosition(UI.screenSize - Vector2.one*2);
